@@ -1,0 +1,19 @@
+namespace SelmeVia.Communication
+{
+  public enum SIRTActivity
+  {
+    Off,
+    Inactive,
+    Active
+  }
+
+  public enum SIRTLogDepth
+  {
+    None,	
+    ControlCommands,		
+    RequestedData,			
+    SpecialDetails,	
+    Full			
+  }
+
+}

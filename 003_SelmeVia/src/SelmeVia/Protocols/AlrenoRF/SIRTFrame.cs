@@ -1,0 +1,7 @@
+using System.Windows.Forms;
+using SelmeVia;
+
+namespace SelmeVia.Protocols.AlrenoRF
+{
+    public delegate void AlrenoRFTelegramReceived(SIRTTelegram aTelegram);
+}

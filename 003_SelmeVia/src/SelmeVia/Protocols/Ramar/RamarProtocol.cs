@@ -1,0 +1,4 @@
+namespace SelmeVia.Protocols.Ramar
+{
+  public delegate void RamarDataCarryHandler(ProtocolRamar aProtocol, byte[] aData);
+}

@@ -1,0 +1,7 @@
+namespace SelmeVia.Protocols.Scout
+{
+	public class ScoutResponseSelectChannel : ScoutResponseWithStatus
+	{
+		public ScoutResponseSelectChannel(ByteBuffer aByteBuffer) : base(aByteBuffer){}
+	}
+}

@@ -1,0 +1,7 @@
+namespace SelmeVia.Protocols.Scout
+{
+	public class ScoutResponseSendFrame : ScoutResponseWithStatus
+	{
+		public ScoutResponseSendFrame(ByteBuffer aByteBuffer) : base(aByteBuffer){}
+	}
+}

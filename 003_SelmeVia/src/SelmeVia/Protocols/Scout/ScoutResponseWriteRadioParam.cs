@@ -1,0 +1,7 @@
+namespace SelmeVia.Protocols.Scout
+{
+	public class ScoutResponseWriteRadioParam : ScoutResponseWithStatus
+	{
+		public ScoutResponseWriteRadioParam(ByteBuffer aByteBuffer) : base(aByteBuffer){}
+	}
+}

@@ -1,0 +1,41 @@
+namespace melroza
+{
+    /// <include file='Specification.xml' path='Alreno_Specification/LoggerPeriod/Struct()'/>
+    public struct LoggerPeriod
+    {
+        /// <include file='Specification.xml' path='Alreno_Specification/LoggerPeriod/None/Field()'/>
+        public const ushort None = 0;
+
+        /// <include file='Specification.xml' path='Alreno_Specification/LoggerPeriod/Monthly/Field()'/>
+        public const ushort Monthly = 0xFFFF;
+
+        /// <include file='Specification.xml' path='Alreno_Specification/LoggerPeriod/Daily/Field()'/>
+        public const ushort Daily = 1440;
+
+        /// <summary>
+        /// Instance data of the constructor
+        /// </summary>
+        private ushort _Value;
+
+        /// <summary>
+        /// Initializes an instance of the struct
+        /// </summary>
+        /// <param name="aValue">Initializes an instance of the struct</param>
+        private LoggerPeriod(ushort aValue)
+        {
+            _Value = aValue;
+        }
+
+        /// <include file='Specification.xml' path='Alreno_Specification/LoggerPeriod/ConvertToVal/Method()'/>
+        public static implicit operator ushort(LoggerPeriod aValue)
+        {
+            return aValue._Value;
+        }
+
+        /// <include file='Specification.xml' path='Alreno_Specification/LoggerPeriod/ConvertToRef/Method()'/>
+        public static implicit operator LoggerPeriod(ushort aValue)
+        {
+            return new LoggerPeriod(aValue);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+
+namespace SelmeVia
+{
+  public class MailMsg
+  {
+    internal object _ID;
+    internal MailManager _MailManager;
+    internal string    _Subject;
+    internal string    _From;
+    internal DateTime  _Recieved;
+    internal string[]  _Attachments;
+
+    public string   Subject => _Subject;
+    public string   From => _From;
+    public DateTime Recieved => _Recieved;
+    public string[] Attachments
+    {
+      get
+      {
+        if (_Attachments == null)
+        {
+          _Attachments = _MailManager.GetAttachments(_ID);
+        }
+
+        return _Attachments;
+      }
+    }
+
+    internal MailMsg(MailManager aManager, object aID, string aSubject, string aFrom, DateTime aReceived)
+    {
+      _MailManager = aManager;
+      _ID = aID;
+      _Subject = aSubject;
+      _From = aFrom;
+      _Recieved = aReceived;
+    }
+  }
+
+  public class EMailException : Exception
+  {
+    EMailExceptionKind _Kind;
+
+    public EMailExceptionKind Kind => _Kind;
+
+    public EMailException(EMailExceptionKind aKind, string aMessage) : base(aMessage)
+    {
+      _Kind = aKind;
+    }
+  }
+}
