@@ -4,8 +4,6 @@ using System.Windows.Forms;
 
 namespace SelmeVia
 {
-	public delegate bool FilterProc( SimpleRow aRow, object aValue );
-	public delegate int SortProc( SimpleRow aRow1, SimpleRow aRow2, bool aDesc );
 
 	/// <summary>
 	/// Summary description for SimpleTable.

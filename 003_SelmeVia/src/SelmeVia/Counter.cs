@@ -52,6 +52,20 @@ namespace SelmeVia
 		public const short EnergyElectricityTar1 = 44;
 		public const short EnergyElectricityTar2 = 45;
 		public const short EnergyElectricityTar3 = 46;
+		public const short Index = 47;
+		public const short BackwardFlowingVolume = VolumeBack;
+		public const short BackflowVolume = VolumeBack;
+
+		// counter ids by quantity symbol (unit sets)
+		public enum Enum
+		{
+			Energy_e = Energy, Energy_E = EnergyElectricity, Power_P = Power, Power_P_1 = PowerElectricity,
+			Volume_v = Volume, Flow_q = VolumeFlow, Temperature_t = Temperature, Temperature_T = TemperatureDifference,
+			Weight_m = Mass, Flow_qmperH = MassFlow, Pressure_p = Pressure, Voltage_U = Voltage, Current_I = Current,
+			Volume_vb = 100, Volume_vs, Flow_qs, Flow_qb, Power_Pb, Power_Ps, Temperature_tb, Temperature_ts,
+			Temperature_tT, Temperature_tK, Temperature_tR, Temperature_tz, Energy_eb, Energy_es, Energy_ews,
+			DigVolume_vb, DigVolume_vs, DigVolume_ws, Energy_angf, Energy_tnb, Energy_tns, Energy_ewsn
+		}
 
 		public static string rsUnknown { get { return rm.GetString("Unknown"); } }
 		public static string rsFloatValue { get { return rm.GetString("FloatValue"); } }
@@ -99,6 +113,7 @@ namespace SelmeVia
 		public static string rsEnergyCooling { get { return rm.GetString("EnergyCooling"); } }
 		public static string rsEnergyElectricityTar1 { get { return rm.GetString("EnergyElectricityTar1"); } }
 		public static string rsEnergyElectricityTar2 { get { return rm.GetString("EnergyElectricityTar2"); } }
+		public static string rsIndex { get { return rm.GetString("Index"); } }
 		public static string rsEnergyElectricityTar3 { get { return rm.GetString("EnergyElectricityTar3"); } }
 
 		public static string GetName(short id)
@@ -152,6 +167,7 @@ namespace SelmeVia
 				case EnergyElectricityTar1: return Counter.rsEnergyElectricityTar1;
 				case EnergyElectricityTar2: return Counter.rsEnergyElectricityTar2;
 				case EnergyElectricityTar3: return Counter.rsEnergyElectricityTar3;
+				case Index: return Counter.rsIndex;
 				default: return Counter.rsUnknown;
 			}
 		}

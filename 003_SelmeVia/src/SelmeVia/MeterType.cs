@@ -224,6 +224,17 @@ namespace SelmeVia
         public const short eRegister                      = 962;
         public static string rseRegister { get { return "eRegister"; } }
 
+        // names callers use for types above
+        public const short Other = AlrenoScoutOther;
+        public const short Wild_MeterGuard = iPERL;
+        public const short Wild_eRegister = eRegister;
+
+        // meter types by the channel they are read through
+        public class Transmission
+        {
+            public const short Flag = Channel.Flag;
+        }
+
         public static string GetName(short id)
         {
             switch (id)

@@ -66,7 +66,13 @@ namespace melroza
         Reader,
         Technician,
         Installer,
-        Expert
+        Expert,
+        // names the application screens use for the same levels
+        User = Reader,
+        Elementary = Technician,
+        Extended = Installer,
+        Supervisor = Installer,
+        Administrator = Expert
     }
 
     public enum RouteReadingOrder

@@ -1059,4 +1059,65 @@ namespace melroza
 			return sizeChange;
 		}
 	}
+	#region BinFile
+	/// <summary>
+	/// File of BinFileElement items (Int16 element id, typed value). The first Add after opening
+	/// starts the file anew; Values reads all elements from the file as it is on disk.
+	/// </summary>
+	public class BinFile
+	{
+		public static string rsInvalidElementType { get { return "Invalid element type."; } }
+		public static string rsUnsupportedElementType { get { return "Unsupported element type."; } }
+
+		private string _FileName;
+		private BinaryWriter _Writer;
+
+		public BinFile(string aFileName)
+		{
+			_FileName = aFileName;
+		}
+
+		public string FileName
+		{
+			get { return _FileName; }
+		}
+
+		public void Add(BinFileElementID aElementID, object aValue)
+		{
+			if ( _Writer == null )
+				_Writer = new BinaryWriter(new FileStream(_FileName, FileMode.Create, FileAccess.Write));
+			BinFileElement.Store(_Writer, aElementID, aValue);
+		}
+
+		public void Close()
+		{
+			if ( _Writer != null )
+			{
+				_Writer.Close();
+				_Writer = null;
+			}
+		}
+
+		public BinFileElement[] Values
+		{
+			get
+			{
+				ArrayList list = new ArrayList();
+				using ( BinaryReader reader = new BinaryReader(new FileStream(_FileName, FileMode.Open, FileAccess.Read)) )
+				{
+					try
+					{
+						while ( reader.BaseStream.Position < reader.BaseStream.Length )
+							list.Add(BinFileElement.Load(reader));
+					}
+					catch ( EndOfStreamException )
+					{
+						throw new FormatException(rsInvalidElementType);
+					}
+				}
+				return (BinFileElement[])list.ToArray(typeof(BinFileElement));
+			}
+		}
+	}
+	#endregion
 }

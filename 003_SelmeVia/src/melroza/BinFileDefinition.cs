@@ -69,7 +69,24 @@ namespace melroza
 			String2				= (byte)BinFileValueType.TypeID.Char		+ ItemArray + 3,
 			String4				= (byte)BinFileValueType.TypeID.Char		+ ItemArray + 4,
 			StringShort			= (byte)BinFileValueType.TypeID.Char		+ ItemArray + 5,
-			StringMedium		= (byte)BinFileValueType.TypeID.Char		+ ItemArray + 6;
+			StringMedium		= (byte)BinFileValueType.TypeID.Char		+ ItemArray + 6,
+
+			// names used by BinFileElement
+			Int16				= Short,
+			Int32				= Int,
+			UInt32				= UInt,
+			UInt64				= ULong,
+			ArrayOfBool8l		= BoolArrayShort,
+			ArrayOfByte8l		= ByteArrayShort,
+			ArrayOfByte16l		= ByteArrayMedium,
+			ArrayOfUInt32l		= UIntArrayShort,
+			ArrayOfUInt64l		= ULongArrayShort,
+			ArrayOfDouble8l		= DoubleArrayShort,
+			EncodedDateTime		= DateTime,
+			UnicodeString8l		= StringShort,
+			UnicodeString16l	= StringMedium,
+			Set					= SetBegin,
+			EndOfSet			= SetEnd;
 		#endregion
 
 		private const byte ItemSimple	= 0*8,
@@ -177,7 +194,19 @@ namespace melroza
         public const short AlrenoRFDataLogger              = 0x0802;
         public const short AlrenoRFIndex              = 0x0803;
 
+		public const	short StoredValueRawData		= 0x0900;
+		public const	short StoredValue				= 0x0901;
+
 		public const	short Event						= 0x1000;
+
+		// names the readers use for the counter codes of BinFileElementID
+		public const	short MeterType					= DeviceType;
+		public const	short ValueUnit					= Unit;
+		public const	short HeatEnergy				= Energy;
+		public const	short ColdEnergy				= EnergyCooling;
+		public const	short Volume_Raw				= VolumeGas;
+		public const	short TempWarning				= 0x00F0;
+		public const	short ContinuousFlowAlarm		= 0x00F1;
 		#endregion
 
 	    #region Operator

@@ -261,7 +261,7 @@ namespace melroza
             get
             {
                 if (_CurrentiPerl == null &&
-                    (byte)(_CurrentSEMI.MeterType) == (byte)AlrenoRFMeterType.iPERL)
+                    (byte)(_CurrentSEMI.MeterType) == (byte)AlrenoRFMeterType.iPerl)
                 {
                     _CurrentiPerl = (SEMIDataiPerl)_CurrentSEMI.RadioData;
                 }
@@ -804,7 +804,7 @@ namespace melroza
             if (siRTTelegramSEMI != null)
             {
                 CurrentSEMI = siRTTelegramSEMI;
-                if (_CurrentSEMI.MeterType != AlrenoRFMeterType.iPERL &&
+                if (_CurrentSEMI.MeterType != AlrenoRFMeterType.iPerl &&
                     _CurrentSEMI.MeterType != AlrenoRFMeterType.eRegister)
                 {
                     UIUtils.ErrorBox(this, rsUnsupportedMeterType);

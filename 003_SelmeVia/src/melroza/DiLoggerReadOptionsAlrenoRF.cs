@@ -552,7 +552,7 @@ namespace melroza
 			BinFile binFile=new BinFile(aBinName);
 			foreach(BinFileElement element in binFile.Values)
 			{
-				if((Counter)element.ElementID==Counter.BmeSEMI)
+				if((Counter)element.ElementID==BinFileElementID.StoredValueRawData)
 				{
 					return new SIRTTelegramSEMI(0, element.AsBytes);
 				}

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SelmeVia;
-using SelmeVia.Forms;
 
 namespace melroza {
     public class DiRouteReadOptionsMBus : Form {

@@ -25,6 +25,30 @@ namespace melroza
 
     #region Constructors
 
+    public Event(EventKind aKind, EventType aType)
+      : this(aKind, aType, null, null, null)
+    {
+    }
+
+    public Event(EventKind aKind, EventType aType, object aOccurence)
+      : this(aKind, aType, aOccurence, null, null)
+    {
+    }
+
+    public Event(EventKind aKind, EventType aType, object aOccurence, object aDisappearance)
+      : this(aKind, aType, aOccurence, aDisappearance, null)
+    {
+    }
+
+    /// <summary>
+    /// Event with one parameter of type aParamType.
+    /// </summary>
+    public Event(EventKind aKind, EventType aType, object aOccurence,
+      object aDisappearance, object aDescription, short aParamType, object aParamValue)
+      : this(aKind, aType, aOccurence, aDisappearance, aDescription, new object[] { aParamType, aParamValue })
+    {
+    }
+
     public Event(EventKind aKind, EventType aType, object aOccurence,
       object aDisappearance, object aDescription)
     {

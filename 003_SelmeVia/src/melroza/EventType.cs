@@ -25,6 +25,26 @@ namespace melroza {
 		public const short NotEncrypted			= 20;
 		public const short Count				= 21;
 
+		// names the readers use for the types above
+		public const short evnNo				= Comment;
+		public const short InvalidTamperingDetectionDate = Tampering;
+		public const short AlarmTampering		= Tampering;
+		public const short AlarmBrokenPipe		= ExtremeLeak;
+		public const short AlarmLeak			= ResidualLeak;
+		public const short ReadingError_PowerError = PowerLow;
+		public const short ReadingError_ApplicationError = PermanentError;
+		public const short ReadingError_BusyError = TemporaryError;
+		public const short AlarmReverseFlow		= Backflow;
+		public const short AlarmBatteryLow		= LowBattery;
+		public const short InvalidData			= InvalidMeterData;
+		public const short ReadingError_ReceivedDataIsIllegal = InvalidMeterData;
+		public const short AlarmModuleRemoved	= ModuleDismount;
+		public const short MeterNOTAvailOrOOR	= NoSEMIReceived;
+		public const short Undecryptable		= InvalidEncryptionKey;
+		public const short DataNotDecrypted		= InvalidEncryptionKey;
+		public const short AlarmMeterSpecificError = SpecificError;
+		public const short AlarmAirInService	= MediumAbsent;
+
 		public const int Version				= 2;
 
 		private short _Value;

@@ -790,7 +790,7 @@ namespace melroza
 							short aMeterType = 0;
 							if(aType != null) aMeterType = Int16.Parse(aType);
 							string aScAdd = cnf["ScAdd"];
-							if(aMeterType == SelmeVia.MeterType.Radio_IEC_53_ADC || aMeterType == SelmeVia.MeterType.Radio_IEC_53_Duo_ADC) {
+							if(aMeterType == SelmeVia.MeterType.ScoutP4 || aMeterType == SelmeVia.MeterType.ScoutP2) {
 								aScAdd = aScAdd + '/' + cnf["Input"];
 							}
 							fgDetails.Rows.Count += 5;
@@ -1068,7 +1068,7 @@ namespace melroza
 			if(_RouteReadingOrder == RouteReadingOrder.ByReadPointSequence) FoProgress.PointProgressValue+=aProcCount;
 			if(error == RouteReadingError.Com) _ComError++;
 			if(error == RouteReadingError.Protocol) _ProtocolError++;
-			if(error == RouteReadingError.NoError) _NoError+=aReadCount;
+			if(error == RouteReadingError.None) _NoError+=aReadCount;
 			_ErrorMsg = msg;
 		}
 

@@ -13,6 +13,17 @@ namespace melroza
         public const ushort Daily = 1440;
 
         /// <summary>
+        /// No logger period known (DiLoggerReadOptionsAlrenoRF).
+        /// </summary>
+        public const ushort Disabled = None;
+
+        /// <summary>
+        /// Fixed date readout with the day of the month 0: one value a day, as
+        /// ReadingManagerAlrenoRF reads it.
+        /// </summary>
+        public const ushort PerZero = Daily;
+
+        /// <summary>
         /// Instance data of the constructor
         /// </summary>
         private ushort _Value;

@@ -11,7 +11,6 @@ using System.Threading;
 using SelmeVia;
 using SelmeVia.Communication;
 using SelmeVia.Protocols.AlrenoRF;
-using Ini;
 
 namespace melroza
 {
@@ -2404,7 +2403,7 @@ namespace melroza
 
 		private void CheckAntennaSettingChange()
 		{
-			if (_ExtAntennaState == ExtAntennaState.Initial)
+			if (_ExtAntennaState == ExtAntennaState.None)
 			{
 				_ExtAntennaState = (ExtAntennaState)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFAntenaChanged, typeof(int), 1);
 			}
@@ -2739,7 +2738,8 @@ namespace melroza
 			if (configStr != null && configStr != "")
 			{
 				ConfigStr configStr2 = new ConfigStr(configStr);
-				string[] names = configStr2.Names;
+				string[] names = new string[configStr2.Names.Count];
+				((System.Collections.ICollection)configStr2.Names).CopyTo(names, 0);
 				foreach (string text2 in names)
 				{
 					switch (text2)

@@ -1,6 +1,5 @@
 using System;
 using SelmeVia;
-using SelmeVia.Reader;
 
 
 namespace melroza

@@ -5,7 +5,6 @@ using System.Data;
 using Microsoft.Win32;
 
 using SelmeVia;
-using SelmeVia.UIComponents;
 using SelmeVia.Communication;
 
 using SelmeVia.Protocols;
@@ -13,7 +12,6 @@ using SelmeVia.Protocols.Scout;
 using System.Collections.Generic;
 using System.Globalization;
 
-using C1.Win.C1Zip;
 
 
 namespace melroza
@@ -251,7 +249,7 @@ namespace melroza
 			FoProgress.ProgressMax = aTotal;
 		}
 		private void ModuleAnswers(bool aValue)
-		{	FoProgress.MeterTalkState = aValue?MeterTalk.Talking:MeterTalk.NotTalking;
+		{	FoProgress.MeterTalkState = aValue?MeterTalk.Answers:MeterTalk.Mute;
 		}
 
 		protected override Protocol getProtocol()
@@ -413,7 +411,7 @@ namespace melroza
 				{
 					getSelectedOffRoute(_Addrs);
 				}
-				else if (_Mode == ScoutReadoutMode.All)
+				else if (_Mode == ScoutReadoutMode.AllMeters)
 				{
 					getAllOffRoute();
 				}

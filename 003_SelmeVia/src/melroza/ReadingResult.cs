@@ -12,13 +12,9 @@ using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
 using SelmeVia;
 using SelmeVia.Communication;
-using SelmeVia.Protocols.EnergoMonitor.EnergoMonitorFw;
 using MailBee;
 using MailBee.Pop3Mail;
 using System.IO;
-using SelmeVia.Protocols.Iec1107.Iec1107Fw;
-using SelmeVia.Protocols.Mbus;
-using SelmeVia.Protocols.Scout.ScoutCommands;
 
 namespace melroza
 {

@@ -58,7 +58,7 @@ namespace melroza
     protected override bool encodeReadout(BinFile bin)
     {
       if (_MeterItem == null || _MeterItem.Data.Length == 0) { return false; }
-      bin.Add(dtResultAlreno, _MeterItem.Data);
+      bin.Add(BinFileElementID.AlrenoRawData, _MeterItem.Data);
       return true;
     }
 
@@ -66,7 +66,7 @@ namespace melroza
     {
       foreach (BinFileElement aElement in bin.Values)
       {
-        if (aElement.ElementID == dtResultAlreno)
+        if (aElement.ElementID == BinFileElementID.AlrenoRawData)
         {
           byte[] aBuf = aElement.AsBytes;
           FillResult(AlrenoMessageItem.Create(aBuf, 0, aBuf.Length));
@@ -104,14 +104,14 @@ namespace melroza
           AlrenoFieldIdentification aField;
           AlrenoFieldReading aReading;
 
-          aField = (AlrenoFieldIdentification) ((AlrenoECRVariable)_MeterItem).Fields[AlrenoFieldDataKind.Identification];
+          aField = (AlrenoFieldIdentification) ((AlrenoECRVariable)_MeterItem).Fields[AlrenoFieldKind.Identification];
           if (aField != null)
           {
             aInfo = rsMeterType + ": " + aField.MeterType.AsChar + " - " + aField.MeterType.ToString() + "\r\n" +
                 rsMeterID + ": " + aField.MeterID + "\r\n";
           }
 
-          aReading = (AlrenoFieldReading) ((AlrenoECRVariable)_MeterItem).Fields[AlrenoFieldDataKind.Primary];
+          aReading = (AlrenoFieldReading) ((AlrenoECRVariable)_MeterItem).Fields[AlrenoFieldKind.Reading];
           if (aReading != null)
           {
             aInfo += rsValue + ": " + aReading.Value.ToString();
@@ -136,7 +136,7 @@ namespace melroza
         }
         else if (_MeterItem.Kind == AlrenoMessageItemKind.Variable)
         {
-          AlrenoFieldIdentification aField = (AlrenoFieldIdentification) ((AlrenoECRVariable)_MeterItem).Fields[AlrenoFieldDataKind.Identification];
+          AlrenoFieldIdentification aField = (AlrenoFieldIdentification) ((AlrenoECRVariable)_MeterItem).Fields[AlrenoFieldKind.Identification];
           if (aField != null)
           {
             aInfo = aField.MeterID;
@@ -186,12 +186,12 @@ namespace melroza
       if (aAlrenoUnit.Per != 0xFF) { throw new Exception(rsUnsupportedMeterType); }
       switch(aAlrenoUnit.Quantity)
       {
-        case AlrenoUnitQuantity.MetricCubicMetre: return "m3";
-        case AlrenoUnitQuantity.ImperialCubicFoot: return "ft3";
-        case AlrenoUnitQuantity.ImperialCubicInch: return "in3";
-        case AlrenoUnitQuantity.ImperialCubicYard: return "yd3";
-        case AlrenoUnitQuantity.ImperialGallonUS: return "gal";
-        case AlrenoUnitQuantity.MetricLitre: return "l";
+        case AlrenoUnit.CubicMeter: return "m3";
+        case AlrenoUnit.CubicFeet: return "ft3";
+        case AlrenoUnit.CubicInch: return "in3";
+        case AlrenoUnit.CubicYard: return "yd3";
+        case AlrenoUnit.USGallon: return "gal";
+        case AlrenoUnit.Liter: return "l";
       }
       throw new Exception(rsUnsupportedMeterType);
     }

@@ -64,7 +64,7 @@ namespace melroza
             {
                 if (_ConfigStr == null && _Address != 0)
                 {
-                    _ConfigStr = ReadingManager.GetConfigByAddress(_Address.ToString());
+                    _ConfigStr = melroza.ReadingManager.GetConfigByAddress(ReadingManager, _Address.ToString(), null);
                 }
                 return _ConfigStr;
             }
@@ -244,7 +244,7 @@ namespace melroza
             get
             {
                 int dayOfTheMonth = -1;
-                if (SEMI != null && _SEMI.MeterType == MeterCode.iPerl)
+                if (SEMI != null && _SEMI.MeterType == AlrenoRFMeterType.iPerl)
                 {
                     dayOfTheMonth = ((SEMIDataiPerl)_SEMI.RadioData).DayOfTheMonth;
                 }

@@ -45,6 +45,8 @@ namespace melroza
 
         public string Address { set { _Address = value; } }
 
+        public bool WakeUp { set { _WakeUp = value; } }
+
         /// <summary>
         /// Built from Type on first access and cached, so it reflects Type at that moment.
         /// </summary>
@@ -86,13 +88,13 @@ namespace melroza
             foreach (BinFileElement element in bin.Values)
             {
                 // Unknown element IDs are skipped.
-                switch ((int)element.ElementID)
+                switch ((short)element.ElementID)
                 {
-                    case (int)Column.D_T_AAA_Detail: 
+                    case BinFileElementID.FlagIdent: 
                         _RawIdent = element.AsBytes;
                         break;
 
-                    case (int)Column.GenericDetail:
+                    case BinFileElementID.FlagRawData:
                         _RawData = element.AsBytes;
                         break;
 
@@ -107,8 +109,8 @@ namespace melroza
         /// </summary>
         protected override bool encodeReadout(BinFile bin)
         {
-            bin.Add((BinFileElementID)(short)Column.D_T_AAA_Detail, _RawIdent);
-            bin.Add((BinFileElementID)(short)Column.GenericDetail, _RawData);
+            bin.Add(BinFileElementID.FlagIdent, _RawIdent);
+            bin.Add(BinFileElementID.FlagRawData, _RawData);
 
             return true;
         }
@@ -126,7 +128,7 @@ namespace melroza
 
         public override string GetOneLineReadoutInfo()
         {
-            return "Implementovat ReadingResultFlag.GetOneLineReadoutInfo";
+            return _Address + " - " + SelmeVia.MeterType.GetName(Type);
         }
 
         #endregion

@@ -553,7 +553,7 @@ namespace melroza
         /// <remarks>This method throws no exceptions.</remarks>
         public void EncodeReadout(BinFile bin)
         {
-            bin.Add(BinFileElementID.Address, Address);
+            bin.Add(BinFileElementID.MBusAddress, Address);
             bin.Add(BinFileElementID.MBusRawData, (byte[])rawData);
         }
 
@@ -569,7 +569,7 @@ namespace melroza
             {
                 switch ((BinFileElementID)elm.ElementID)
                 {
-                    case BinFileElementID.Address:
+                    case BinFileElementID.MBusAddress:
                         Address = elm.AsByte;
                         break;
                     case BinFileElementID.MBusRawData:
@@ -743,11 +743,11 @@ namespace melroza
         public override void FillReadout(object[] rdt_values)
         {
             if (dataHeader.HeaderType == DataHeaderType.VarFull)
-                rdt_values[(int)Field.Manufacturer] = dataHeader.SecondaryAddress.ManufacturerStr;
+                rdt_values[(int)Column.Manufacturer] = dataHeader.SecondaryAddress.ManufacturerStr;
             else
-                rdt_values[(int)Field.Manufacturer] = DataManager.ManufacturerUnknown;
+                rdt_values[(int)Column.Manufacturer] = DataManager.ManufacturerUnknown;
 
-            rdt_values[(int)Field.Type] = maincounter;
+            rdt_values[(int)Column.CounterType] = maincounter;
 
             if (ValueIsNull == false)
             {
@@ -755,20 +755,20 @@ namespace melroza
                 string newUnit = DataManager.UnitSet.GetUnitByCounterID(maincounter);
                 if (SelmeVia.Unit.Transform(_Value, _ValueUnit, newUnit, out newValue))
                 {
-                    rdt_values[(int)Field.Value] = newValue;
-                    rdt_values[(int)Field.Unit] = newUnit;
+                    rdt_values[(int)Column.Value] = newValue;
+                    rdt_values[(int)Column.ValueUnit] = newUnit;
                 }
                 else
                 {
-                    rdt_values[(int)Field.Value] = _Value;
-                    rdt_values[(int)Field.Unit] = _ValueUnit;
+                    rdt_values[(int)Column.Value] = _Value;
+                    rdt_values[(int)Column.ValueUnit] = _ValueUnit;
                 }
             }
 
-            rdt_values[(int)Field.ID] = _MeterID;
-            rdt_values[(int)Field.FabNo] = _FabNo;
-            rdt_values[(int)Field.ReadingTime] = DateTime.Now;
-            rdt_values[(int)Field.Config] = ReadingResultMBus.GetConfigStr(Address, Baud, Type);
+            rdt_values[(int)Column.MeterID] = _MeterID;
+            rdt_values[(int)Column.FabricNo] = _FabNo;
+            rdt_values[(int)Column.StartDate] = DateTime.Now;
+            rdt_values[(int)Column.ConfigStr] = ReadingResultMBus.GetConfigStr(Address, Baud, Type);
         }
 
         /// <include file='Specification.xml' path='Alreno_Specification/ReadingResultMBus/GetMainCounterValue()'/>

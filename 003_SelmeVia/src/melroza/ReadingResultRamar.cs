@@ -68,13 +68,13 @@ namespace melroza
 		#endregion
 
 
-		protected override void decodeReadout(SelmeVia.BinFile bin)
+		protected override void decodeReadout(BinFile bin)
 		{
-			foreach (SelmeVia.BinFileElement b in bin.Values)
+			foreach (BinFileElement b in bin.Values)
 			{
 				switch ((SelmeVia.Counter)b.ElementID)
 				{
-					case SelmeVia.Counter.RamarRawData:
+					case BinFileElementID.RamarRawData:
 					{
 						_RawData = b.AsString;
 						if (_RawData!=null)
@@ -85,11 +85,11 @@ namespace melroza
 			}
 		}
 
-		protected override bool encodeReadout(SelmeVia.BinFile bin)
+		protected override bool encodeReadout(BinFile bin)
 		{
 			if (_RawData==null)
 				return false;
-			bin.Add((SelmeVia.BinFileElementID)SelmeVia.Counter.RamarRawData, _RawData);
+			bin.Add((BinFileElementID)BinFileElementID.RamarRawData, _RawData);
 			return true;
 		}
 		

@@ -621,6 +621,11 @@ namespace melroza
 		protected static string rsInvalidPulseWeight => EventTypeResources.rsInvalidPulseWeight;
 		#endregion
 
+		public EventScout()
+			: this(EventKind.Info, EventType.Comment)
+		{
+		}
+
 		public EventScout(byte aKind, short aType)
 			: base((EventKind)aKind, (EventType)aType, DateTime.Now, null, null)
 		{
@@ -667,7 +672,7 @@ namespace melroza
 	public class EventScoutTampering : EventScout
 	{
 		public EventScoutTampering(ScoutModuleInputID aInput, DateTime aDetectionDate)
-			: base(aInput, (byte)EventKind.Alarm, (short)MeterEventType.TAMPERING, CheckDate(aDetectionDate))
+			: base(aInput, (byte)EventKind.Alarm, EventType.Tampering, CheckDate(aDetectionDate))
 		{
 			if (aDetectionDate == DateTime.MaxValue)
 			{
@@ -680,7 +685,7 @@ namespace melroza
 	public class EventScoutReadFault : EventScout
 	{
 		public EventScoutReadFault(ScoutModuleInputID aInput, DateTime aDetectionDate)
-			: base(aInput, (byte)EventKind.Alarm, (short)MeterEventType.FRAUD, CheckDate(aDetectionDate), null, rsReadFault, null)
+			: base(aInput, (byte)EventKind.Alarm, EventType.ModuleToMeterCommError, CheckDate(aDetectionDate), null, rsReadFault, null)
 		{
 		}
 	}
@@ -695,7 +700,7 @@ namespace melroza
 			short kind = 0;
 			if (aDate != DateTime.MinValue)
 			{
-				if (aType == (short)MeterEventType.EXTREMECONSUMPTION)
+				if (aType == EventType.ExtremeLeak)
 				{
 					if (aOccurence)
 					{
@@ -741,7 +746,7 @@ namespace melroza
 	public class EventScoutInvalidPulseWeight : EventScout
 	{
 		public EventScoutInvalidPulseWeight() :
-			base((byte)EventKind.Error, (short)MeterEventType.INVALID_PULSE_WEIGHT, DateTime.Now, null, rsInvalidPulseWeight, null)
+			base((byte)EventKind.Error, EventType.InvalidPulseWeight, DateTime.Now, null, rsInvalidPulseWeight, null)
 		{ }
 	}
 }

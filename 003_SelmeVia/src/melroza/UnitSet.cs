@@ -517,6 +517,13 @@ namespace melroza
         public const byte Warning = 1;
         public const byte Alarm = 2;
         public const byte Error = 3;
+
+        // names the readers use for the kinds above
+        public const byte ekInfo = Info;
+        public const byte beSetupComment = Info;
+        public const byte Alert = Warning;
+        public const byte Reading = Alarm;
+        public const byte SIRTEvent = Error;
         #endregion consts
 
         #region public
@@ -525,7 +532,7 @@ namespace melroza
             switch (id)
             {
                 case Info:
-                    return EventKindResources.rsUnknown;
+                    return EventKindResources.rsInfo;
                 case Warning:
                     return EventKindResources.rsWarning;
                 case Alarm:

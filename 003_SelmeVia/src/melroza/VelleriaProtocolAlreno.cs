@@ -34,10 +34,10 @@ namespace melroza
         }
         else if (aMessageItem.Kind == AlrenoMessageItemKind.Variable)
         {
-          aFieldIdent = (AlrenoFieldIdentification) ((AlrenoECRVariable)aMessageItem).Fields[AlrenoFieldDataKind.Identification];
+          aFieldIdent = (AlrenoFieldIdentification) ((AlrenoECRVariable)aMessageItem).Fields[AlrenoFieldKind.Identification];
           if (aFieldIdent != null && aFieldIdent.Available) { aNumValidMessages++; continue; }
-          AlrenoFieldReading aFieldReading = (AlrenoFieldReading) ((AlrenoECRVariable)aMessageItem).Fields[AlrenoFieldDataKind.Primary];
-          if (aFieldIdent != null && aFieldIdent.Available) { aNumValidMessages++; }
+          AlrenoFieldReading aFieldReading = (AlrenoFieldReading) ((AlrenoECRVariable)aMessageItem).Fields[AlrenoFieldKind.Reading];
+          if (aFieldReading != null && aFieldReading.Available) { aNumValidMessages++; }
         }
       }
       if (aNumValidMessages == 0) { return false; }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
+using SelmeVia;
 using SelmeVia.Communication;
 using SelmeVia.Protocols.AlrenoRF;
 
@@ -302,48 +303,48 @@ namespace melroza
       {
         switch (lCommand.CommandID)
         {
-          case AlrenoRFCommand.SetLATCount:
+          case AlrenoRFRemoteCommandID.ChangeLATCount:
             if (((AlrenoRFRemoteCommandChangeLATCount)lCommand).Value != lSemiData.LATFrequency)
               return false;
             break;
-          case AlrenoRFCommand.SetWirelessMBusMode:
+          case AlrenoRFRemoteCommandID.WirelessMBusMode:
             if ((byte)((AlrenoRFRemoteCommandWirelessMBusMode)lCommand).Value != (byte)lSemiData.MBusStatus)
               return false;
             break;
-          case AlrenoRFCommand.DeactivateAlarms:
+          case AlrenoRFRemoteCommandID.DeactivateAlarms:
             if ((byte)((AlrenoRFRemoteCommandDeactivateAlarms)lCommand).Mask != (byte)lSemiData.AlarmActiveInformation)
               return false;
             break;
-          case AlrenoRFCommand.SetUnits:
+          case AlrenoRFRemoteCommandID.ChangeUnits:
             if ((byte)((AlrenoRFRemoteCommandChangeUnits)lCommand).Value != (byte)lSemiData.Units)
               return false;
             break;
-          case AlrenoRFCommand.SetLeakageDetection:
+          case AlrenoRFRemoteCommandID.SetLeakageDetection:
             if ((byte)((AlrenoRFRemoteCommandSetLeakageDetection)lCommand).Parameter != (byte)lSemiData.LeakageDetectionParams)
               return false;
             break;
-          case AlrenoRFCommand.SetBrokenPipeDetection:
+          case AlrenoRFRemoteCommandID.SetBrokenPipeDetection:
             if ((byte)((AlrenoRFRemoteCommandSetBrokenPipeDetection)lCommand).Parameter != (byte)lSemiData.BrokenPipeDetectionParams)
               return false;
             break;
-          case AlrenoRFCommand.SetHistoricalErrorLimit:
+          case AlrenoRFRemoteCommandID.SetHistoricalErrorLimit:
             if (((AlrenoRFRemoteCommandSetHistoricalErrorLimit)lCommand).Value != lSemiData.HistoricalErrorLimit)
               return false;
             break;
-          case AlrenoRFCommand.ChangeTransmissionInterval:
+          case AlrenoRFRemoteCommandID.ChangeTransmissionInterval:
             if (((AlrenoRFRemoteCommandChangeTransmissionInterval)lCommand).Value != lSemiData.TransmissionInterval)
               return false;
             break;
-          case AlrenoRFCommand.SetOpenMeteringInterval:
+          case AlrenoRFRemoteCommandID.SetOpenMeteringInterval:
             if (((AlrenoRFRemoteCommandSetOpenMeteringInterval)lCommand).Value != lSemiData.MBusTransmissionInterval)
               return false;
             break;
-          case AlrenoRFCommand.SetDateAndTime:
+          case AlrenoRFRemoteCommandID.SetDateAndTime:
             TimeSpan lTimeSpan = lSemiData.ActualDateAndTime - ((AlrenoRFRemoteCommandSetDateAndTime)lCommand).Value;
             if (lTimeSpan.TotalMinutes < 0 || lTimeSpan.TotalMinutes > 1)
               return false;
             break;
-          case AlrenoRFCommand.ChangeFixedDateReading:
+          case AlrenoRFRemoteCommandID.ChangeFixedDateReading:
             if (aSemi.MeterType == AlrenoRFMeterType.MeterGuard)
             {
               if (((AlrenoRFRemoteCommandChangeFixedDateReading)lCommand).DayOfTheMonth != ((SEMIDataiPerl)lSemiData).DayOfTheMonth)
@@ -352,11 +353,11 @@ namespace melroza
                 return false;
             }
             break;
-          case AlrenoRFCommand.ChangeDataloggerSettings:
+          case AlrenoRFRemoteCommandID.ChangeDataloggerSettings:
             if ((ushort)((AlrenoRFRemoteCommandChangeDataloggerSettings)lCommand).Mask != (ushort)lSemiData.LogContent)
               return false;
             break;
-          case AlrenoRFCommand.ChangeCustomerSpecificText:
+          case AlrenoRFRemoteCommandID.ChangeCustomerSpecificText:
             if (((AlrenoRFRemoteCommandChangeCustomerSpecificText)lCommand).Value != lSemiData.CustomerSpecificText)
               return false;
             break;
@@ -500,7 +501,7 @@ namespace melroza
 
         ReadingResultAlrenoRF lResult = new ReadingResultAlrenoRF();
         if (aTelegram is SIRTTelegramBUP)
-          lResult._UndecryptedIndex = (ulong)((SIRTTelegramBUP) aTelegram).Index;
+          lResult._UndecryptedIndex = ((SIRTTelegramBUP) aTelegram).Index;
 
         byte[] lKey = ReadingManager.GetEncryptionKey(aTelegram);
         if (lKey == null)
@@ -735,7 +736,7 @@ namespace melroza
               lBatteryLow = null;
           }
 
-          lEvents.Add(new Event(EventKind.Reading, EventType.AlarmBatteryLow, lBatteryLow, null, lDescription, (short) AmountUnit.Hour, ((TimeSpan)lSemi.BatteryRemaining).TotalHours));
+          lEvents.Add(new Event(EventKind.Reading, EventType.AlarmBatteryLow, lBatteryLow, null, lDescription, EventParamType.BatteryRemaining, ((TimeSpan)lSemi.BatteryRemaining).TotalHours));
         }
       }
 

@@ -2,9 +2,6 @@ namespace melroza
 {
     using System;
     using SelmeVia;
-    using SelmeVia.Types;
-    using SelmeVia.Utilities;
-    using SelmeVia.Data;
     using SelmeVia.Protocols;
     using SelmeVia.Protocols.Flag;
 
@@ -144,7 +141,7 @@ namespace melroza
                     case 163:
                     // Actaris Apollo eMeter
                     case 164:
-                        vIsMeterRead = SendCommandSiemens("L1", OperBaudRate.Bd2400);
+                        vIsMeterRead = SendCommandSiemens("L1", OperBaudRate.bd2400);
 
                         break;
                     default:
@@ -169,7 +166,7 @@ namespace melroza
                     // zkusi to na 300
                     if (vTriesOfReadMeter == 1)
                     {
-                        vOperBaudRate = OperBaudRate.Bd300;
+                        vOperBaudRate = OperBaudRate.bd300;
                     }
                 }
             }

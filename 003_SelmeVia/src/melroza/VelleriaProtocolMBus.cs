@@ -624,7 +624,7 @@ namespace melroza
                 if (version == 0x06 && medium == 0x0d)
                     return 48;
             }
-            if (dataHeader.HeaderType == MBusHeaderType.Short)
+            if (dataHeader.HeaderType == DataHeaderType.VarReduced)
                 if (counterList.Count == 14 || counterList.Count == 28)
                     return 211;
             return 0;

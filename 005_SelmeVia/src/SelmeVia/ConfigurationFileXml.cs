@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Globalization;
-using SelmeVia.TListClasses;
 
 namespace SelmeVia
 {

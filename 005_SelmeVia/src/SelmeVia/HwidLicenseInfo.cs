@@ -223,7 +223,7 @@ namespace SelmeVia
 					key[ 6] = byte.Parse(HardwareID.Substring( 7, 2), System.Globalization.NumberStyles.HexNumber);
 					key[ 8] = byte.Parse(HardwareID.Substring(10, 2), System.Globalization.NumberStyles.HexNumber);
 					key[10] = byte.Parse(HardwareID.Substring(12, 2), System.Globalization.NumberStyles.HexNumber);
-					key[12] = byte.Parse(HardwareID.Substring(14, 2), System.Globalization.NumberStyles.HexNumber);
+					key[12] = byte.Parse(HardwareID.Substring(15, 2), System.Globalization.NumberStyles.HexNumber);
 					key[14] = byte.Parse(HardwareID.Substring(17, 2), System.Globalization.NumberStyles.HexNumber);
 				}
 				else
@@ -234,7 +234,7 @@ namespace SelmeVia
 					key[ 3] = byte.Parse(HardwareID.Substring( 6, 2), System.Globalization.NumberStyles.HexNumber);
 					key[ 4] = byte.Parse(HardwareID.Substring( 9, 2), System.Globalization.NumberStyles.HexNumber);
 					key[ 5] = byte.Parse(HardwareID.Substring(11, 2), System.Globalization.NumberStyles.HexNumber);
-					key[ 6] = byte.Parse(HardwareID.Substring(13, 2), System.Globalization.NumberStyles.HexNumber);
+					key[ 6] = byte.Parse(HardwareID.Substring(14, 2), System.Globalization.NumberStyles.HexNumber);
 					key[ 7] = byte.Parse(HardwareID.Substring(16, 2), System.Globalization.NumberStyles.HexNumber);
 					key[ 8] = byte.Parse(HardwareID.Substring(19, 2), System.Globalization.NumberStyles.HexNumber);
 					key[ 9] = byte.Parse(HardwareID.Substring(21, 2), System.Globalization.NumberStyles.HexNumber);
@@ -429,6 +429,7 @@ namespace SelmeVia
 			return LicenseKey;
 		}
 		
+#if LICENCE_KEYMAKING // makes licence keys: out of the build (the program only checks licences)
 		public void Save(string aFileName)
 		{
 			_Value[offsetMark0] = (byte)'A';
@@ -525,6 +526,8 @@ namespace SelmeVia
 			SW.Close();
 		}
 
+#endif
+
 		private void EncodeDate (DateTime aDate, byte[] aArray, int aOffset)
 		{
 			aArray[aOffset    ] = (byte)((aDate.Day & 31) | ((aDate.Month & 7) << 5));
@@ -543,6 +546,7 @@ namespace SelmeVia
 			return new DateTime(Year, Month, Day);
 		}
 
+#if LICENCE_KEYMAKING // makes trial keys: out of the build
 		public string EncodeTrialStartDate (DateTime aDate)
 		{
 			AES aes = new AES(AESkey, KeyFromHardwareID);
@@ -554,6 +558,8 @@ namespace SelmeVia
 			return PrefixTrial + sDate.Substring(0,2) + '-' + sDate.Substring(2,4) + '-' + sDate.Substring(6,4) + '-' + sDate.Substring(10,4)
 				+ '-' + sDate.Substring(14,4) + '-' + sDate.Substring(18,4) + '-' + sDate.Substring(22,4);
 		}
+
+#endif
 
 		public DateTime DecodeTrialStartDate (string aKey)
 		{

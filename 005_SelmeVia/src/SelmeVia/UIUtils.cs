@@ -29,6 +29,11 @@ namespace SelmeVia
       get { return UIUtils.rm.GetString("rsQuestion"); }
     }
 
+    private static string rsPleaseWait
+    {
+      get { return UIUtils.rm.GetString("rsPleaseWait"); }
+    }
+
     static Form _CurrentForm = null;
     static Form _WaitForm = null;
 
@@ -175,31 +180,122 @@ namespace SelmeVia
 
     #region Please wait dialog
 
+    /// <summary>
+    /// Show a message telling the user to wait.
+    /// </summary>
+    /// <param name="aParent">must not be null</param>
+    /// <param name="aMessage"></param>
+    /// <param name="aWithProgress">if true a progressbar is added to the form</param>
     public static void PleaseWaitShow(Form aParent, string aMessage, bool aWithProgress)
     {
-      if (aParent != null)
-        CurrentForm = aParent;
-      _WaitForm = CurrentForm;
-      _WaitForm.Cursor = System.Windows.Forms.Cursors.WaitCursor;
+      Label label;
+      ProgressBar progress;
+      if (_WaitForm == null)
+      {
+        _WaitForm = new Form();
+        _WaitForm.AutoScaleMode = AutoScaleMode.Dpi;
+        _WaitForm.Width = 208;
+        _WaitForm.Height = 60;
+        _WaitForm.FormBorderStyle = FormBorderStyle.None;
+        _WaitForm.ControlBox = false;
+        _WaitForm.TopMost = true;
+        _WaitForm.Tag = aParent;
+        _WaitForm.Paint += new PaintEventHandler(PleaseWait_Paint);
+        _WaitForm.Load += new EventHandler(PleaseWait_Load);
+        _WaitForm.Resize += new EventHandler(PleaseWait_Resize);
+        //
+        label = new Label();
+        label.Parent = _WaitForm;
+        label.Bounds = new Rectangle(8, 28, 192, 18);
+        label.TextAlign = ContentAlignment.TopCenter;
+        //
+        progress = new ProgressBar();
+        progress.Parent = _WaitForm;
+        progress.Left = 0;
+        progress.Width = _WaitForm.Width;
+        progress.Top = 52;
+        progress.Height = 8;
+      }
+      label = (Label)_WaitForm.Controls[0];
+      progress = (ProgressBar)_WaitForm.Controls[1];
+      if (aWithProgress)
+      {
+        label.Tag = 30;
+        progress.Value = 0;
+        progress.Visible = true;
+      }
+      else
+      {
+        label.Tag = 32;
+        progress.Visible = false;
+      }
+      label.Text = aMessage;
+      _WaitForm.Show();
+      Application.DoEvents();
+    }
+
+    static void PleaseWait_Load(object sender, EventArgs e)
+    {
+      _WaitForm.Width = (int)(208 * _WaitForm.CurrentAutoScaleDimensions.Width / 96);
+      _WaitForm.Height = (int)(60 * _WaitForm.CurrentAutoScaleDimensions.Height / 96);
+      CenterParent(_WaitForm, (Form)_WaitForm.Tag);
+    }
+
+    static void PleaseWait_Resize(object sender, EventArgs e)
+    {
+      _WaitForm.Controls[0].Top = (int)((int)_WaitForm.Controls[0].Tag * _WaitForm.CurrentAutoScaleDimensions.Height / 96);
+      _WaitForm.Controls[0].Width = (int)(192 * _WaitForm.CurrentAutoScaleDimensions.Width / 96);
+      _WaitForm.Controls[0].Left = (_WaitForm.ClientSize.Width - _WaitForm.Controls[0].Width) / 2;
+      _WaitForm.Controls[0].Height = (int)(18 * _WaitForm.CurrentAutoScaleDimensions.Height / 96);
+      _WaitForm.Controls[1].Top = (int)(52 * _WaitForm.CurrentAutoScaleDimensions.Height / 96);
+      _WaitForm.Controls[1].Height = (int)(8 * _WaitForm.CurrentAutoScaleDimensions.Height / 96);
+      _WaitForm.Controls[1].Width = _WaitForm.ClientSize.Width;
+    }
+
+    static void PleaseWait_Paint(object sender, PaintEventArgs e)
+    {
+      Rectangle rect = _WaitForm.ClientRectangle;
+      rect.Height = (int)(24 * _WaitForm.CurrentAutoScaleDimensions.Height / 96);
+      e.Graphics.FillRectangle(new SolidBrush(SystemColors.ActiveCaption), rect);
+      int w = (int)(_WaitForm.CurrentAutoScaleDimensions.Width / 96);
+      Pen pen = new Pen(SystemColors.WindowFrame, w);
+      e.Graphics.DrawLine(pen, 0, rect.Height, rect.Right, rect.Height);
+      rect.X = w - 1; rect.Y = w - 1; rect.Width = _WaitForm.Width - 1; rect.Height = _WaitForm.Height - 1;
+      e.Graphics.DrawLine(pen, rect.Left, rect.Height, rect.Left, rect.Top);
+      e.Graphics.DrawLine(pen, rect.Left, rect.Top, rect.Width, rect.Top);
+      e.Graphics.DrawLine(pen, rect.Width, rect.Top, rect.Width, rect.Height);
     }
 
     public static void PleaseWaitShow(Form aParent, bool aWithProgress)
     {
-      PleaseWaitShow(aParent, null, aWithProgress);
+      PleaseWaitShow(aParent, rsPleaseWait, aWithProgress);
     }
 
     public static void PleaseWaitShow(Form aParent)
     {
-      PleaseWaitShow(aParent, null, false);
+      PleaseWaitShow(aParent, rsPleaseWait, false);
     }
 
+    /// <summary>
+    /// Update the progress bar (if visible)
+    /// </summary>
+    /// <param name="aValue">current progress value, if bigger then Max, Max is set to same</param>
+    /// <param name="aMax">maximum progress value</param>
     public static void PleaseWaitProgress(int aValue, int aMax)
     {
+      if ((_WaitForm == null) || (_WaitForm.Controls.Count < 2)) return;
+      if (aValue > aMax) aMax = aValue;
+      ProgressBar progress = (ProgressBar)_WaitForm.Controls[1];
+      progress.Maximum = aMax;
+      progress.Value = aValue;
     }
 
+    /// <summary>
+    /// Hide the "Please wait" window.
+    /// </summary>
     public static void PleaseWaitHide()
     {
-        _WaitForm.Cursor = System.Windows.Forms.Cursors.Default;
+      if (_WaitForm != null) _WaitForm.Hide();
     }
 
     #endregion

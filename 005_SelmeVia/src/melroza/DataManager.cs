@@ -18,7 +18,6 @@ using SelmeVia;
 using SelmeVia.Protocols;
 using SelmeVia.Protocols.Scout;
 using SelmeVia.Communication;
-using Odd.Serialization;
 
 namespace melroza
 {
@@ -1882,7 +1881,7 @@ namespace melroza
 				events.Load(aFile);
 				foreach (Event anEvent in events)
 				{
-					if ((byte)anEvent.Kind == (short)MeterEventKind.evnInfo && (short)anEvent.Type == (short)MeterEventType.infComment)
+					if ((byte)anEvent.Kind == (short)EventKind.Info && (short)anEvent.Type == (short)EventType.Comment)
 						return anEvent.Description;
 				}
 			}
@@ -1915,7 +1914,7 @@ namespace melroza
 				{
 					// Only the first comment event is removed; because every call removes one
 					// before adding one, a file written only here keeps at most one comment.
-					if ((short)anEvent.Type == (short)MeterEventType.infComment)
+					if ((short)anEvent.Type == (short)EventType.Comment)
 					{
 						events.Remove(anEvent);
 						change = true;
@@ -1925,7 +1924,7 @@ namespace melroza
 			}
 			if (comment != null && comment != "")
 			{
-				events.Add(new Event((EventKind)MeterEventKind.evnInfo, (EventType)MeterEventType.infComment, DateTime.Now, null, comment));
+				events.Add(new Event((EventKind)EventKind.Info, (EventType)EventType.Comment, DateTime.Now, null, comment));
 				change = true;
 			}
 			if (change)

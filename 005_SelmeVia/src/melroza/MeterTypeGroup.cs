@@ -34,6 +34,11 @@ namespace melroza
 		/// </summary>
 		public const int Count					= 5;
 
+		// names ReadingManagerMBus uses: the first and the last group of the table, and no meter
+		public const int NotAMeter				= Others;
+		public const int EnergySaphirLight		= FirmWare1;
+		public const int WaterBasedOnOMS		= HRIMei_ResidiaM_2010;
+
 		/// <summary>
 		///  @enumstr MeterTypeGroup.coOthers
 		/// </summary>

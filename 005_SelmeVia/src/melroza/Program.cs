@@ -58,6 +58,8 @@ namespace melroza
 
       Application.EnableVisualStyles();
       Application.SetCompatibleTextRenderingDefault(false);
+      // the channels that read through a licensed line check it (ReadingManager.CheckChannelLicense)
+      LicenseInfo.Load();
       Form form = new FoMain();
       bool hideRoutes = (bool)DataManager.Instance.RdtConfig.GetValue(null, "noOffRoute", typeof(bool), false);
       DataManager.Instance._Mute = (bool)DataManager.Instance.RdtConfig.GetValue(null, DataManager.rdtMute, typeof(bool), false);

@@ -100,8 +100,8 @@ namespace melroza
 			base.loadChannelOffRouteConfig();
 
             route = (string)rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtRouteName, typeof(string), rsDefaultRoute);
-            CalleRexoutMode mode = (CalleRexoutMode)rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMode, typeof(int), (int)CalleRexoutMode.ReadAllMeters);
-			if (mode == CalleRexoutMode.ReadOneMeter)
+            CalleRexoutMode mode = (CalleRexoutMode)rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMode, typeof(int), (int)CalleRexoutMode.AllMeters);
+			if (mode == CalleRexoutMode.OneMeter)
 			{
                 _CurrentMeterID = (string)rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMeterID, typeof(string), (string)null);
 			}
@@ -182,7 +182,7 @@ namespace melroza
 					}
 					else if (item.Kind == AlrenoMessageItemKind.Variable)
 					{
-						AlrenoFieldReading f = (AlrenoFieldReading)((AlrenoECRVariable)item).Fields[(byte)AlrenoProtocol.FixedField.RegisterReading];
+						AlrenoFieldReading f = (AlrenoFieldReading)((AlrenoECRVariable)item).Fields[(byte)AlrenoFieldKind.Reading];
 						if (f != null && f.Available)
 							countMeters++;
 					}

@@ -1,8 +1,7 @@
 using System;
-using melroza;
 using System.Globalization;
 
-namespace melroza
+namespace SelmeVia
 {
     public class Utils
     {

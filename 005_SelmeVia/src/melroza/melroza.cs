@@ -1,5 +1,4 @@
 using System;
-using Master4.Meters;
 using System.Management;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
@@ -330,7 +329,7 @@ namespace melroza
     #region Public functions
     public override string GetCurrentPCHardwareID()
     {
-      return HardwareID.Get(ApplicationID, UseHDD, UseNIC, UseCPU, UseBIOS);
+      return SelmeVia.HardwareID.Get(ApplicationID, UseHDD, UseNIC, UseCPU, UseBIOS);
     }
     #endregion Public functions
   }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using C1.Win.C1ChartBase;
 using C1.Util.Styles.Borders;
+using BorderStyleEnum = C1.Util.Styles.Borders.BorderStyleEnum;
 
 namespace C1.Util.Styles
 {

@@ -6,6 +6,8 @@ using System.ComponentModel;
 
 using C1.Win.C1ChartBase;
 using C1.Win.C1Chart;
+using DesignerSerializationVisibility = C1.Win.C1ChartBase.DesignerSerializationVisibility;
+using DesignerSerializationVisibilityAttribute = C1.Win.C1ChartBase.DesignerSerializationVisibilityAttribute;
 
 namespace C1.Win.C1Chart {
     #region Chart2DPropBag class

@@ -345,7 +345,7 @@ namespace C1.Win.C1Chart
 		{
 			m_pointConnect[0] = nopoint;
 			m_pointConnect[1] = nopoint;
-			if (mCache == null && m_attachMethod != AttachMethodEnum.ChartCoordinate) {
+			if (mCache == null && m_attachMethod != AttachMethodEnum.Coordinate) {
 				m_valid = false;
 				return;
 			}

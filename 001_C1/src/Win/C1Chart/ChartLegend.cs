@@ -130,7 +130,7 @@ namespace C1.Win.C1Chart {
 						}
 
 						int sSize = asInt(Style.Font.Size * 0.6);
-						baseSymbolDraw symdraw = new baseSymbolDraw((SymbolShapeEnum)ser.SymbolStyle.Shape,
+						baseSymbolDraw symdraw = new baseSymbolDraw((C1.Win.C1ChartBase.SymbolShapeEnum)ser.SymbolStyle.Shape,
 							ser.SymbolStyle.Color, sSize);
 						symdraw.Draw(g, new PointF(r.X + r.Width / 2, r.Y + r.Height / 2));
 						symdraw.Dispose();

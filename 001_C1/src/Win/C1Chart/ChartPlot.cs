@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using C1.Win.C1ChartBase;
 using System.ComponentModel;
 using System.Xml.Serialization;

@@ -162,7 +162,11 @@ namespace C1.Win.C1Chart
         /// <summary>
         /// Value labels are used for the annotation.
         /// </summary>
-        ValueLabels
+        ValueLabels,
+        /// <summary>
+        /// Only the major tick values are annotated.
+        /// </summary>
+        ShowOnlyMajor
     }
 
     /// <summary>

@@ -2,6 +2,8 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using C1.Win.C1ChartBase;
+using DesignerSerializationVisibility = C1.Win.C1ChartBase.DesignerSerializationVisibility;
+using DesignerSerializationVisibilityAttribute = C1.Win.C1ChartBase.DesignerSerializationVisibilityAttribute;
 
 
 namespace C1.Win.C1Chart

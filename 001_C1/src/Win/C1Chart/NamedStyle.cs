@@ -13,7 +13,7 @@ namespace C1.Win.C1Chart
 {
     internal class NamedStyle
     {
-        private Style m_style;
+        private C1.Util.Styles.Style m_style;
         private string m_name = string.Empty;
         private string m_parentName = string.Empty;
         private string m_styleData = string.Empty;
@@ -23,7 +23,7 @@ namespace C1.Win.C1Chart
         {
         }
 
-        public NamedStyle(string name, Style style)
+        public NamedStyle(string name, C1.Util.Styles.Style style)
         {
             m_name = name;
             m_style = style;
@@ -79,11 +79,11 @@ namespace C1.Win.C1Chart
 
         internal string buildBorder(Object val)
         {
-            Border val2 = null;
+            C1.Util.Styles.Borders.Border val2 = null;
             string s = string.Empty;
 
-            if (val is Border)
-                val2 = (Border)val;
+            if (val is C1.Util.Styles.Borders.Border)
+                val2 = (C1.Util.Styles.Borders.Border)val;
 
             if (val2 != null)
             {
@@ -120,7 +120,7 @@ namespace C1.Win.C1Chart
             throw (new System.ArgumentException());
         }
 
-        internal string buildString(Style style)
+        internal string buildString(C1.Util.Styles.Style style)
         {
             string s = "";
 
@@ -170,12 +170,12 @@ namespace C1.Win.C1Chart
             Color colorVal2 = (Color)fromString(colorVal, typeof(Color));
             int sizeVal = (int)fromString(moos[moos.Length-1], typeof(int));
 
-            Border bd = AnyBorder.Create((C1.Util.Styles.Borders.BorderStyleEnum)styleVal, colorVal2, sizeVal);
+            C1.Util.Styles.Borders.Border bd = AnyBorder.Create((C1.Util.Styles.Borders.BorderStyleEnum)styleVal, colorVal2, sizeVal);
 
             return bd;
         }
 
-        internal void populateStyle(string body, Style style)
+        internal void populateStyle(string body, C1.Util.Styles.Style style)
         {
             while (body.Length > 0)
             {
@@ -217,25 +217,25 @@ namespace C1.Win.C1Chart
                         oVal = createBorder(sStr);
                         break;
                     case StyleAttributesEnum.AlignHorz:
-                        oVal = fromString(sStr, typeof(AlignHorzEnum));
+                        oVal = fromString(sStr, typeof(C1.Util.Styles.AlignHorzEnum));
                         break;
                     case StyleAttributesEnum.AlignVert:
-                        oVal = fromString(sStr, typeof(AlignVertEnum));
+                        oVal = fromString(sStr, typeof(C1.Util.Styles.AlignVertEnum));
                         break;
                     case StyleAttributesEnum.AlignImage:
-                        oVal = fromString(sStr, typeof(AlignImageEnum));
+                        oVal = fromString(sStr, typeof(C1.Util.Styles.AlignImageEnum));
                         break;
                     case StyleAttributesEnum.Spacing:
                         oVal = fromString(sStr, typeof(int));
                         break;
                     case StyleAttributesEnum.Rotation:
-                        oVal = fromString(sStr, typeof(RotationEnum));
+                        oVal = fromString(sStr, typeof(C1.Util.Styles.RotationEnum));
                         break;
                     case StyleAttributesEnum.BackColor2:
                         oVal = fromString(sStr, typeof(Color));
                         break;
                     case StyleAttributesEnum.GradientStyle:
-                        oVal = fromString(sStr, typeof(GradientStyleEnum));
+                        oVal = fromString(sStr, typeof(C1.Util.Styles.GradientStyleEnum));
                         break;
                     case StyleAttributesEnum.HatchStyle:
                         oVal = fromString(sStr, typeof(HatchStyleEnum));

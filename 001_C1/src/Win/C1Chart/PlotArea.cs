@@ -137,23 +137,23 @@ namespace C1.Win.C1Chart
 		{
 			get
 			{
-				return !(m_plotarea.Style.Border.BorderStyle == BorderStyleEnum.None);
+				return !(m_plotarea.Style.Border.BorderStyle == C1.Win.C1ChartBase.BorderStyleEnum.None);
 			}
 			set
 			{
 				baseChartBorder b = m_plotarea.Style.Border;
-				bool boxed = !(b.BorderStyle == BorderStyleEnum.None);
+				bool boxed = !(b.BorderStyle == C1.Win.C1ChartBase.BorderStyleEnum.None);
 				if (value != boxed)
 				{
 					if (value)
 					{
 						b.Thickness = 1;
-						b.BorderStyle = BorderStyleEnum.Solid;
+						b.BorderStyle = C1.Win.C1ChartBase.BorderStyleEnum.Solid;
 						b.Color = m_plotarea.Style.ForeColor;
 					}
 					else
 					{
-						m_plotarea.Style.Border.BorderStyle = BorderStyleEnum.None;
+						m_plotarea.Style.Border.BorderStyle = C1.Win.C1ChartBase.BorderStyleEnum.None;
 					}
 				}
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 
-using C1.SVGCompositor;
 
 
 namespace C1.Win.C1Chart

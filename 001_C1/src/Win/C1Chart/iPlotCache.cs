@@ -27,7 +27,7 @@ namespace C1.Win.C1Chart
 
 		int get3DPolyCount();
 		System.Drawing.Point get3DPolyDataIndex(int i);
-		System.Drawing.PointF[] get3DPoly(int i);
+		PointF[] get3DPoly(int i);
     }
 	#endregion
 }

@@ -67,7 +67,7 @@ namespace C1.Win.C1Chart
 		}
 		internal bool isDisplayedSeries(ChartDataSeries s)
 		{
-			return s.Display == SeriesDisplayEnum.IncludeHoles ||
+			return s.Display == SeriesDisplayEnum.Show ||
 				s.Display == SeriesDisplayEnum.ExcludeHoles;
 		}
 

@@ -22,20 +22,4 @@ namespace C1.Win.C1ChartBase {
         /// </summary>
         Custom
     }
-
-    /// <summary>
-    /// Provides a common interface for translating type from one name to a string.
-    /// </summary>
-    public interface IMemberTypeEncoder {
-        /// <summary>
-        /// Return the name of the Member type in some useful way that you can eventually
-        /// return to the same type with StringToType().  
-        /// </summary>
-        string TypeToString(object member);
-
-        /// <summary>
-        /// Convert a string of the type name (from TypeToString()) back into a valid type.
-        /// </summary>
-        Type StringToType(string memberType);
-    }
 }

@@ -364,7 +364,7 @@ namespace C1.Win.C1ChartBase
 					{
 						if (propArr[i].Equals(pNonpublicArr[k]))
 						{
-							bool addIt = pNonpublicArr[k].GetCustomAttributes(typeof(System.ComponentModel.DesignerSerializationVisibilityAttribute), false).Length != 0;
+							bool addIt = pNonpublicArr[k].GetCustomAttributes(typeof(DesignerSerializationVisibilityAttribute), false).Length != 0;
 							if (!addIt)
 							{
 								propArr[i] = null;
@@ -683,7 +683,7 @@ namespace C1.Win.C1ChartBase
 				else
 					return o;
 
-			do
+			while (reader.Read())
 			{
 				switch (reader.NodeType)
 				{
@@ -786,7 +786,6 @@ namespace C1.Win.C1ChartBase
 						break;
 				}
 			}
-			while (reader.Read());
 			
 			return (o);
 		}
@@ -890,7 +889,7 @@ namespace C1.Win.C1ChartBase
 			IMemberTypeEncoder mte = null;
 			if (container is IMemberTypeEncoder)
 				mte = (IMemberTypeEncoder)container;
-			do
+			while (reader.Read())
 			{
 				switch (reader.NodeType)
 				{
@@ -906,7 +905,6 @@ namespace C1.Win.C1ChartBase
 						return;
 				}
 			}
-			while (reader.Read());
 		}
 		#endregion
 

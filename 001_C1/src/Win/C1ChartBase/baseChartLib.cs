@@ -7,10 +7,11 @@ using System.Windows.Forms;
 using System.Reflection;
 using C1.Util;
 using C1.Util.Licensing;
-using C1.Util.Forms;
 using C1.Util.Styles;
-using C1.Util.Text;
 using C1.Win.C1Chart;
+using AlignVertEnum = C1.Util.Styles.AlignVertEnum;
+using AlignHorzEnum = C1.Util.Styles.AlignHorzEnum;
+using AlignImageEnum = C1.Util.Styles.AlignImageEnum;
 
 namespace C1.Win.C1ChartBase
 {

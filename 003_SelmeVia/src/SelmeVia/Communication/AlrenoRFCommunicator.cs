@@ -276,7 +276,7 @@ namespace SelmeVia.Communication {
 			try {
 				_SIRT.GetRecord( SIRTGetRecRequest.ClearStack, null );
 			} catch(Exception e) {
-				OnShowProgress( rsBUPStackClearFailed + ": " + e.Message );
+				ShowProgress( rsBUPStackClearFailed + ": " + e.Message );
 			}
 			while(_Listen) {
 				try {
@@ -324,7 +324,7 @@ namespace SelmeVia.Communication {
 						_SleepTimeout= tickCount + 1000; //1sec
 					}
 				} catch(Exception e) {
-					OnShowProgress( rsTelegramReadFailed + ": " + e.Message );
+					ShowProgress( rsTelegramReadFailed + ": " + e.Message );
 				}
 
 			}
@@ -583,7 +583,7 @@ namespace SelmeVia.Communication {
 					}
 					break;
 				case "SIRT_Decrypt":
-					if ( melroza.ReadingManager.LogDepth != melroza.ReadingManager.LogDepthEnum.None && _SIRT_DecryptMessage != null )
+					if ( melroza.ReadingManager.LogDepth != (int)melroza.ReadingManager.LogDepthEnum.None && _SIRT_DecryptMessage != null )
 						ShowProgress(_SIRT_DecryptMessage);
 					else return;
 					break;

@@ -13,7 +13,12 @@ namespace SelmeVia.Communication
     ControlCommands,		
     RequestedData,			
     SpecialDetails,	
-    Full			
+    Full,			
+    // the names AlrenoRFCommunicator uses
+    NoDetails = None,
+    BUP = RequestedData,
+    AllReceivedData = SpecialDetails,
+    AllREC = Full
   }
 
 }

@@ -785,7 +785,7 @@ namespace SelmeVia.Protocols.Alreno
         case 0x03: s = "yd3"; break;
         case 0x04: s = "(US) gal"; break;
         case 0x05: s = "(Imperial) gal"; break;
-        case 0x06: s = "ft2"; break;
+        case 0x06: s = "acre-ft"; break;
         case 0x07: s = "kl"; break;
         case 0x08: s = "l"; break;
         case 0x09: s = "Wh"; break;

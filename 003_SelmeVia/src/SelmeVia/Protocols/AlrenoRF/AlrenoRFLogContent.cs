@@ -26,6 +26,19 @@ namespace SelmeVia.Protocols.AlrenoRF
     public const ushort bitMinimumFlow        = 0x0400;
     public const ushort bitTimeOfMinimumFlow  = 0x0800;
     public const ushort bitForwardCounter     = 0x1000;
+    // number of the bits above
+    public const ushort Max                   = 13;
+    // the registers AlrenoRFLoggerValue converts: none, alarm state, and the time stamps
+    public const ushort bitNone               = None;
+    public const ushort bitAlarm              = bitAlarmState;
+    public const ushort bitMaxFlow            = bitTimeOfMaximumFlow;
+    public const ushort bitRelValue           = bitTimeOfPeakFlow;
+    public const ushort bitTapChange          = bitTimeOfBrokenPipeFlow;
+    public const ushort bitDOCMinMaxRef       = bitTimeOfMinimumFlow;
+    // the counter: logged by default, the actual value, the monthly volumes
+    public const ushort Alreno                = bitCounter;
+    public const ushort ActualValue           = bitCounter;
+    public const ushort BilMza19FibMza1       = bitCounter;
 
     private ushort _Value;
 

@@ -260,7 +260,7 @@ namespace SelmeVia.Protocols.AlrenoRF
 
 
     #region Telegram, Alert
-    public delegate void AlrenoRFTelegramReceived(Telegram aTelegram);
+    public delegate void AlrenoRFTelegramReceived(SIRTTelegram aTelegram);
 
     public event AlrenoRFTelegramReceived DataTelegramReceived;
     public event AlrenoRFTelegramReceived AlertTelegramReceived;

@@ -6,6 +6,7 @@ namespace SelmeVia.Protocols.AlrenoRF
     public struct SIRTP82_1
     {
         public const byte None = 0x00;
+        public const byte P82_1 = None;
 
         private byte _Value;
         private SIRTP82_1(byte aValue)
@@ -40,6 +41,7 @@ namespace SelmeVia.Protocols.AlrenoRF
     public struct SIRTP82_2
     {
         public const byte None = 0x00;
+        public const byte P82_2 = None;
 
         private byte _Value;
         private SIRTP82_2(byte aValue)

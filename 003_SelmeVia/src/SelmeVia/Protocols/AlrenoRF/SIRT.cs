@@ -542,6 +542,10 @@ namespace SelmeVia.Protocols.AlrenoRF
   {
     public const byte iPerl     = 0x08;
     public const byte eRegister = 0x0A;
+    public const byte MeterGuard = iPerl;
+    public const byte Dialog = eRegister;
+    public const byte iPordDebugiPerl = iPerl;
+    public const byte iPordDebugeRegisterPrepaid = eRegister;
 
     private byte _Value;
 

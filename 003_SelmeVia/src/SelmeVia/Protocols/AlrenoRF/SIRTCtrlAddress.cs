@@ -187,6 +187,12 @@ namespace SelmeVia.Protocols.AlrenoRF
         public const UInt32 CTRL11_ResetErrors2 = 0x2000000BU;
         public const UInt32 CTRL28_AdminPassword = 0x2000001CU;
 
+        // the names the dialogs and the reading manager use
+        public const UInt32 SIRTFirmwareInfo = FlashP14_FirmwareInfo;
+        public const UInt32 AutoPAMTimeout = CTRL04_TimeOutPam;
+        public const UInt32 GeneralBUPandPAM = CTRL04_TimeOutPam;
+        public const UInt32 AutoOffTimeout = CTRL07_PowerSaveTimeout;
+
         public const UInt32 STATUS00_SystemError1 = 0x20000080U;
         public const UInt32 STATUS01_SystemError2 = 0x20000081U;
         public const UInt32 STATUS02_SystemError3 = 0x20000082U;

@@ -87,6 +87,14 @@ namespace SelmeVia.Protocols.AlrenoRF
 		/// The device does not exist. More informative error message from Win32.
 		/// </summary>
 		public const int ERROR_DEV_NOT_EXIST = 0x00000037;
+		/// <summary>
+		/// No answer in time (nothing received)
+		/// </summary>
+		public const int TimeoutExpired = TIMEOUT;
+		/// <summary>
+		/// Telegram too short to hold data
+		/// </summary>
+		public const int EmptyTelegram = SIRT_ERROR_FORMAT;
 
 		private int _Value;
 

@@ -8,6 +8,7 @@ namespace SelmeVia.Protocols.AlrenoRF
     Level1 = 0x01,
     Level2 = 0x02,
     Level3 = 0x03,
+    Password1 = Level1,
     Default = 0xFF
   }
 
@@ -30,6 +31,7 @@ namespace SelmeVia.Protocols.AlrenoRF
   public enum SIRTState
   {
     Idle = 0,
+    Closed = Idle,
     OpenFailed = 1,
     Open = 2,
     Active = 3

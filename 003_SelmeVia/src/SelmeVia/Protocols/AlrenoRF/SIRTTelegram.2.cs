@@ -50,6 +50,7 @@ namespace SelmeVia.Protocols.AlrenoRF
 		public const byte NoEntry          = 0x20;
 		public const byte ByteUnknown      = 0x40;
 		public const byte AnyAddressUsed   = 0x80;
+		public const byte Response         = NoError;
 
 		public static string rsNoError { get { return rm.GetString("NoError"); } } 
 		public static string rsPAMPoolFull { get { return rm.GetString("PAMPoolFull"); } } 

@@ -12,6 +12,11 @@ namespace SelmeVia.Protocols.AlrenoRF
         public const byte ReadFromPAMRegister = 130;//x82
         public const byte WriteToControllerAddress = 132;//x84
         public const byte ReadFromControllerAddress = 135;//x87
+        public const byte WriteToPAM = WriteToPAMRegister;
+        public const byte WriteToCtrl = WriteToControllerAddress;
+        public const byte ReadFromCtrl = ReadFromControllerAddress;
+        // sent command of the answer that carries a controller value read
+        public const byte Write = ReadFromControllerAddress;
 
         byte _Value;
 

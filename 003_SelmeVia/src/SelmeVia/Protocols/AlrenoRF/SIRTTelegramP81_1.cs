@@ -25,6 +25,19 @@ namespace SelmeVia.Protocols.AlrenoRF
 
         public const Byte ClearPamAll = 0x80;
 
+        // request handling names of the callers, on the bits above
+        public const Byte P81_1_TransparentRaw = ClearPamAll;
+        public const Byte P81_1_TransparentRawBUP = ClearPamAddress;
+        public const Byte P81_1_SemiActive = DeletePamSemi;
+        public const Byte P81_1_SemiPassive = DeletePamTx;
+        public const Byte P81_1_SemiListen = DeletePamNever;
+        public const Byte P81_1_SemiListenRawBUP = WakeUpByModule1;
+        public const Byte AnswerdataEncrypted_FormatB = DeletePamSemi;
+        public const Byte AnswerMaximumRetransmissionTime = WakeUpByModule1;
+        public const Byte BUPorSEMI = DeletePamSemi;
+        public const Byte BURorBUPorSEMI = DeletePamSemi | WakeUpByModule1;
+        public const Byte BUPorBURorSEMIorPAMandSkipping = DeletePamTx;
+
         public static String rsWritePamEntry { get { return rm.GetString("WritePamEntry"); } }
         public static String rsWakeUpModule1 { get { return rm.GetString("WakeUpByModule1"); } }
         public static String rsWakeUpModule2 { get { return rm.GetString("WakeUpByModule2"); } }
@@ -110,6 +123,8 @@ namespace SelmeVia.Protocols.AlrenoRF
         static ResourceManagerEx rm = new ResourceManagerEx("SelmeVia.Protocols.AlrenoRF.SIRTTelegram");
 
         public const Byte None = 0x00;
+
+        public const Byte P81_2_nPA = None;
 
         Byte _Value;
 

@@ -1,5 +1,4 @@
 using System;
-using mbServer;
 
 namespace SelmeVia.Protocols.Flag
 {

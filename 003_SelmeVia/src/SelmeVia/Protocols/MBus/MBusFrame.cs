@@ -1704,6 +1704,8 @@ namespace SelmeVia.Protocols.MBus
 		/// <returns>ByteBuffer Frame</returns>
 		public static ByteBuffer CreateLongFrame(byte cField, byte aField, byte ciField, ByteBuffer data)
 		{
+			if (data == null)
+				data = new ByteBuffer();
 			if (data.Count > maxMBusLFDataLength)
 				throw new MBusException(MBusExceptionKind.DataTooLong, rsDataTooLong);
 					

@@ -1,8 +1,6 @@
 using System;
 using System.Resources;
 
-using SelmeVia.Tools;
-using SelmeVia.Common;
 using SelmeVia.Communication;
 
 namespace SelmeVia.Protocols.MBus
@@ -245,7 +243,7 @@ namespace SelmeVia.Protocols.MBus
 					checkTermination();
 					if (rawData != null) rawData.Add(receivedData);
 					MBusFrame.ProcessLongFrame(receivedData, out msbFirst, out address, out headerType);
-					if (headerType == DataHeaderType.HeaderFixed)
+					if (headerType == DataHeaderType.Fixed)
 					{
 						cont = false;
 						MBusFrame.ProcessFixedStructure(receivedData, msbFirst, ref dataHeader, counterList);

@@ -1,6 +1,5 @@
 using System;
 using SelmeVia;
-using SelmeVia.Utility;
 
 
 
@@ -101,7 +100,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutCommandReadModuleDatetime : ScoutCommand
   {
     public ScoutCommandReadModuleDatetime()
-      : base(APPLCMD.ReadModuleDateTime)
+      : base(APPLCMD.READ_MODULE_DATETIME)
     {
     }
 
@@ -117,7 +116,7 @@ namespace SelmeVia.Protocols.Scout
     const int OFFSET_DATETIME = 1;
 
     public ScoutCommandWriteModuleDateTime(DateTime aDateTime)
-      : base(APPLCMD.WriteModuleDateTime, 7)
+      : base(APPLCMD.WRITE_MODULE_DATETIME, 7)
     {
       ScoutDateTime dt = new ScoutDateTime(aDateTime);
       dt.ToByteBuffer(_ByteBuffer, OFFSET_DATETIME);
@@ -146,7 +145,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutCommandReadMeterID : ScoutCommandReadMeterIDbase
   {
     public ScoutCommandReadMeterID(ScoutMeterIDKind aField)
-      : base(APPLCMD.ReadModuleMeterID, aField)
+      : base(APPLCMD.READ_METER_ID, aField)
     {
     }
   }
@@ -155,7 +154,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutCommandReadMeterIDV2 : ScoutCommandReadMeterIDbase
   {
     public ScoutCommandReadMeterIDV2(ScoutMeterIDKind aField)
-      : base(APPLCMD.ReadModuleMeterIDV2, aField)
+      : base(APPLCMD.READ_METER_ID_V2, aField)
     {
     }
   }
@@ -247,12 +246,12 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutCommandWriteMeterID : ScoutCommandWriteMeterIDbase
   {
     public ScoutCommandWriteMeterID(ScoutMeterIDKind aField, byte[] aValue)
-      : base(APPLCMD.WriteMeterID, aField, aValue)
+      : base(APPLCMD.WRITE_METER_ID, aField, aValue)
     {
     }
 
     public ScoutCommandWriteMeterID(ScoutMeterIDKind aField, string aValue)
-      : base(APPLCMD.WriteMeterID, aField, aValue)
+      : base(APPLCMD.WRITE_METER_ID, aField, aValue)
     {
     }
   }
@@ -261,12 +260,12 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutCommandWriteMeterIDV2 : ScoutCommandWriteMeterIDbase
   {
     protected ScoutCommandWriteMeterIDV2(ScoutMeterIDKind aField, byte[] aValue)
-      : base(APPLCMD.WriteMeterIDV2, aField, aValue)
+      : base(APPLCMD.WRITE_METER_ID_V2, aField, aValue)
     {
     }
 
     public ScoutCommandWriteMeterIDV2(ScoutMeterIDKind aField, string aValue)
-      : base(APPLCMD.WriteMeterIDV2, aField, aValue)
+      : base(APPLCMD.WRITE_METER_ID_V2, aField, aValue)
     {
       Field = aField;
       ValueAsString = aValue;
@@ -312,26 +311,26 @@ namespace SelmeVia.Protocols.Scout
     ScoutInternalParameterList _Parameters = new ScoutInternalParameterList();
 
     public ScoutCommandWriteInternalParametersV2()
-      : base(APPLCMD.WriteInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_INTERNAL_PARAMETERS_V2, OFFSET_PARAMS)
     {
     }
 
     public ScoutCommandWriteInternalParametersV2(ScoutWorkingMode aWorkingMode)
-      : base(APPLCMD.WriteInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_INTERNAL_PARAMETERS_V2, OFFSET_PARAMS)
     {
       WorkingMode = aWorkingMode;
       WorkingModeMask = aWorkingMode;
     }
 
     public ScoutCommandWriteInternalParametersV2(ScoutWorkingMode aWorkingMode, ScoutWorkingMode aWorkingModeMask)
-      : base(APPLCMD.WriteInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_INTERNAL_PARAMETERS_V2, OFFSET_PARAMS)
     {
       WorkingMode = aWorkingMode;
       WorkingModeMask = aWorkingModeMask;
     }
 
     public ScoutCommandWriteInternalParametersV2(ScoutInternalParameterID aParamID, object aParamValue)
-      : base(APPLCMD.WriteInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_INTERNAL_PARAMETERS_V2, OFFSET_PARAMS)
     {
       WorkingMode = new ScoutWorkingMode((byte)0, (byte)0);
       WorkingModeMask = new ScoutWorkingMode((byte)0, (byte)0);
@@ -339,7 +338,7 @@ namespace SelmeVia.Protocols.Scout
     }
 
     public ScoutCommandWriteInternalParametersV2(ScoutInternalParameter[] aParams)
-      : base(APPLCMD.WriteInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_INTERNAL_PARAMETERS_V2, OFFSET_PARAMS)
     {
       WorkingMode = new ScoutWorkingMode((byte)0, (byte)0);
       WorkingModeMask = new ScoutWorkingMode((byte)0, (byte)0);
@@ -347,7 +346,7 @@ namespace SelmeVia.Protocols.Scout
     }
 
     public ScoutCommandWriteInternalParametersV2(ScoutWorkingMode aWorkingMode, ScoutInternalParameter[] aParams)
-      : base(APPLCMD.WriteInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_INTERNAL_PARAMETERS_V2, OFFSET_PARAMS)
     {
       WorkingMode = aWorkingMode;
       WorkingModeMask = aWorkingMode;
@@ -355,7 +354,7 @@ namespace SelmeVia.Protocols.Scout
     }
 
     public ScoutCommandWriteInternalParametersV2(ScoutWorkingMode aWorkingMode, ScoutWorkingMode aWorkingModeMask, ScoutInternalParameter[] aParams)
-      : base(APPLCMD.WriteInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_INTERNAL_PARAMETERS_V2, OFFSET_PARAMS)
     {
       WorkingMode = aWorkingMode;
       WorkingModeMask = aWorkingModeMask;
@@ -431,24 +430,24 @@ namespace SelmeVia.Protocols.Scout
     ScoutInternalParameterList _Parameters = new ScoutInternalParameterList();
 
     public ScoutCommandWriteSecretInternalParameters()
-      : base(APPLCMD.WriteSecretInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_SECRET_INTERNAL_PARAMETERS, OFFSET_PARAMS)
     {
     }
 
     public ScoutCommandWriteSecretInternalParameters(ScoutInternalParameterID aParamID, object aParamValue)
-      : base(APPLCMD.WriteSecretInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_SECRET_INTERNAL_PARAMETERS, OFFSET_PARAMS)
     {
       _Parameters.Add(new ScoutInternalParameter(aParamID, aParamValue));
     }
 
     public ScoutCommandWriteSecretInternalParameters(ScoutInternalParameter[] aParams)
-      : base(APPLCMD.WriteSecretInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_SECRET_INTERNAL_PARAMETERS, OFFSET_PARAMS)
     {
       _Parameters.AddRange(aParams);
     }
 
     public ScoutCommandWriteSecretInternalParameters(ScoutInternalParameter[] aParams, int aParamCount)
-      : base(APPLCMD.WriteSecretInternalParameters, OFFSET_PARAMS)
+      : base(APPLCMD.WRITE_SECRET_INTERNAL_PARAMETERS, OFFSET_PARAMS)
     {
       for (int i = 0; i < aParamCount; i++)
       {
@@ -460,7 +459,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutCommandGetType : ScoutCommand
   {
     public ScoutCommandGetType()
-      : base(APPLCMD.GetType)
+      : base(APPLCMD.GET_TYPE)
     {
     }
 
@@ -476,7 +475,7 @@ namespace SelmeVia.Protocols.Scout
     protected const int OFFSET_CONFIGURATION = 1;
 
     public ScoutCommandSetAlarmConfiguration(ScoutAlarmConfiguration aConfiguration)
-      : base(APPLCMD.SetAlarmConfiguration, 2)
+      : base(APPLCMD.SET_ALARM_CONFIGURATION, 2)
     {
       _ByteBuffer[OFFSET_CONFIGURATION] = (byte)aConfiguration;
     }
@@ -486,7 +485,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutCommandReadDailyConsumption : ScoutCommand
   {
     public ScoutCommandReadDailyConsumption()
-      : base(APPLCMD.ReadDailyConsumption, 1)
+      : base(APPLCMD.READ_DAILY_CONSUMPTION, 1)
     {
     }
   }
@@ -495,7 +494,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutCommandGetFirmwareVersion : ScoutCommand
   {
     public ScoutCommandGetFirmwareVersion()
-      : base(APPLCMD.GetFWVersion)
+      : base(APPLCMD.GET_FIRMWARE_VERSION)
     {
     }
 

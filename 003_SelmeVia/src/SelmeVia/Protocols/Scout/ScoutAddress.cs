@@ -162,6 +162,13 @@ public const int B = 1;
 public const int C = 2;
 /// <summary>value for input D</summary>
 public const int D = 3;
+/// <summary>input not given (all inputs)</summary>
+public const int Unknown = All;
+/// <summary>inputs 1 to 4 (A to D)</summary>
+public const int In1 = A;
+public const int In2 = B;
+public const int In3 = C;
+public const int In4 = D;
 
 private int _Value;
 

@@ -55,11 +55,11 @@ namespace SelmeVia.Protocols.Scout
 
 		public uint GetIndex(ScoutModuleInputID aInput)
 		{
-			switch (aInput)
+			switch ((int)aInput)
 			{
-				case ScoutModuleInputID.InputB:  return IndexB;
-				case ScoutModuleInputID.InputC:  return IndexC;
-				case ScoutModuleInputID.InputD:  return IndexD;
+				case ScoutModuleInputID.In2:  return IndexB;
+				case ScoutModuleInputID.In3:  return IndexC;
+				case ScoutModuleInputID.In4:  return IndexD;
 			}
 
 			return IndexA;
@@ -86,8 +86,8 @@ namespace SelmeVia.Protocols.Scout
 					if (IndexD == 0xFFFFFFFF)
 					{
 						byte count = _ByteBuffer[OFFSET_MB_ADDR_COUNT];
-						_MBusAddresses = new byte[6];
-						for (int i = 0; i < 6; i++)
+						_MBusAddresses = new byte[count];
+						for (int i = 0; i < count; i++)
 						{
 							_MBusAddresses[i] = _ByteBuffer[OFFSET_MB_ADDRS + i];
 						}

@@ -132,7 +132,7 @@ namespace SelmeVia.Protocols.Scout
             case "READ_METER_ID": return READ_METER_ID;
             case "READ_INTERNAL_PARAMETERS_V2": return READ_INTERNAL_PARAMETERS_V2;
             case "WRITE_METER_ID": return WRITE_METER_ID;
-            case "WRITE_INTERNAL_PARAMETERS_V2": return WRITE_INTERNAL_PARAMETERS;
+            case "WRITE_INTERNAL_PARAMETERS_V2": return WRITE_INTERNAL_PARAMETERS_V2;
             case "READ_METER_ID_V2": return READ_METER_ID_V2;
             case "WRITE_METER_ID_V2": return WRITE_METER_ID_V2;
             case "WRITE_SECRET_INTERNAL_PARAMETERS": return WRITE_SECRET_INTERNAL_PARAMETERS;

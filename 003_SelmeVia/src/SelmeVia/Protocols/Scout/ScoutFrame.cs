@@ -10,6 +10,7 @@ namespace SelmeVia.Protocols.Scout
     protected const int OFFSET_LENGTH = 2;
     protected const int OFFSET_CMD    = 3;
     protected const int OFFSET_DATA   = 4;
+    protected const int OFFSET_DIAG_BUF = OFFSET_DATA;
     // Fram control characters 
     public const byte STX    = 0x02;
     public const byte ETX    = 0x03;

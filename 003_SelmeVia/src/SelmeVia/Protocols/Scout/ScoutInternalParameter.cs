@@ -60,7 +60,7 @@ namespace SelmeVia.Protocols.Scout
 						Array.Copy(new ScoutDateTime((DateTime)_Value).Value, 0, ResultBuffer, 2, 6);
 						break;
 
-					case (byte)ScoutInternalParameterID.MaximumInactiveTime:
+					case (byte)ScoutInternalParameterID.MAXIMUM_INACTIVE_TIME:
 						ResultBuffer = new byte[5];
 						ResultBuffer[0] = _ParameterNO;
 						ResultBuffer[1] = 3;
@@ -101,10 +101,10 @@ namespace SelmeVia.Protocols.Scout
 						ResultBuffer[3] = (byte)((tmp >> 8) & 0xFF);
 						break;
 
-					case (byte)ScoutInternalParameterID.PulseInput1Constant:
-					case (byte)ScoutInternalParameterID.PulseInput2Constant:
-					case (byte)ScoutInternalParameterID.PulseInput3Constant:
-					case (byte)ScoutInternalParameterID.PulseInput4Constant:
+					case (byte)ScoutInternalParameterID.PULSE_WEIGHT_A:
+					case (byte)ScoutInternalParameterID.PULSE_WEIGHT_B:
+					case (byte)ScoutInternalParameterID.PULSE_WEIGHT_C:
+					case (byte)ScoutInternalParameterID.PULSE_WEIGHT_D:
 						ResultBuffer = new byte[3];
 						ResultBuffer[0] = _ParameterNO;
 						ResultBuffer[1] = 1;
@@ -114,7 +114,7 @@ namespace SelmeVia.Protocols.Scout
 							ResultBuffer[2] = System.Convert.ToByte(_Value);
 						break;
 
-					case (byte)ScoutInternalParameterID.OperationsModeField:
+					case (byte)ScoutInternalParameterID.OPERATION_MODE:
 						ResultBuffer = new byte[3];
 						ResultBuffer[0] = _ParameterNO;
 						ResultBuffer[1] = 1;
@@ -124,7 +124,7 @@ namespace SelmeVia.Protocols.Scout
 							ResultBuffer[2] = System.Convert.ToByte(_Value);
 						break;
 
-					case (byte)ScoutInternalParameterID.ExtendedOperationsModeField:
+					case (byte)ScoutInternalParameterID.EXTENDED_OPERATION_MODE:
 						ResultBuffer = new byte[3];
 						ResultBuffer[0] = _ParameterNO;
 						ResultBuffer[1] = 1;
@@ -134,7 +134,7 @@ namespace SelmeVia.Protocols.Scout
 							ResultBuffer[2] = System.Convert.ToByte(_Value);
 						break;
 
-					case (byte)ScoutInternalParameterID.HistoryStorageInterval:
+					case (byte)ScoutInternalParameterID.LOGGER_MEASUREMENT_PERIOD:
 						ResultBuffer = new byte[3];
 						ResultBuffer[0] = _ParameterNO;
 						ResultBuffer[1] = 1;
@@ -144,7 +144,7 @@ namespace SelmeVia.Protocols.Scout
 							ResultBuffer[2] = System.Convert.ToByte(_Value);
 						break;
 
-					case (byte)ScoutInternalParameterID.PushframeTransmissionPeriod:
+					case (byte)ScoutInternalParameterID.PUSH_FRAME_TRANSM_STEP:
 						ResultBuffer = new byte[3];
 						ResultBuffer[0] = _ParameterNO;
 						ResultBuffer[1] = 1;
@@ -154,10 +154,10 @@ namespace SelmeVia.Protocols.Scout
 							ResultBuffer[2] = System.Convert.ToByte(_Value);
 						break;
 
-					case (byte)ScoutInternalParameterID.ProtectionAddress:
-					case (byte)ScoutInternalParameterID.ManufacturerParametersAddress:
-					case (byte)ScoutInternalParameterID.ExpertPasswordAddress:
-					case (byte)ScoutInternalParameterID.DeviceAddress:
+					case (byte)ScoutInternalParameterID.PROTECTION_ADDRESS:
+					case (byte)ScoutInternalParameterID.MANUFACTURER_PARAMETERS_ADDRESS:
+					case (byte)ScoutInternalParameterID.EXPERT_PASSWORD_ADDRESS:
+					case (byte)ScoutInternalParameterID.DEVICE_ADDRESS:
 						ResultBuffer = new byte[8];
 						ResultBuffer[0] = _ParameterNO;
 						ResultBuffer[1] = 6;
@@ -279,7 +279,7 @@ namespace SelmeVia.Protocols.Scout
 						_Value = new ScoutDateTime(aByteBuffer, aOffset + OFFSET_VALUE).AsDateTime;
 						break;
 
-					case (byte)ScoutInternalParameterID.MaximumInactiveTime:
+					case (byte)ScoutInternalParameterID.MAXIMUM_INACTIVE_TIME:
 						_Value = new TimeSpan((Int32)aByteBuffer[aOffset + OFFSET_VALUE], 
 							(Int32)aByteBuffer[aOffset + OFFSET_VALUE + 1], (Int32)aByteBuffer[aOffset + OFFSET_VALUE + 2]);
 						break;
@@ -306,33 +306,33 @@ namespace SelmeVia.Protocols.Scout
 						_Value = aByteBuffer[aOffset + OFFSET_VALUE] + (aByteBuffer[aOffset + OFFSET_VALUE + 1] << 8);
 						break;
 
-					case (byte)ScoutInternalParameterID.PulseInput1Constant:
-					case (byte)ScoutInternalParameterID.PulseInput2Constant:
-					case (byte)ScoutInternalParameterID.PulseInput3Constant:
-					case (byte)ScoutInternalParameterID.PulseInput4Constant:
+					case (byte)ScoutInternalParameterID.PULSE_WEIGHT_A:
+					case (byte)ScoutInternalParameterID.PULSE_WEIGHT_B:
+					case (byte)ScoutInternalParameterID.PULSE_WEIGHT_C:
+					case (byte)ScoutInternalParameterID.PULSE_WEIGHT_D:
 						_Value = new ScoutPulseWeightAndUnit(aByteBuffer[aOffset + OFFSET_VALUE]);
 						break;
 
-					case (byte)ScoutInternalParameterID.OperationsModeField:
+					case (byte)ScoutInternalParameterID.OPERATION_MODE:
 						_Value = new ScoutOperationMode(aByteBuffer[aOffset + OFFSET_VALUE]);
 						break;
 
-					case (byte)ScoutInternalParameterID.ExtendedOperationsModeField:
+					case (byte)ScoutInternalParameterID.EXTENDED_OPERATION_MODE:
 						_Value = new ScoutExtendedOperationMode(aByteBuffer[aOffset + OFFSET_VALUE]);
 						break;
 
-					case (byte)ScoutInternalParameterID.HistoryStorageInterval:
+					case (byte)ScoutInternalParameterID.LOGGER_MEASUREMENT_PERIOD:
 						_Value = new ScoutLoggingPeriod(aByteBuffer[aOffset + OFFSET_VALUE]);
 						break;
 
-					case (byte)ScoutInternalParameterID.PushframeTransmissionPeriod:
+					case (byte)ScoutInternalParameterID.PUSH_FRAME_TRANSM_STEP:
 						_Value = new PushFrameTransmissionPeriod(aByteBuffer[aOffset + OFFSET_VALUE]);
 						break;
 
-					case (byte)ScoutInternalParameterID.ProtectionAddress:
-					case (byte)ScoutInternalParameterID.ManufacturerParametersAddress:
-					case (byte)ScoutInternalParameterID.ExpertPasswordAddress:
-					case (byte)ScoutInternalParameterID.DeviceAddress:
+					case (byte)ScoutInternalParameterID.PROTECTION_ADDRESS:
+					case (byte)ScoutInternalParameterID.MANUFACTURER_PARAMETERS_ADDRESS:
+					case (byte)ScoutInternalParameterID.EXPERT_PASSWORD_ADDRESS:
+					case (byte)ScoutInternalParameterID.DEVICE_ADDRESS:
 						_Value = new ScoutAddress(aByteBuffer, aOffset + OFFSET_VALUE);
 						break;
 
@@ -379,16 +379,16 @@ namespace SelmeVia.Protocols.Scout
 				case 148:
 				case 149:
 				case 150:
-				case (byte)ScoutInternalParameterID.ProtectionAddress:
-				case (byte)ScoutInternalParameterID.ManufacturerParametersAddress:
-				case (byte)ScoutInternalParameterID.ExpertPasswordAddress:
-				case (byte)ScoutInternalParameterID.DeviceAddress:
+				case (byte)ScoutInternalParameterID.PROTECTION_ADDRESS:
+				case (byte)ScoutInternalParameterID.MANUFACTURER_PARAMETERS_ADDRESS:
+				case (byte)ScoutInternalParameterID.EXPERT_PASSWORD_ADDRESS:
+				case (byte)ScoutInternalParameterID.DEVICE_ADDRESS:
 					return 6;
 
 				case 234:
 					return 4;
 
-				case (byte)ScoutInternalParameterID.MaximumInactiveTime:
+				case (byte)ScoutInternalParameterID.MAXIMUM_INACTIVE_TIME:
 				case 238:
 					return 3;
 

@@ -110,6 +110,13 @@ namespace SelmeVia.Protocols.Scout
         public const byte LIFE_TIME_DAYS = 237;
         public const byte EXTENDED_BATTERY_LIFE_COUNTER = 238;
 
+        // parameters the code reads and writes with no number given here (numbers chosen free)
+        public const byte MAXIMUM_INACTIVE_TIME = 240;
+        public const byte PROTECTION_ADDRESS = 241;
+        public const byte MANUFACTURER_PARAMETERS_ADDRESS = 242;
+        public const byte EXPERT_PASSWORD_ADDRESS = 243;
+        public const byte DEVICE_ADDRESS = 244;
+
         #endregion Constantes
 
         private byte _Value;

@@ -1,5 +1,4 @@
 using System;
-using SelmeVia.Packets;
 
 namespace SelmeVia.Protocols.Scout
 {

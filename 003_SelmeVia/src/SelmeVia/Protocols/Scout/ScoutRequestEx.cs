@@ -33,7 +33,7 @@ namespace SelmeVia.Protocols.Scout
 		}
 
 		public ScoutRequestWriteRadioParam(ScoutRadioParamNO aParamNO, byte aValue)
-			: base(CMD.SET_RADIO_PARAM, 1 + 8)
+			: base(CMD.REQ_WRITE_RADIO_PARAM, 1 + 8)
 		{
 			_Value = aValue;
 			_ByteBuffer[OFFSET_PARAM_NO] = aParamNO;
@@ -42,7 +42,7 @@ namespace SelmeVia.Protocols.Scout
 		}
 
 		public ScoutRequestWriteRadioParam(ScoutRadioParamNO aParamNO, int aValue)
-			: base(CMD.SET_RADIO_PARAM, 1 + (aParamNO == ScoutRadioParamNO.WAKEUP_LENGTH ? 9 : 8))
+			: base(CMD.REQ_WRITE_RADIO_PARAM, 1 + (aParamNO == ScoutRadioParamNO.WAKEUP_LENGTH ? 9 : 8))
 		{
 			_Value = aValue;
 			_ByteBuffer[OFFSET_PARAM_NO] = aParamNO;
@@ -60,7 +60,7 @@ namespace SelmeVia.Protocols.Scout
 		}
 
 		public ScoutRequestWriteRadioParam(ScoutRadioParamNO aParamNO, ScoutAddress aValue)
-			: base(CMD.SET_RADIO_PARAM, 1 + 6 + 7)
+			: base(CMD.REQ_WRITE_RADIO_PARAM, 1 + 6 + 7)
 		{
 			_Value = aValue;
 			_ByteBuffer[OFFSET_PARAM_NO] = aParamNO;
@@ -73,7 +73,7 @@ namespace SelmeVia.Protocols.Scout
 		}
 
 		public ScoutRequestWriteRadioParam(ScoutRadioParamNO aParamNO, ScoutRoute aValue)
-			: base(CMD.SET_RADIO_PARAM, 1 + 6 * aValue.Count + 8)
+			: base(CMD.REQ_WRITE_RADIO_PARAM, 1 + 6 * aValue.Count + 8)
 		{
 			_Value = aValue;
 			_ByteBuffer[OFFSET_PARAM_NO] = aParamNO;
@@ -89,7 +89,7 @@ namespace SelmeVia.Protocols.Scout
 			: base()
 		{
 			_Value = aValue;
-			_ByteBuffer[OFFSET_DIAG_BUF - 1] = CMD.SET_RADIO_PARAM;
+			_ByteBuffer[OFFSET_DIAG_BUF - 1] = CMD.REQ_WRITE_RADIO_PARAM;
 			_ByteBuffer[OFFSET_PARAM_NO] = aParamNO;
 		}
 
@@ -119,7 +119,7 @@ namespace SelmeVia.Protocols.Scout
 			if (DataLength != aNewDataLength)
 			{
 				DataLength = aNewDataLength;
-				_ByteBuffer[OFFSET_DIAG_BUF - 1] = CMD.SET_RADIO_PARAM;
+				_ByteBuffer[OFFSET_DIAG_BUF - 1] = CMD.REQ_WRITE_RADIO_PARAM;
 				_ByteBuffer[OFFSET_PARAM_NO] = aParamNO;
 			}
 			switch(aParamNO)
@@ -212,7 +212,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestChangeUARTBdRate : ScoutRequest
 	{
 		public ScoutRequestChangeUARTBdRate(ScoutUARTBdRate aRateCode)
-			: base(CMD.UART_BD_CHANGE, 1 + 7)
+			: base(CMD.REQ_CHANGE_UART_BDRATE, 1 + 7)
 		{
 			_ByteBuffer[OFFSET_DIAG_BUF] = aRateCode;
 		}
@@ -249,7 +249,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutRequestChangeTxPower : ScoutRequest
   {
     public ScoutRequestChangeTxPower(ScoutTxPower aPowerCode)
-      : base(CMD.TX_POWER_CHANGE, 1 + 7)
+      : base(CMD.REQ_CHANGE_TX_POWER, 1 + 7)
     {
       _ByteBuffer[OFFSET_DIAG_BUF] = aPowerCode;
     }
@@ -293,7 +293,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestWriteAutocorrState : ScoutRequest
 	{
 		public ScoutRequestWriteAutocorrState(bool aDeactivate)
-			: base(CMD.SET_AUTOCORR_STATE, 1 + 7)
+			: base(CMD.REQ_WRITE_AUTOCORR_STATE, 1 + 7)
 		{
 			_ByteBuffer[OFFSET_DIAG_BUF] = aDeactivate ? (byte) 1 : (byte) 0;
 		}
@@ -313,7 +313,7 @@ namespace SelmeVia.Protocols.Scout
 		}
 
 		public ScoutRequestReadRadioParam(byte aParamNO)
-			: base(CMD.GET_RADIO_PARAM, 1 + 7)
+			: base(CMD.REQ_READ_RADIO_PARAM, 1 + 7)
 		{
 			_ByteBuffer[OFFSET_DIAG_BUF] = aParamNO;
 		}
@@ -322,7 +322,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestReadTxPower : ScoutRequest
 	{
 		public ScoutRequestReadTxPower()
-			: base(CMD.TX_POWER_READ, 7)
+			: base(CMD.REQ_READ_TX_POWER, 7)
 		{
 		}
 	}
@@ -330,7 +330,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestReadAutocorrState : ScoutRequest
 	{
 		public ScoutRequestReadAutocorrState()
-			: base(CMD.READ_AUTOCORR_STATE, 7)
+			: base(CMD.REQ_READ_AUTOCORR_STATE, 7)
 		{
 		}
 	}
@@ -338,7 +338,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestSelectChannel : ScoutRequest
 	{
 		public ScoutRequestSelectChannel(byte aChannelNO)
-			: base(CMD.SELECT_CHANNEL, 1 + 7)
+			: base(CMD.REQ_SELECT_CHANNEL, 1 + 7)
 		{
 			_ByteBuffer[OFFSET_DIAG_BUF] = aChannelNO;
 		}
@@ -347,7 +347,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestReadChannel : ScoutRequest
 	{
 		public ScoutRequestReadChannel()
-			: base(CMD.READ_CHANNEL, 7)
+			: base(CMD.REQ_READ_CHANNEL, 7)
 		{
 		}
 	}
@@ -356,7 +356,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestSelectPhyconfig : ScoutRequest
 	{
 		public ScoutRequestSelectPhyconfig(ScoutTransmissionMode aMode)
-			: base(CMD.PHY_CONFIG_CHANGE, 2 + 7)
+			: base(CMD.REQ_SELECT_PHYCONFIG, 2 + 7)
 		{
 			ushort aModeValue = aMode;
 			_ByteBuffer[OFFSET_DIAG_BUF    ] = (byte) (aModeValue >> 8);
@@ -402,7 +402,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestReadPhyconfig : ScoutRequest
 	{
 		public ScoutRequestReadPhyconfig()
-			: base(CMD.PHY_CONFIG_READ, 7)
+			: base(CMD.REQ_READ_PHYCONFIG, 7)
 		{
 		}
 	}
@@ -418,7 +418,7 @@ namespace SelmeVia.Protocols.Scout
 	public class ScoutRequestReadRemoteRSSI : ScoutRequestWithAddress
 	{
 		public ScoutRequestReadRemoteRSSI(ScoutAddress aAddress)
-			: base(CMD.REMOTE_RSSI_READ, aAddress, 6 + 7)
+			: base(CMD.REQ_READ_REMOTE_RSSI, aAddress, 6 + 7)
 		{
 		}
 	}
@@ -427,7 +427,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutRequestReadLocalRSSI : ScoutRequestWithAddress
   {
     public ScoutRequestReadLocalRSSI(ScoutAddress aAddress)
-        : base(CMD.LOCAL_RSSI_READ, aAddress, 6 + 7)
+        : base(CMD.REQ_READ_LOCAL_RSSI, aAddress, 6 + 7)
     {
     }
   }
@@ -439,12 +439,12 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutRequestSendService : ScoutRequestRemote
   {
     public ScoutRequestSendService()
-      : base(CMD.SEND_SERVICE_COMMAND)
+      : base(CMD.REQ_SEND_SERVICE)
     {
     }
 
     public ScoutRequestSendService(ScoutAddress aAddress, ScoutCommand aRemoteRequest)
-      : base(CMD.SEND_SERVICE_COMMAND, aAddress, aRemoteRequest)
+      : base(CMD.REQ_SEND_SERVICE, aAddress, aRemoteRequest)
     {
     }
   }
@@ -458,7 +458,7 @@ namespace SelmeVia.Protocols.Scout
   public class ScoutRequestFirmvareVersion : ScoutRequest
   {
     public ScoutRequestFirmvareVersion()
-      : base(CMD.EXTERN7)
+      : base(CMD.REQ_FIRMWARE_VERSION)
     {
     }
   }

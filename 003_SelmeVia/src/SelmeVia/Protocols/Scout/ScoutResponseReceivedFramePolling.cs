@@ -8,7 +8,7 @@ namespace SelmeVia.Protocols.Scout
 		
 		public ScoutResponseStatus Status
 		{
-			get { return _ByteBuffer[OFFSET_STATUS]; }
+			get { return (ScoutResponseStatus)_ByteBuffer[OFFSET_STATUS]; }
 		}
 		
 		public ScoutResponseReceivedFramePolling(ByteBuffer aByteBuffer, ScoutModuleType aModuleType) : base(aByteBuffer, aModuleType)

@@ -16,7 +16,7 @@ namespace SelmeVia.Protocols.Scout
 		/// </summary>
 		public ScoutExchangeMode ExchangeMode
 		{
-			get { return _ByteBuffer[OFFSET_EXCHANGE_MODE]; }
+			get { return (ScoutExchangeMode)_ByteBuffer[OFFSET_EXCHANGE_MODE]; }
 		}
 		
 		/// <summary>
@@ -24,7 +24,7 @@ namespace SelmeVia.Protocols.Scout
 		/// </summary>
 		public ScoutErrorType ErrorType
 		{
-			get { return _ByteBuffer[OFFSET_ERROR_TYPE]; }
+			get { return (ScoutErrorType)_ByteBuffer[OFFSET_ERROR_TYPE]; }
 		}
 		
 		/// <summary>

@@ -10,7 +10,7 @@ namespace SelmeVia.Protocols.Scout
 		
 		public ScoutResponseStatus Status
 		{
-			get { return _ByteBuffer[OFFSET_STATUS]; }
+			get { return (ScoutResponseStatus)_ByteBuffer[OFFSET_STATUS]; }
 		}
 		
 		public bool ReadOK

@@ -2,8 +2,6 @@ using System;
 using System.Resources;
 using System.Text;
 using SelmeVia.Communication;
-using SelmeVia.EDC;
-using SelmeVia.TListClasses;
 
 namespace SelmeVia.Protocols.Ramar
 {

@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using System.Media;
+
+namespace SelmeVia
+{
+  // plays a .wav file unless MuteProc asks to keep it silent
+  public class Sound
+  {
+    public static MuteHandler MuteProc;
+
+    public static void Play(string aSound)
+    {
+      if (MuteProc != null && MuteProc(aSound))
+        return;
+      try
+      {
+        using (SoundPlayer player = new SoundPlayer(aSound))
+          player.Play();
+      }
+      catch
+      { }
+    }
+  }
+}

@@ -1,0 +1,31 @@
+// Stand-in for the MailBee.NET mail library (namespace MailBee.SmtpMail): Smtp with the members
+// the project calls. No licence key is valid, so constructing Smtp (and every member) throws
+// MailBeeLicenseException; no SMTP is written behind that gate.
+using System;
+using MailBee.Mime;
+
+namespace MailBee.SmtpMail
+{
+	public class Smtp
+	{
+		/// <summary>Licence key of the component; it is kept, never accepted.</summary>
+		public static string LicenseKey { get; set; }
+
+		public Smtp() { throw new MailBeeLicenseException(); }
+
+		public EmailAddress From => throw new MailBeeLicenseException();
+		public EmailAddressCollection To => throw new MailBeeLicenseException();
+		public MailMessage Message => throw new MailBeeLicenseException();
+		public SmtpServerCollection SmtpServers => throw new MailBeeLicenseException();
+		public string Subject { get => throw new MailBeeLicenseException(); set => throw new MailBeeLicenseException(); }
+
+		public bool Send() => throw new MailBeeLicenseException();
+	}
+
+	public class SmtpServerCollection
+	{
+		internal SmtpServerCollection() { }
+
+		public void Add(string aServerName, string aAccountName, string aPassword) => throw new MailBeeLicenseException();
+	}
+}

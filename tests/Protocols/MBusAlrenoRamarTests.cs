@@ -1,0 +1,243 @@
+using System.Collections;
+using SelmeVia;
+using SelmeVia.Communication;
+using SelmeVia.Protocols.Alreno;
+using SelmeVia.Protocols.MBus;
+using SelmeVia.Protocols.Ramar;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.Protocols
+{
+	// The M-Bus, Alreno and Ramar protocols over SerialCommunicator to their device stand-ins
+	// (stubs/devices: mbus, alreno, ramar) on a socat pty pair.
+	public class MBusAlrenoRamarTests
+	{
+		private const string Meters =
+			"meter 5 12345678 SEN 4A 07 0C13=12345 04FD17=0\n" +
+			"meter 7 87654321 SPX 0B 04 0406=4711 0A5A=654\n" +
+			"meter 9 11112222 SEN 4A 07 0C13=1 badchecksum\n";
+
+		// the line settings of the M-Bus reading manager, with short timeouts
+		private static SerialCommunicator MBusCom()
+		{
+			SerialCommunicator com = new SerialCommunicator();
+			string[] values = { "5", "2400", "E", "8", "1", "False", "False", "800" };
+			for (int i = 0; i < values.Length; i++)
+				com.ConnectionParams[SerialCommunicator.SerialParamNames[i]] = values[i];
+			com.ReplyDelay = 0;
+			com.TimeoutScale = 0.1;
+			com.SleepTime = 20;
+			return com;
+		}
+
+		private static MBusProtocol Connect(MBusProtocol aProtocol)
+		{
+			aProtocol.Com = MBusCom();
+			aProtocol.Com.Connect();
+			return aProtocol;
+		}
+
+		[Fact]
+		public void MBusReadsOneMeterByPrimaryAndOneBySecondaryAddress()
+		{
+			using (new DeviceLine("mbus", Meters))
+			{
+				MBusProtocol p = Connect(new MBusProtocol());
+				try
+				{
+					byte address = 5;
+					DataHeader header = new DataHeader();
+					ArrayList counters = new ArrayList();
+					p.ReadMeter(ref address, ref header, counters, null, false);
+					Assert.Equal("12345678", header.SecondaryAddress.IDHex);
+					Assert.Equal("SEN", header.SecondaryAddress.ManufacturerStr);
+					CounterResult volume = (CounterResult)counters[0];
+					Assert.Equal(CounterResultMedium.Volume, volume.Medium);
+					Assert.Equal(12.345, (double)volume.Value, 9);
+					Assert.Equal("m3", volume.Unit);
+
+					SecondaryAddress secondary = new SecondaryAddress();
+					secondary.IDHex = "87654321";
+					secondary.ManufacturerStr = "SPX";
+					secondary.Version = 0x0B;
+					secondary.PhysicalMedium = 0x04;
+					p.ReadMeter(secondary, out address, ref header, counters, null, false);
+					Assert.Equal("87654321", header.SecondaryAddress.IDHex);
+					Assert.Equal(7, address);
+					Assert.Equal(2, counters.Count);
+					CounterResult energy = (CounterResult)counters[0];
+					Assert.Equal(CounterResultMedium.Energy, energy.Medium);
+					Assert.Equal(4711000.0, (double)energy.Value);
+					Assert.Equal("Wh", energy.Unit);
+					CounterResult flow = (CounterResult)counters[1];
+					Assert.Equal(CounterResultMedium.FlowTemperature, flow.Medium);
+					Assert.Equal(65.4, (double)flow.Value, 9);
+					Assert.Equal("C", flow.Unit);
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void MBusFindsAMeterByAddressAndNoneOnAnEmptyAddress()
+		{
+			using (new DeviceLine("mbus", Meters))
+			{
+				MBusProtocol p = Connect(new MBusProtocol());
+				try
+				{
+					Assert.Equal(MeterResponse.OneMeter, p.FindMeter(7));
+					Assert.Equal(MeterResponse.None, p.FindMeter(8));
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void MBusTelegramWithABadChecksumIsAnInvalidLongFrame()
+		{
+			using (new DeviceLine("mbus", Meters))
+			{
+				MBusProtocol p = Connect(new MBusProtocol());
+				try
+				{
+					byte address = 9;
+					DataHeader header = new DataHeader();
+					MBusException ex = Assert.Throws<MBusException>(() => p.ReadMeter(ref address, ref header, new ArrayList(), null, false));
+					Assert.Equal(MBusExceptionKind.InvalidLongFrame, ex.Kind);
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void MBusSendUserDataWithoutDataIsAnEmptyLongFrame()
+		{
+			Assert.Equal(new byte[] { 0x68, 3, 3, 0x68, 0x53, 5, 0x50, 0xA8, 0x16 }, (byte[])MBusProtocol.SND_UD(5, 0x50));
+		}
+
+		private static AlrenoProtocol Alreno()
+		{
+			AlrenoProtocol p = new AlrenoProtocol();
+			p.Com = AlrenoProtocol.MakeTypicalRS232communicator(5);
+			return p;
+		}
+
+		[Fact]
+		public void AlrenoReadsAllMetersOfTheGun()
+		{
+			using (new DeviceLine("alreno", "fixed 0123 12345678\nvariable B 87654321 4567 -1 8\n"))
+			{
+				AlrenoProtocol p = Alreno();
+				try
+				{
+					AlrenoMessage message = p.CommandedRead();
+					Assert.Equal(AlrenoError.None, p.ErrorCode);
+					Assert.Equal(2, message.Items.Length);
+					Assert.Equal(AlrenoMessageItemKind.Fixed, message.Items[0].Kind);
+					Assert.Equal("12345678", message.Items[0].MeterID);
+					Assert.Equal(123.0, message.Items[0].Value);
+					Assert.Equal(AlrenoMessageItemKind.Variable, message.Items[1].Kind);
+					Assert.Equal("87654321", message.Items[1].MeterID);
+					Assert.Equal(456.7, message.Items[1].Value, 9);
+					Assert.Equal("l", message.Items[1].Unit.ToString());
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void AlrenoGunThatDoesNotAnswerIsNotConnected()
+		{
+			using (new DeviceLine("alreno", "mute\n"))
+			{
+				AlrenoProtocol p = Alreno();
+				try
+				{
+					Assert.Null(p.CommandedRead());
+					Assert.Equal(AlrenoError.ReadingDeviceNotConnected, p.ErrorCode);
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void AlrenoReadingInAcreFeetShowsThatUnit()
+		{
+			AlrenoMessage message = new AlrenoMessage(System.Text.Encoding.ASCII.GetBytes(";IB87654321;RB12,0,6\r"));
+			Assert.Equal("acre-ft", message.Items[0].Unit.ToString());
+		}
+
+		private static ProtocolRamar Ramar()
+		{
+			ProtocolRamar p = new ProtocolRamar();
+			p.Com = ProtocolRamar.MakeTypicalRS232communicator(5);
+			p.Com.Timeout = 5000;
+			return p;
+		}
+
+		[Fact]
+		public void RamarReadsAllTranspondersAndOne()
+		{
+			using (new DeviceLine("ramar", "transponder 00001234 0 567\ntransponder 00004321 128 89\n"))
+			{
+				ProtocolRamar p = Ramar();
+				try
+				{
+					Assert.True(p.CheckHandtrackPresence());
+					Assert.True(p.SetCustomerNumber(24));
+					Assert.True(p.SendCommand("I RP D"));
+					RamarReadoutValueCollection values = p.Values;
+					Assert.Equal(2, values.Count);
+					Assert.Equal("00001234", values[0].TransponderID);
+					Assert.Equal(567, values[0].Value);
+					Assert.Equal(0, values[0].Flags);
+					Assert.Equal(89, values["4321"].Value);
+					Assert.Equal(RamarReadoutValue.MinibusCommunicationFailed, values["4321"].Flags);
+
+					Assert.True(p.ReadTransponder(4321));
+					Assert.Equal(1, p.Values.Count);
+					Assert.Equal("00004321", p.Values[0].TransponderID);
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void RamarHandTrackThatDoesNotAnswerIsNotPresent()
+		{
+			using (new DeviceLine("ramar", "mute\n"))
+			{
+				ProtocolRamar p = Ramar();
+				try
+				{
+					Assert.False(p.CheckHandtrackPresence());
+					Assert.Equal(RamarError.HandTrackNotPresent, p.ErrorCode);
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,378 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using melroza;
+using SelmeVia;
+using SelmeVia.Communication;
+using SelmeVia.Protocols;
+using SelmeVia.Protocols.Alreno;
+using SelmeVia.Protocols.AlrenoRF;
+using SelmeVia.Protocols.Flag;
+using SelmeVia.Protocols.Ramar;
+using Tests.Common;
+using Xunit;
+
+namespace Tests.Reading
+{
+	// The reading managers as DataManager's ReadingManagerCollection creates them: route readings
+	// that land in DataManager's route tables (Manual, AlrenoRF over the SIRT receiver stand-in),
+	// the licence check of the licensed channels, and below that check the reading results of those
+	// channels from their device stand-ins.
+	public class ReadingManagerTests : IDisposable
+	{
+		private const short RouteID = 1;
+		private readonly string _Dir;
+		private readonly DataManager _DataManager;
+
+		public ReadingManagerTests()
+		{
+			_Dir = Path.Combine(Path.GetTempPath(), "reading-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+			Directory.CreateDirectory(_Dir);
+			_DataManager = new DataManager();
+			_DataManager.DataDirPath = _Dir + Path.DirectorySeparatorChar;
+			ReadingManager.GetConfigByAddress = delegate { return null; };
+		}
+
+		public void Dispose()
+		{
+			ReadingManager.GetConfigByAddress = null;
+			ReadingManager.GetMeterSite = null;
+			ReadingManager.GetMeterSiteByAddress = null;
+			ReadingManager.InRouteReadout = false;
+			Directory.Delete(_Dir, true);
+		}
+
+		// a route of aTotal meters with nothing read yet
+		private void CreateRoute(short aTotal)
+		{
+			_DataManager.RouteID = RouteID;
+			object[] rts = DataManager.Create_rts_values();
+			rts[DataManager.i_rtsROUTEID] = RouteID;
+			rts[DataManager.i_rtsNAME] = "Route";
+			rts[DataManager.i_rtsDONE] = (short)0;
+			rts[DataManager.i_rtsTOTAL] = aTotal;
+			_DataManager.StoreRoute(rts, -1);
+			ReadingManager.LoadRouteConfig();
+			ReadingManager.InRouteReadout = true;
+			ReadingManager.routeSingleReadout = false;
+		}
+
+		private short DoneCount()
+		{
+			object[] rts = DataManager.Create_rts_values();
+			rts[DataManager.i_rtsROUTEID] = RouteID;
+			int row;
+			_DataManager.LoadRoute(rts, out row);
+			return (short)rts[DataManager.i_rtsDONE];
+		}
+
+		// the stored reading of route site aID
+		private object[] Reading(int aID)
+		{
+			object[] rdt = DataManager.Create_rdt_values();
+			Assert.NotEqual(-1, _DataManager.LoadRouteReadout(aID, rdt));
+			return rdt;
+		}
+
+		private static T Field<T>(object aObject, string aName)
+		{
+			return (T)aObject.GetType().GetField(aName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(aObject);
+		}
+
+		// types the next value into each manual reading dialog and confirms it
+		private static Timer EnterValues(Queue<double> aValues)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				DiRouteReadManual dialog = UIUtils.CurrentForm as DiRouteReadManual;
+				if (dialog == null || !dialog.Visible || aValues.Count == 0)
+					return;
+				Field<TextBox>(dialog, "tbValue").Text = aValues.Dequeue().ToString();
+				dialog.DialogResult = DialogResult.OK;
+			};
+			timer.Start();
+			return timer;
+		}
+
+		[Fact]
+		public void ManualRouteOfTwoMetersLandsBothValuesInTheRouteTables()
+		{
+			CreateRoute(2);
+			ReadingManager manager = _DataManager.ReadingManagers[Channel.Manual];
+			List<object[]> shown = new List<object[]>();
+			Queue<double> values = new Queue<double>(new double[] { 12.5, 7.25 });
+			PrepareRouteSite prepare = delegate(int aID, out string aConfigStr, out string aMeterID, out PlausibilityCheck aCheck)
+			{
+				aConfigStr = ReadingResultManual.GetConfigStr(MeterType.WaterMeter);
+				aMeterID = "M" + aID;
+				aCheck = new PlausibilityCheck();
+				aCheck.LastMeterID = aMeterID;
+				aCheck.LastType = MeterType.WaterMeter;
+			};
+			Timer timer = EnterValues(values);
+			try
+			{
+				Assert.True(manager.Connect());
+				Assert.True(manager.ReadRoute(new int[] { 0, 1 }, prepare, r => shown.Add(r), null));
+			}
+			finally
+			{
+				timer.Stop();
+				manager.Disconnect();
+			}
+
+			object[] first = Reading(0);
+			object[] second = Reading(1);
+			Assert.Equal(12.5, (double)first[DataManager.i_rdtVALUE]);
+			Assert.Equal(7.25, (double)second[DataManager.i_rdtVALUE]);
+			Assert.Equal("M0", first[DataManager.i_rdtMTRID]);
+			Assert.Equal("M1", second[DataManager.i_rdtMTRID]);
+			Assert.Equal(RdtStatus.OK, (byte)first[DataManager.i_rdtSTATUS]);
+			Assert.True((bool)second[DataManager.i_rdtMANUAL]);
+			Assert.Equal(2, DoneCount());
+			Assert.Equal(2, shown.Count);
+		}
+
+		[Fact]
+		public void DeletingARouteReadingRemovesItAndLowersTheDoneCount()
+		{
+			CreateRoute(2);
+			object[] rdt = DataManager.Create_rdt_values();
+			rdt[DataManager.i_rdtID] = 0;
+			rdt[DataManager.i_rdtVALUE] = 3.5;
+			_DataManager.StoreRouteReadout(rdt);
+			object[] rts = DataManager.Create_rts_values();
+			rts[DataManager.i_rtsROUTEID] = RouteID;
+			int row;
+			_DataManager.LoadRoute(rts, out row);
+			rts[DataManager.i_rtsDONE] = (short)1;
+			_DataManager.StoreRoute(rts, row);
+			object[] shown = null;
+
+			ReadingManager.DeleteRouteReading(RouteID, 0, r => shown = r, null);
+
+			Assert.Equal(-1, _DataManager.LoadRouteReadout(0, DataManager.Create_rdt_values()));
+			Assert.Equal(0, DoneCount());
+			Assert.Equal(0, shown[DataManager.i_rdtID]);
+			Assert.Null(shown[DataManager.i_rdtVALUE]);
+		}
+
+		[Fact]
+		public void ALicensedChannelWithoutALicenceRefusesAndAsksForIt()
+		{
+			string dir = Path.GetDirectoryName(typeof(LicenseInfo).Assembly.Location);
+			LicenseInfo.Load();
+			ReadingManager manager = _DataManager.ReadingManagers[Channel.Alreno];
+			using (new DeviceLine("alreno", "fixed 0123 12345678\n", "COM1"))
+			{
+				try
+				{
+					Assert.False(manager.Connect());
+					Assert.True(manager.LicenseRequired);
+				}
+				finally
+				{
+					manager.Disconnect();
+				}
+			}
+			Assert.False(File.Exists(Path.Combine(dir, LicenseInfo.LicenseFileName)));
+			Assert.False(File.Exists(Path.Combine(dir, LicenseInfo.TrialFileName)));
+		}
+
+		// route sites of the AlrenoRF channel (7) with their configuration (column MTRCNF)
+		private static SimpleTable AlrenoRFSites(params string[] aConfigs)
+		{
+			SimpleTable sites = new SimpleTable();
+			for (int i = 0; i < 28; i++)
+				sites.AddColumn(i == 6 ? FoRouteTable.cnMTRCNF : "c" + i);
+			for (int i = 0; i < aConfigs.Length; i++)
+			{
+				SimpleRow row = sites.Append();
+				row[0] = i;
+				row[5] = Channel.AlrenoRF;
+				row[6] = aConfigs[i];
+			}
+			return sites;
+		}
+
+		[Fact]
+		public void AlrenoRFReadsARouteOfTwoMetersFromTheReceiver()
+		{
+			const string Key1 = "000102030405060708090A0B0C0D0E0F";
+			const string Key2 = "F0E1D2C3B4A5968778695A4B3C2D1E0F";
+			string config1 = "Type=" + MeterType.iPERL + ",SRFAdd=" + ((AlrenoRFAddress)12345678u).ToString() + ",EncKey=" + Key1;
+			string config2 = "Type=" + MeterType.iPERL + ",SRFAdd=" + ((AlrenoRFAddress)87654321u).ToString() + ",EncKey=" + Key2;
+			CreateRoute(2);
+			ReadingManager manager = _DataManager.ReadingManagers[Channel.AlrenoRF];
+			SimpleTable sites = AlrenoRFSites(config1, config2);
+			ReadingManager.GetMeterSite = aRow => aRow < sites.RowCount ? sites[aRow] : null;
+			ReadingManager.GetMeterSiteByAddress = delegate(ReadingManager aManager, string aAddress, object aDetail)
+			{
+				for (int i = 0; i < sites.RowCount; i++)
+					if (aManager.IsThatConfig(new ConfigStr((string)sites[i, 6]), aAddress, aDetail))
+						return sites[i];
+				return null;
+			};
+			PrepareRouteSite prepare = delegate(int aID, out string aConfigStr, out string aMeterID, out PlausibilityCheck aCheck)
+			{
+				aConfigStr = (string)sites[aID, 6];
+				aMeterID = null;
+				aCheck = new PlausibilityCheck();
+			};
+			using (new DeviceLine("sirt", "meter 12345678 " + Key1 + " 1234567 13 00 150\nmeter 87654321 " + Key2 + " 42000 14 00 120\ninterval 200\n", "COM1"))
+			{
+				try
+				{
+					Assert.True(manager.Connect());
+					Assert.True(manager.ReadRoute(new int[] { 0, 1 }, prepare, null, null));
+				}
+				finally
+				{
+					manager.Disconnect();
+				}
+			}
+
+			object[] first = Reading(0);
+			object[] second = Reading(1);
+			Assert.NotNull(first[DataManager.i_rdtVALUE]);
+			Assert.NotNull(second[DataManager.i_rdtVALUE]);
+			Assert.Contains(((AlrenoRFAddress)12345678u).ToString(), (string)first[DataManager.i_rdtMTRCNF]);
+			Assert.Contains(((AlrenoRFAddress)87654321u).ToString(), (string)second[DataManager.i_rdtMTRCNF]);
+			Assert.Equal(2, DoneCount());
+		}
+
+		// below the licence check: the channel's line set up as its manager does, connected
+		private SerialCommunicator Line(Protocol aProtocol, Action<SerialCommunicator> aTypical)
+		{
+			SerialCommunicator com = _DataManager.SerialCommunicator;
+			aTypical(com);
+			_DataManager.Com = com;
+			aProtocol.Com = com;
+			com.Connect();
+			return com;
+		}
+
+		[Fact]
+		public void RamarResultsOfTwoTranspondersComeFromOneReadout()
+		{
+			using (new DeviceLine("ramar", "transponder 00001234 0 567\ntransponder 00004321 0 89\n"))
+			{
+				ReadingManager manager = _DataManager.ReadingManagers[Channel.Ramar];
+				SerialCommunicator com = Line(_DataManager.ProtocolRamar, c => ProtocolRamar.SetTypicalRS232communicator(c, 5));
+				try
+				{
+					Assert.True(_DataManager.ProtocolRamar.InitHandTrack());
+					ReadingResultRamar first = (ReadingResultRamar)manager.CreateReadingResult();
+					ReadingResultRamar second = (ReadingResultRamar)manager.CreateReadingResult();
+					first.TransponderID = "00001234";
+					second.TransponderID = "00004321";
+					Assert.True(first.Read());
+					Assert.True(second.Read());
+					Assert.Equal(567.0, first.Value);
+					Assert.Equal(89.0, second.Value);
+				}
+				finally
+				{
+					com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void MBusResultsOfTwoMetersByPrimaryAddress()
+		{
+			using (new DeviceLine("mbus", "meter 5 12345678 SEN 4A 07 0C13=12345 04FD17=0\nmeter 7 87654321 SPX 0B 07 0C13=4711 04FD17=0\n"))
+			{
+				ReadingManager manager = _DataManager.ReadingManagers[Channel.MBus];
+				SerialCommunicator com = Line(_DataManager.ProtocolMBus, c =>
+				{
+					string[] values = { "5", "2400", "E", "8", "1", "False", "False", "800" };
+					for (int i = 0; i < values.Length; i++)
+						c.ConnectionParams[SerialCommunicator.SerialParamNames[i]] = values[i];
+					c.ReplyDelay = 0;
+					c.TimeoutScale = 0.1;
+					c.SleepTime = 20;
+				});
+				try
+				{
+					ReadingResultMBus first = (ReadingResultMBus)manager.CreateReadingResult();
+					ReadingResultMBus second = (ReadingResultMBus)manager.CreateReadingResult();
+					first.Address = 5;
+					second.Address = 7;
+					Assert.True(first.Read());
+					Assert.True(second.Read());
+					Assert.Equal("12345678", first.MeterID);
+					Assert.Equal(12.345, first.Value, 9);
+					Assert.Equal("87654321", second.MeterID);
+					Assert.Equal(4.711, second.Value, 9);
+				}
+				finally
+				{
+					com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void FlagResultsOfTwoMetersWithTheirMainCounters()
+		{
+			const string Meters =
+				"meter 11111111 /ABC5WATER\n0.0(11111111)\n6.8(0001234.567*m3)\n" +
+				"meter 22222222 /XYZ4\\2HEAT\n9.20(22222222)\n6.8(0000042.125*GJ)\n";
+			using (new DeviceLine("flag", Meters))
+			{
+				ReadingManager manager = _DataManager.ReadingManagers[Channel.Flag];
+				SerialCommunicator com = Line(_DataManager.ProtocolFlag, c => ProtocolFlag.SetTypicalRS232communicator(c, 5));
+				try
+				{
+					ReadingResultFlag first = (ReadingResultFlag)manager.CreateReadingResult();
+					ReadingResultFlag second = (ReadingResultFlag)manager.CreateReadingResult();
+					first.Address = "11111111";
+					second.Address = "22222222";
+					Assert.True(first.Read());
+					Assert.True(second.Read());
+					Assert.Equal(1234.567, first.Value, 9);
+					Assert.Equal("m3", first.ValueUnit);
+					Assert.Equal("11111111", first.MeterID);
+					Assert.Equal(42.125, second.Value, 9);
+					Assert.Equal("22222222", second.MeterID);
+				}
+				finally
+				{
+					if (com.Connected)
+						com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void AlrenoResultsOfTwoMetersFromOneReadAll()
+		{
+			using (new DeviceLine("alreno", "fixed 0123 12345678\nvariable B 87654321 4567 -1 8\n"))
+			{
+				ReadingManager manager = _DataManager.ReadingManagers[Channel.Alreno];
+				SerialCommunicator com = Line(_DataManager.ProtocolAlreno, c => AlrenoProtocol.SetTypicalRS232communicator(c, 5));
+				try
+				{
+					ReadingResult first = manager.CreateReadingResult();
+					ReadingResult second = manager.CreateReadingResult();
+					first.MeterID = "12345678";
+					second.MeterID = "87654321";
+					Assert.True(first.Read());
+					Assert.True(second.Read());
+					Assert.Equal(123.0, first.Value);
+					Assert.Equal(456.7, second.Value, 9);
+					Assert.Equal("l", second.ValueUnit);
+				}
+				finally
+				{
+					com.Disconnect();
+				}
+			}
+		}
+	}
+}
