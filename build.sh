@@ -28,7 +28,8 @@ if [ -z "$DISPLAY" ]; then
 fi
 [ -f "$OUT/libptyshim.so" ] && export LD_PRELOAD=$OUT/libptyshim.so
 cd "$OUT"
-mono "$RUNNER" Tests.dll -noshadow -parallel none "$@" > "$OUT/xunit.log" 2>&1
+# a test that hangs on a dialog must not hold the run for ever
+timeout 2400 mono "$RUNNER" Tests.dll -noshadow -parallel none "$@" > "$OUT/xunit.log" 2>&1
 rc=$?
 unset LD_PRELOAD
 [ -n "$XPID" ] && kill $XPID 2>/dev/null

@@ -2,7 +2,7 @@
 # Starts one program with its stand-ins wired (see README: Start).
 #   bash start.sh d4iutil [device-folder]        scans the device folder, prints DeviceInfo.txt
 #   bash start.sh melrozaStarter [device-folder] the handheld launcher on the device folder
-#   bash start.sh melroza [data-folder]          the main program
+#   bash start.sh melroza [data-folder] [-lang:xx|-lang:none]   the main program
 # Builds first when the program is not built yet. Xvfb is started when no DISPLAY is set.
 cd "$(dirname "$0")"
 ROOT=$(pwd)
@@ -43,3 +43,14 @@ if [ "$PROG" != melroza ]; then
 	fi
 	exit $rc
 fi
+
+# melroza: the data folder is named in appinfo.tx1 beside the exe (UTF-16, first line); it is the
+# working folder too, where serial ports (links such as COM5 to a socat pty) are looked for.
+# MONO_IOMAP=all lets the program's backslash paths land in that folder.
+DATA=$ROOT/data/melroza
+if [ -n "$1" ] && [ "${1#-}" = "$1" ]; then DATA=$1; shift; fi
+DATA=$(realpath -m "$DATA")
+mkdir -p "$DATA"
+printf '%s\r\n' "$DATA" | iconv -f UTF-8 -t UTF-16 > "$BIN/appinfo.tx1"
+cd "$DATA"
+MONO_IOMAP=all LD_PRELOAD="$BIN/libptyshim.so" mono "$BIN/melroza.exe" "$@"

@@ -25,6 +25,7 @@ namespace Devices
 					case "ramar": RamarDevice.Run(port, args[2]); break;
 					case "flag": FlagDevice.Run(port, args[2]); break;
 					case "sirt": SirtDevice.Run(port, args[2]); break;
+					case "scout": ScoutDevice.Run(port, args[2]); break;
 					default:
 						Console.Error.WriteLine("unknown device kind: " + args[0]);
 						return 2;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using melroza;
@@ -11,6 +12,7 @@ using SelmeVia.Protocols.Alreno;
 using SelmeVia.Protocols.AlrenoRF;
 using SelmeVia.Protocols.Flag;
 using SelmeVia.Protocols.Ramar;
+using SelmeVia.Protocols.Scout;
 using Tests.Common;
 using Xunit;
 
@@ -98,6 +100,21 @@ namespace Tests.Reading
 			return timer;
 		}
 
+		// closes the dialogs still open after aSeconds (an error box of a failed reading), so the
+		// test fails instead of waiting for a user
+		private static Timer Watchdog(int aSeconds)
+		{
+			Timer timer = new Timer();
+			timer.Interval = aSeconds * 1000;
+			timer.Tick += delegate
+			{
+				foreach (Form form in new List<Form>(Application.OpenForms.Cast<Form>()))
+					form.Close();
+			};
+			timer.Start();
+			return timer;
+		}
+
 		[Fact]
 		public void ManualRouteOfTwoMetersLandsBothValuesInTheRouteTables()
 		{
@@ -114,6 +131,7 @@ namespace Tests.Reading
 				aCheck.LastType = MeterType.WaterMeter;
 			};
 			Timer timer = EnterValues(values);
+			Timer watchdog = Watchdog(30);
 			try
 			{
 				Assert.True(manager.Connect());
@@ -122,6 +140,7 @@ namespace Tests.Reading
 			finally
 			{
 				timer.Stop();
+				watchdog.Stop();
 				manager.Disconnect();
 			}
 
@@ -135,6 +154,35 @@ namespace Tests.Reading
 			Assert.True((bool)second[DataManager.i_rdtMANUAL]);
 			Assert.Equal(2, DoneCount());
 			Assert.Equal(2, shown.Count);
+		}
+
+		[Fact]
+		public void EditingAnUnreadSiteStoresTheEnteredValueAsAManualReading()
+		{
+			CreateRoute(2);
+			PlausibilityCheck check = new PlausibilityCheck();
+			check.LastMeterID = "M1";
+			check.LastType = MeterType.WaterMeter;
+			object[] shown = null;
+			Timer timer = EnterValues(new Queue<double>(new double[] { 3.25 }));
+			Timer watchdog = Watchdog(30);
+			try
+			{
+				_DataManager.ReadingManagers[Channel.Manual].EditRoute(RouteID, 1, check, r => shown = r, null);
+			}
+			finally
+			{
+				timer.Stop();
+				watchdog.Stop();
+			}
+
+			object[] reading = Reading(1);
+			Assert.Equal(3.25, (double)reading[DataManager.i_rdtVALUE]);
+			Assert.Equal("M1", reading[DataManager.i_rdtMTRID]);
+			Assert.True((bool)reading[DataManager.i_rdtMANUAL]);
+			Assert.Equal(RdtStatus.OK, (byte)reading[DataManager.i_rdtSTATUS]);
+			Assert.Equal(1, DoneCount());
+			Assert.Equal(1, shown[DataManager.i_rdtID]);
 		}
 
 		[Fact]
@@ -183,12 +231,13 @@ namespace Tests.Reading
 			Assert.False(File.Exists(Path.Combine(dir, LicenseInfo.TrialFileName)));
 		}
 
-		// route sites of the AlrenoRF channel (7) with their configuration (column MTRCNF)
+		// route sites of the AlrenoRF channel (7) with their configuration (column MTRCNF), not read
+		// (STATUS empty)
 		private static SimpleTable AlrenoRFSites(params string[] aConfigs)
 		{
 			SimpleTable sites = new SimpleTable();
 			for (int i = 0; i < 28; i++)
-				sites.AddColumn(i == 6 ? FoRouteTable.cnMTRCNF : "c" + i);
+				sites.AddColumn(i == 6 ? FoRouteTable.cnMTRCNF : i == 27 ? FoRouteTable.cnSTATUS : "c" + i);
 			for (int i = 0; i < aConfigs.Length; i++)
 			{
 				SimpleRow row = sites.Append();
@@ -223,8 +272,10 @@ namespace Tests.Reading
 				aMeterID = null;
 				aCheck = new PlausibilityCheck();
 			};
-			using (new DeviceLine("sirt", "meter 12345678 " + Key1 + " 1234567 13 00 150\nmeter 87654321 " + Key2 + " 42000 14 00 120\ninterval 200\n", "COM1"))
+			using (new DeviceLine("sirt", "meter 12345678 " + Key1 + " 1234567 13 00 150\nmeter 87654321 " + Key2 + " 42000 14 00 120\ninterval 200\n" +
+				"reg 200000B2 64\n", "COM1"))
 			{
+				Timer watchdog = Watchdog(60);
 				try
 				{
 					Assert.True(manager.Connect());
@@ -232,6 +283,7 @@ namespace Tests.Reading
 				}
 				finally
 				{
+					watchdog.Stop();
 					manager.Disconnect();
 				}
 			}
@@ -365,8 +417,47 @@ namespace Tests.Reading
 					Assert.True(first.Read());
 					Assert.True(second.Read());
 					Assert.Equal(123.0, first.Value);
-					Assert.Equal(456.7, second.Value, 9);
-					Assert.Equal("l", second.ValueUnit);
+					// 456.7 l of the gun in the cubic metres of the result
+					Assert.Equal(0.4567, second.Value, 9);
+					Assert.Equal("m3", second.ValueUnit);
+				}
+				finally
+				{
+					com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void ScoutResultsOfTwoModulesComeOverTheRadio()
+		{
+			const string Modules =
+				"wavecard 001A18000001 firmware 1.32\n" +
+				"module 001A2B000001 waveflow rssi 30 wakeup 1 opmode 00 index 12345\n" +
+				"module 001A2B000002 waveflow rssi 20 wakeup 1 opmode 00 index 678\n";
+			using (new DeviceLine("scout", Modules))
+			{
+				ReadingManager manager = _DataManager.ReadingManagers[Channel.Scout];
+				VelleriaProtocolScout protocol = _DataManager.ProtocolScout;
+				SerialCommunicator com = Line(protocol, c =>
+				{
+					ScoutProtocol.SetTypicalRS232communicator(c, 5);
+					c.SleepTime = 20;
+				});
+				try
+				{
+					protocol.FastMode = false;
+					Assert.NotNull(protocol.InitWavecard(1));
+					ReadingResultScout first = (ReadingResultScout)manager.CreateReadingResult();
+					ReadingResultScout second = (ReadingResultScout)manager.CreateReadingResult();
+					first.Address = new ScoutAddress("001A2B000001");
+					second.Address = new ScoutAddress("001A2B000002");
+					first.Input = second.Input = ScoutModuleInputID.Unknown;
+					first.MBusAddress = second.MBusAddress = 0xFE;
+					Assert.True(first.Read(), first.ErrorMsg);
+					Assert.True(second.Read(), second.ErrorMsg);
+					Assert.Equal(12345u, first.Index);
+					Assert.Equal(678u, second.Index);
 				}
 				finally
 				{

@@ -13,6 +13,9 @@ namespace SelmeVia
     {
       if (MuteProc != null && MuteProc(aSound))
         return;
+      // a missing file would fail in the player's own thread (which ends the program under Mono)
+      if (!File.Exists(aSound))
+        return;
       try
       {
         using (SoundPlayer player = new SoundPlayer(aSound))

@@ -149,11 +149,13 @@ namespace melroza
 
     public enum ScoutActionsError
     {
+        NoError = 0,
         InvalidCOMName = 0x100,
         COMException,
         MBusException,
         Exception,
-        MBusMeterDoesntAnswer
+        MBusMeterDoesntAnswer,
+        WrongCommandParameters
     }
 
     public delegate void ChangeParityProc(string parity);

@@ -144,10 +144,10 @@ namespace melroza
         private ScoutLeakEvent[] _LeakEvents;
         private static ScoutInternalParameterID[] wirecutDatePID = 
         {
-            ScoutInternalParameterID.WireCutDateA,
-            ScoutInternalParameterID.WireCutDateB,
-            ScoutInternalParameterID.WireCutDateC,
-            ScoutInternalParameterID.WireCutDateD
+            ScoutInternalParameterID.WIRECUT_DETECTION_DATE_A,
+            ScoutInternalParameterID.WIRECUT_DETECTION_DATE_B,
+            ScoutInternalParameterID.WIRECUT_DETECTION_DATE_C,
+            ScoutInternalParameterID.WIRECUT_DETECTION_DATE_D
         };
         private static ScoutApplicationStatus[] wirecutBit =
         {
@@ -158,31 +158,31 @@ namespace melroza
         };
         private static ScoutInternalParameterID[] residualFlow = 
         {
-            ScoutInternalParameterID.BrokenPipeLimitA,
-            ScoutInternalParameterID.BrokenPipeLimitB,
-            ScoutInternalParameterID.BrokenPipeLimitC,
-            ScoutInternalParameterID.BrokenPipeLimitD,
+            ScoutInternalParameterID.RESIDUAL_LEAKAGE_THRESHOLD_A,
+            ScoutInternalParameterID.RESIDUAL_LEAKAGE_THRESHOLD_B,
+            ScoutInternalParameterID.RESIDUAL_LEAKAGE_THRESHOLD_C,
+            ScoutInternalParameterID.RESIDUAL_LEAKAGE_THRESHOLD_D,
         };
         private static ScoutInternalParameterID[] residualPeriod =
         {
-            ScoutInternalParameterID.BrokenPipeTimeLimitA,
-            ScoutInternalParameterID.BrokenPipeTimeLimitB,
-            ScoutInternalParameterID.BrokenPipeTimeLimitC,
-            ScoutInternalParameterID.BrokenPipeTimeLimitD
+            ScoutInternalParameterID.RESIDUAL_LEAKAGE_PERIOD_A,
+            ScoutInternalParameterID.RESIDUAL_LEAKAGE_PERIOD_B,
+            ScoutInternalParameterID.RESIDUAL_LEAKAGE_PERIOD_C,
+            ScoutInternalParameterID.RESIDUAL_LEAKAGE_PERIOD_D
         };
         private static ScoutInternalParameterID[] extremeFlow =
         {
-            ScoutInternalParameterID.ExtremeLeakLimitA,
-            ScoutInternalParameterID.ExtremeLeakLimitB,
-            ScoutInternalParameterID.ExtremeLeakLimitC,
-            ScoutInternalParameterID.ExtremeLeakLimitD
+            ScoutInternalParameterID.EXTREME_LEAKAGE_THRESHOLD_A,
+            ScoutInternalParameterID.EXTREME_LEAKAGE_THRESHOLD_B,
+            ScoutInternalParameterID.EXTREME_LEAKAGE_THRESHOLD_C,
+            ScoutInternalParameterID.EXTREME_LEAKAGE_THRESHOLD_D
         };
         private static ScoutInternalParameterID[] extremePeriod =
         {
-            ScoutInternalParameterID.ExtremeLeakDurationA,
-            ScoutInternalParameterID.ExtremeLeakDurationB,
-            ScoutInternalParameterID.ExtremeLeakDurationC,
-            ScoutInternalParameterID.ExtremeLeakDurationD
+            ScoutInternalParameterID.EXTREME_LEAKAGE_PERIOD_A,
+            ScoutInternalParameterID.EXTREME_LEAKAGE_PERIOD_B,
+            ScoutInternalParameterID.EXTREME_LEAKAGE_PERIOD_C,
+            ScoutInternalParameterID.EXTREME_LEAKAGE_PERIOD_D
         };
         private byte _MeasurementStep;
         private byte _LeakageLimit;
@@ -1111,7 +1111,7 @@ namespace melroza
             Int32 pos;
 
             _ConfigStr = aConfigStr;
-            _Input = ScoutModuleInputID.InputA;
+            _Input = ScoutModuleInputID.In1;
             string s = _ConfigStr["ScAdd"];
             _Address = new ScoutAddress(s);
             string input = _ConfigStr["Input"];
@@ -1658,7 +1658,7 @@ namespace melroza
                 laBattery.Text = rsBatteryOK;
 
             ScoutInternalParameterID paramID;
-            paramID = (ScoutInternalParameterID)((int) ScoutInternalParameterID.PulseWeightAndUnitInputA + (int) _Input);
+            paramID = (ScoutInternalParameterID)((int) ScoutInternalParameterID.PULSE_WEIGHT_A + (int) _Input);
             request = new ScoutCommandReadInternalParameters(paramID);
             answerParam = (ScoutAnswerReadInternalParameters)SendRequest(request, rsReadingUnit, 2, 3);
             if (answerParam == null)
@@ -1666,7 +1666,7 @@ namespace melroza
 
             ScoutPulseWeightAndUnit weightandUnit;
             weightandUnit = (ScoutPulseWeightAndUnit)answerParam.Parameters[0].Value;
-            if (weightandUnit == ScoutPulseWeightAndUnit.Unknown)
+            if (weightandUnit == ScoutPulseWeightAndUnit.UserDefined)
             {
                 if (!SelmeVia.Utils.TryParseInvariant(_ConfigStr["Weight"], out _CounterInfo.PulseWeight))
                 {
@@ -1769,7 +1769,7 @@ namespace melroza
                 answerIndex = (ScoutAnswerWriteNewIndexes)SendRequest(request, rsWritingIndex, progess++, progressMax);
                 if (answerIndex == null)
                     return;
-                if (answerIndex.Status != ScoutAnswerStatus.OK)
+                if (answerIndex.Status != ScoutResponseStatus.OK)
                 {
                     SelmeVia.UIUtils.ErrorBox(this, rsWriteFailed);
                     return;
@@ -1780,13 +1780,13 @@ namespace melroza
             if (newWeight != _CounterInfo.PulseWeight || newUnit != _CounterInfo.PulseUnit)
             {
                 ScoutInternalParameterID paramID;
-                paramID = ScoutInternalParameterID.PulseWeightAndUnitInputA;
+                paramID = ScoutInternalParameterID.PULSE_WEIGHT_A;
                 paramID = (ScoutInternalParameterID) ((int) paramID + (int) _Input);
                 request = new ScoutCommandWriteInternalParameters(paramID, (byte)PulseWeightAndUnit);
                 answerParams = (ScoutAnswerWriteInternalParameters)SendRequest(request, rsWritingUnit, progess, progressMax);
                 if (answerParams == null)
                     return;
-                if (answerParams.ParameterStatus[0].Status != ScoutAnswerStatus.OK)
+                if (answerParams.ParameterStatus[0].Status != ScoutResponseStatus.OK)
                 {
                     SelmeVia.UIUtils.ErrorBox(this, rsWriteFailed);
                     return;
@@ -1805,7 +1805,7 @@ namespace melroza
                 if (answerDateTime == null)
                     return;
 
-                if (answerDateTime.Status != ScoutAnswerStatus.OK)
+                if (answerDateTime.Status != ScoutResponseStatus.OK)
                 {
                     SelmeVia.UIUtils.ErrorBox(this, rsWriteFailed);
                     return;
@@ -1925,7 +1925,7 @@ namespace melroza
                             return new ScoutPulseWeightAndUnit(1, ScoutUnit.GigaJoule);
                         break;
                 }
-                return ScoutPulseWeightAndUnit.Unknown;
+                return ScoutPulseWeightAndUnit.UserDefined;
             }
         }
 
@@ -2001,7 +2001,7 @@ namespace melroza
             UpdateProgress(0, 2);
 
             tbLogger.Text = "";
-            if (_Input == 0 || _Input == ScoutModuleInputID.InputB)
+            if (_Input == 0 || _Input == ScoutModuleInputID.In2)
                 request = new ScoutCommandReadDataloggerAB();
             else
                 request = new ScoutCommandReadDataloggerCD();
@@ -2027,7 +2027,7 @@ namespace melroza
             timeStamp = answerLogger.LastLoggedValueTimeStamp;
             ScoutLoggingPeriod loggingPeriod = answerLogger.DataloggerPeriod;
             TimeSpan aTimeSpan = loggingPeriod.AsTimeSpan;
-            indexes = answerLogger.GetIndexes(_Input == 0 || _Input == ScoutModuleInputID.InputC);
+            indexes = answerLogger.GetIndexes(_Input == 0 || _Input == ScoutModuleInputID.In3);
             foreach (UInt64 i in indexes)
             {
                 if (i == 0xffffffff)
@@ -2054,13 +2054,13 @@ namespace melroza
             paramList = new ScoutInternalParameterID[2];
             if (_LoggingMode == ScoutDatalogging.ByTimeSteps)
             {
-                paramList[0] = ScoutInternalParameterID.LoggingPeriodTimeStep;
-                paramList[1] = ScoutInternalParameterID.LoggingStartHourTimeStep;
+                paramList[0] = ScoutInternalParameterID.LOGGER_MEASUREMENT_PERIOD;
+                paramList[1] = ScoutInternalParameterID.LOGGER_START_HOUR;
             }
             else
             {
-                paramList[0] = ScoutInternalParameterID.LoggingPeriodTimeUnit;
-                paramList[1] = ScoutInternalParameterID.LoggingStartHourTimeUnit;
+                paramList[0] = ScoutInternalParameterID.LOGGER_DAY_OF_WEEK_MONTH;
+                paramList[1] = ScoutInternalParameterID.LOGGER_MEASUREMENT_TIME;
             }
             request = new ScoutCommandReadInternalParameters(paramList);
             answerParams = (ScoutAnswerReadInternalParameters)SendRequest(request, rsReadingLoggerMode, 2, 2);
@@ -2115,23 +2115,23 @@ namespace melroza
             {
                 case ScoutDatalogging.ByTimeSteps:
                     loggingPeriod = new ScoutLoggingPeriod((int)nudMultiplier.Value, (ScoutLoggingPeriodUnit)period);
-                    paramList[0] = new ScoutInternalParameter(ScoutInternalParameterID.LoggingPeriodTimeStep, (byte)loggingPeriod);
-                    paramList[1] = new ScoutInternalParameter(ScoutInternalParameterID.LoggingStartHourTimeStep, nudStartHour.Value);
+                    paramList[0] = new ScoutInternalParameter(ScoutInternalParameterID.LOGGER_MEASUREMENT_PERIOD, (byte)loggingPeriod);
+                    paramList[1] = new ScoutInternalParameter(ScoutInternalParameterID.LOGGER_START_HOUR, nudStartHour.Value);
                     break;
                 case ScoutDatalogging.OnceAWeek:
-                    paramList[0] = new ScoutInternalParameter(ScoutInternalParameterID.LoggingPeriodTimeUnit, period);
-                    paramList[1] = new ScoutInternalParameter(ScoutInternalParameterID.LoggingStartHourTimeUnit, nudStartHour.Value);
+                    paramList[0] = new ScoutInternalParameter(ScoutInternalParameterID.LOGGER_DAY_OF_WEEK_MONTH, period);
+                    paramList[1] = new ScoutInternalParameter(ScoutInternalParameterID.LOGGER_MEASUREMENT_TIME, nudStartHour.Value);
                     break;
                 case ScoutDatalogging.OnceAMonth:
                     period++;   // 1 - 31
-                    paramList[0] = new ScoutInternalParameter(ScoutInternalParameterID.LoggingPeriodTimeUnit, period);
-                    paramList[1] = new ScoutInternalParameter(ScoutInternalParameterID.LoggingStartHourTimeUnit, nudStartHour.Value);
+                    paramList[0] = new ScoutInternalParameter(ScoutInternalParameterID.LOGGER_DAY_OF_WEEK_MONTH, period);
+                    paramList[1] = new ScoutInternalParameter(ScoutInternalParameterID.LOGGER_MEASUREMENT_TIME, nudStartHour.Value);
                     break;
             }
 
             opMode = _OperationMode;
             opMode.Datalogging = (ScoutDatalogging)cbLoggingMode.SelectedIndex;
-            paramList[itemCount - 1] = new ScoutInternalParameter(ScoutInternalParameterID.OperationModeSelection, (byte)opMode);
+            paramList[itemCount - 1] = new ScoutInternalParameter(ScoutInternalParameterID.OPERATION_MODE, (byte)opMode);
 
             answer = (ScoutAnswerWriteInternalParameters)SendRequest(new ScoutCommandWriteInternalParameters(paramList), rsWritingLoggerSts, progressMax, progressMax);
             if (answer == null)
@@ -2264,7 +2264,7 @@ namespace melroza
             paramIDs = new ScoutInternalParameterID[3];
             paramIDs[0] = residualFlow[(int)_Input];
             paramIDs[1] = residualPeriod[(int)_Input];
-            paramIDs[2] = ScoutInternalParameterID.MeasurementStep;
+            paramIDs[2] = ScoutInternalParameterID.MEASUREMENT_STEP;
             paramList = ReadAlarmStatus(action, paramIDs, 1, 2);
             if (paramList == null)
                 return;
@@ -2425,8 +2425,8 @@ namespace melroza
             paramIDs = new ScoutInternalParameterID[4];
             paramIDs[0] = extremeFlow[(int)_Input];
             paramIDs[1] = extremePeriod[(int)_Input];
-            paramIDs[2] = ScoutInternalParameterID.MeasurementStep;
-            paramIDs[3] = ScoutInternalParameterID.OperationModeSelection;
+            paramIDs[2] = ScoutInternalParameterID.MEASUREMENT_STEP;
+            paramIDs[3] = ScoutInternalParameterID.OPERATION_MODE;
             paramList = ReadAlarmStatus(action, paramIDs, 1, 2);
             if (paramList == null)
                 return;
@@ -2556,13 +2556,13 @@ namespace melroza
             UpdateProgress(0, 2);
 
             paramIDs = new ScoutInternalParameterID[7];
-            paramIDs[0] = ScoutInternalParameterID.BackFlowEnableA;
-            paramIDs[1] = ScoutInternalParameterID.BackFlowEnableB;
-            paramIDs[2] = ScoutInternalParameterID.BackFlowMonthsA;
-            paramIDs[3] = ScoutInternalParameterID.BackFlowMonthsB;
-            paramIDs[4] = ScoutInternalParameterID.BackFlowAdvancedEnableA;
-            paramIDs[5] = ScoutInternalParameterID.BackFlowAdvancedEnableB;
-            paramIDs[6] = ScoutInternalParameterID.ExtendedOperationMode;
+            paramIDs[0] = ScoutInternalParameterID.BACKFLOW_STD_THRESHOLD_A;
+            paramIDs[1] = ScoutInternalParameterID.BACKFLOW_STD_THRESHOLD_B;
+            paramIDs[2] = ScoutInternalParameterID.BACKFLOW_STD_PERIOD_A;
+            paramIDs[3] = ScoutInternalParameterID.BACKFLOW_STD_PERIOD_B;
+            paramIDs[4] = ScoutInternalParameterID.BACKFLOW_SPEC_THRESHOLD_A;
+            paramIDs[5] = ScoutInternalParameterID.BACKFLOW_SPEC_THRESHOLD_B;
+            paramIDs[6] = ScoutInternalParameterID.EXTENDED_OPERATION_MODE;
             paramList = ReadAlarmStatus(rsReadingBackFlow, paramIDs, 1, 2);
             if (paramList == null)
                 return;
@@ -2705,9 +2705,9 @@ namespace melroza
                 byte chbVal = chbBackFlowEnabled.Checked ? (byte)1 : (byte)0;
                 int nPars = _OperationMode.InputCount == 1 ? 1 : 2;
                 backFlowParams = new ScoutInternalParameter[nPars];
-                backFlowParams[0] = new ScoutInternalParameter(_BackFlowAdvanced ? ScoutInternalParameterID.BackFlowAdvancedEnableA : ScoutInternalParameterID.BackFlowEnableA, chbVal);
+                backFlowParams[0] = new ScoutInternalParameter(_BackFlowAdvanced ? ScoutInternalParameterID.BACKFLOW_SPEC_THRESHOLD_A : ScoutInternalParameterID.BACKFLOW_STD_THRESHOLD_A, chbVal);
                 if (nPars > 1)
-                    backFlowParams[1] = new ScoutInternalParameter(_BackFlowAdvanced ? ScoutInternalParameterID.BackFlowAdvancedEnableB : ScoutInternalParameterID.BackFlowEnableB, chbVal);
+                    backFlowParams[1] = new ScoutInternalParameter(_BackFlowAdvanced ? ScoutInternalParameterID.BACKFLOW_SPEC_THRESHOLD_B : ScoutInternalParameterID.BACKFLOW_STD_THRESHOLD_B, chbVal);
             }
             if (!WriteAlarmStatus(rsWritingEventSts, AlarmID.BackFlow, true, chbBackFlowReset.Checked, backFlowParams, 1, 1))
             {
@@ -2727,7 +2727,7 @@ namespace melroza
             ScoutInternalParameterID paramID;
             ScoutAnswerReadInternalParameters answerParams;
 
-            paramID = ScoutInternalParameterID.OperationModeSelection;
+            paramID = ScoutInternalParameterID.OPERATION_MODE;
             answerParams = (ScoutAnswerReadInternalParameters)SendRequest(new ScoutCommandReadInternalParameters(paramID), aAction, aDone, aMax);
             if (answerParams == null)
                 return false;
@@ -2744,8 +2744,8 @@ namespace melroza
 
             ScoutInternalParameterID[] paramIDs;
             paramIDs = new ScoutInternalParameterID[n];
-            paramIDs[0] = ScoutInternalParameterID.ApplicationStatus;
-            paramIDs[1] = ScoutInternalParameterID.OperationModeSelection;
+            paramIDs[0] = ScoutInternalParameterID.APPLICATION_STATUS;
+            paramIDs[1] = ScoutInternalParameterID.OPERATION_MODE;
             if (aParams != null)
             {
                 for (int i = 0; i < aParams.Length; i++)
@@ -2800,8 +2800,8 @@ namespace melroza
                 n += aParams.Length;
             ScoutInternalParameter[] paramList;
             paramList = new ScoutInternalParameter[n];
-            paramList[0] = new ScoutInternalParameter(ScoutInternalParameterID.ApplicationStatus, applStatus);
-            paramList[1] = new ScoutInternalParameter(ScoutInternalParameterID.OperationModeSelection, (byte)opMode);
+            paramList[0] = new ScoutInternalParameter(ScoutInternalParameterID.APPLICATION_STATUS, applStatus);
+            paramList[1] = new ScoutInternalParameter(ScoutInternalParameterID.OPERATION_MODE, (byte)opMode);
             if (aDetectionEnabled && aParams != null)
             {
                 for (int i = 0; i < aParams.Length; i++)
@@ -2814,7 +2814,7 @@ namespace melroza
                 return false;
             for (int i = 0; i < answerParams.ParameterStatus.Length; i++)
             {
-                if (answerParams.ParameterStatus[i].Status != ScoutAnswerStatus.OK)
+                if (answerParams.ParameterStatus[i].Status != ScoutResponseStatus.OK)
                     return false;
             }
 
@@ -2828,11 +2828,11 @@ namespace melroza
         {
             ScoutAnswerWriteInternalParameters answerParams;
             answerParams = (ScoutAnswerWriteInternalParameters)SendRequest(
-                new ScoutCommandWriteInternalParameters(ScoutInternalParameterID.OperationModeSelection, _OperationMode),
+                new ScoutCommandWriteInternalParameters(ScoutInternalParameterID.OPERATION_MODE, _OperationMode),
                 aAction, aDone, aMax);
             if (answerParams == null)
                 return false;
-            if (answerParams.ParameterStatus[0].Status != ScoutAnswerStatus.OK)
+            if (answerParams.ParameterStatus[0].Status != ScoutResponseStatus.OK)
                 return false;
             return true;
         }

@@ -14,7 +14,7 @@ using System.Data;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using SelmeVia.Protocols.Scout.ScoutCommands;
+using SelmeVia;
 using SelmeVia.Protocols.Scout;
 using SelmeVia.Communication;
 

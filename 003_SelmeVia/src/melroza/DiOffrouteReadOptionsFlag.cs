@@ -32,13 +32,13 @@ namespace melroza {
 			// is always one of the names added below.
 			cbMeterType.DropDownStyle = ComboBoxStyle.DropDownList;
 			ArrayList meterTypes = new ArrayList();
-			SelmeVia.MeterType.GetList(SelmeVia.ProtocolType.flag, meterTypes);
+			SelmeVia.MeterType.GetList(SelmeVia.Channel.Flag, meterTypes);
 			foreach (System.Int16 type in meterTypes) {
 				cbMeterType.Items.Add(SelmeVia.MeterType.GetName(type));
 			}
 
 			ArrayList listItem = new ArrayList();
-			DataManager.Instance.GetRouteNames(listItem, (Int16)SelmeVia.ProtocolType.flag);
+			DataManager.Instance.GetRouteNames(listItem, (Int16)SelmeVia.Channel.Flag);
 			foreach (string item in listItem) {
 				cbRouteName.Items.Add(item);
 			}

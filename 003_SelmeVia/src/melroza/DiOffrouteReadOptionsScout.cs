@@ -78,7 +78,7 @@ namespace melroza
 
             ArrayList names = new ArrayList();
 
-            DataManager.Instance.GetRouteNames(names, (short)RouteType.Scout);
+            DataManager.Instance.GetRouteNames(names, Channel.Scout);
 
             foreach (string name in names) {
                 cbRouteName.Items.Add(name);

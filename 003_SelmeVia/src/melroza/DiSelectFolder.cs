@@ -11,6 +11,11 @@ namespace melroza
 {
 	public partial class DiSelectFolder : Form
 	{
+		/// <summary>
+		/// Path of the selected folder; "" while none is selected.
+		/// </summary>
+		private string _Folder = "";
+
 		public DiSelectFolder()
 		{
 			InitializeComponent();
@@ -22,9 +27,9 @@ namespace melroza
 		{
 			DiSelectFolder lDialog = new DiSelectFolder();
 			lDialog.LoadValues(aFolder);
-			if (UIUtils.ShowDialog(lDialog) != DialogResult.OK || lDialog.tvFolders.SelectedNode == null)
+			if (UIUtils.ShowDialog(lDialog) != DialogResult.OK)
 				return "";
-			return (string)lDialog.tvFolders.SelectedNode.Tag;
+			return lDialog._Folder;
 		}
 
 		private void DiSelectFolder_Load(object sender, EventArgs e)
@@ -134,7 +139,8 @@ namespace melroza
 
 		private void tvFolders_AfterSelect(object sender, TreeViewEventArgs e)
 		{
-			buOK.Enabled = e.Node != null;
+			_Folder = (e.Node == null) ? "" : (string)e.Node.Tag;
+			buOK.Enabled = _Folder != "";
 		}
 
 		private void DiSelectFolder_KeyPress(object sender, KeyPressEventArgs e)

@@ -367,12 +367,11 @@ namespace melroza
 		}
 
 		/// <summary>
-		/// Called by the subclasses after they stored the channel's off-route settings: loads them.
+		/// Called by the subclasses after they stored the channel's off-route settings.
 		/// </summary>
 		public virtual bool UpdateOffRouteConfig(bool beforeReading, string selectedConfig)
 		{
 			storeOffRouteConfig();
-			loadChannelOffRouteConfig();
 			return true;
 		}
 
@@ -683,6 +682,7 @@ namespace melroza
 		{
 			if (!UpdateOffRouteConfig(true, selectedConfig))
 				return false;
+			loadChannelOffRouteConfig();
 			short channel = getChannelID();
 			dataManager.ChannelID = channel;
 			_OffRouteErrorMessage = null;
@@ -732,16 +732,28 @@ namespace melroza
 			return true;
 		}
 
+		/// <summary>
+		/// Stores a result (its record as filled by FillReadout and getNewMeterConfig) into the
+		/// channel's off-route tables: a known meter keeps its row and plan, a new one is added.
+		/// </summary>
 		private void storeOffRouteReading(ReadingResult rdt, AddOffRoutesMeter addMeter)
 		{
 			short channel = getChannelID();
-			object[] rdt_values = DataManager.Create_rdt_values();
+			object[] rdt_values = rdt.Record;
 			object[] pln_values = DataManager.Create_pln_values();
 			int row = -1;
 			if (!rdt.IsNew)
 			{
-				rdt_values[DataManager.i_rdtID] = rdt.Row;
-				dataManager.LoadOffRoute(rdt_values, pln_values, out row);
+				object[] old_values = DataManager.Create_rdt_values();
+				old_values[DataManager.i_rdtID] = rdt.Row;
+				dataManager.LoadOffRoute(old_values, pln_values, out row);
+				string template = (string)old_values[DataManager.i_rdtTEMPLATE];
+				if (row != -1 && template != null && template != "")
+				{
+					File.Delete(dataManager.GetReadoutFilePath(template, false));
+					File.Delete(dataManager.GetEventsFilePath(template, false));
+					File.Delete(dataManager.GetLogFilePath(template, false));
+				}
 			}
 			if (row == -1)
 			{
@@ -750,21 +762,12 @@ namespace melroza
 				pln_values[DataManager.i_plnROUTE] = route;
 				pln_values[DataManager.i_plnPOINT] = point;
 			}
+			else
+				rdt_values[DataManager.i_rdtID] = rdt.Row;
 			pln_values[DataManager.i_plnID] = rdt_values[DataManager.i_rdtID];
-			string template = (string)rdt_values[DataManager.i_rdtTEMPLATE];
-			if (template != null && template != "")
-			{
-				File.Delete(dataManager.GetReadoutFilePath(template, false));
-				File.Delete(dataManager.GetEventsFilePath(template, false));
-				File.Delete(dataManager.GetLogFilePath(template, false));
-			}
-			rdt.FillReadout(rdt_values);
 			rdt_values[DataManager.i_rdtMANUAL] = channel == Channel.Manual;
-			object[] oldRecord = rdt.Record;
-			rdt.Record = rdt_values;
-			storeReadingFiles(rdt, false);
-			rdt.Record = oldRecord;
 			rdt_values[DataManager.i_rdtRDRID] = dataManager.ReaderID;
+			storeReadingFiles(rdt, false);
 			dataManager.StoreOffRoute(rdt_values, pln_values, row);
 			if (addMeter != null)
 				addMeter(rdt_values, pln_values);

@@ -131,7 +131,7 @@ namespace melroza
 
 		public double GetValue(UInt64 aIndex)
 		{
-			if (Type == MeterType.Itron_CMi)
+			if (Type == MeterType.ScoutMB)
 			{
 				if ((aIndex == 0xFFFFFFFF) || (aIndex == NoIndex5) || (aIndex == UnknownIndex5))
 					return Double.NaN;
@@ -197,7 +197,7 @@ namespace melroza
 				str["MBAdd"] = ReadingResultMBus.Address.ToString();
 				str["MeterType"] = ((short)ReadingResultMBus.Type).ToString();
 			}
-			else if (Type == MeterType.Itron_CMi && MBusAddress != NoMBusAddress)
+			else if (Type == MeterType.ScoutMB && MBusAddress != NoMBusAddress)
 				str["MBAdd"] = MBusAddress.ToString();
 			else if (ConMeterType != 0)
 				str["MeterType"] = ConMeterType.ToString();
@@ -376,7 +376,7 @@ namespace melroza
 			s = s.PadRight(w);
 			res += s + (RSSILevel != 0 ? RSSILevel.ToString() + "%" : rsUnknown) + "\r\n";
 
-			if (Type == MeterType.Itron_CMi)
+			if (Type == MeterType.ScoutMB)
 			{
 				if (ReadingResultMBus != null)
 				{
@@ -406,7 +406,7 @@ namespace melroza
 				}
 			}
 			else
-			if (Type != MeterType.MBus && Type != MeterType.Radio)
+			if (Type != MeterType.ScoutMB && Type != MeterType.ScoutRepeater)
 			{
 				s = rsMeterID + ":";
 				s = s.PadRight(w);
@@ -478,7 +478,7 @@ namespace melroza
 			UpdateColWidth(rsRSSILevel, ref w);
 			if (Input != ScoutModuleInputID.NoInput)
 				UpdateColWidth(rsInput, ref w);
-			if (Type == MeterType.Itron_CMi)
+			if (Type == MeterType.ScoutMB)
 			{
 				if (ReadingResultMBus != null)
 				{
@@ -490,7 +490,7 @@ namespace melroza
 				}
 			}
 			else
-			if (Type != MeterType.MBus && Type != MeterType.Radio)
+			if (Type != MeterType.ScoutMB && Type != MeterType.ScoutRepeater)
 			{
 				UpdateColWidth(rsMeterID, ref w);
 				UpdateColWidth(rsFabricationNumber, ref w);
@@ -529,7 +529,7 @@ namespace melroza
 			if (!IsValid)
 				res += ", " + rsError;
 			else
-			if (Type != MeterType.MBus && Type != MeterType.Radio)
+			if (Type != MeterType.ScoutMB && Type != MeterType.ScoutRepeater)
 				res += ", " + Value.ToString();
 			return res;
 		}
@@ -549,7 +549,7 @@ namespace melroza
 
 		public override void FillReadout(object[] rdt_values)
 		{
-			if (Type != MeterType.Itron_CMi)
+			if (Type != MeterType.ScoutMB)
 			{
 				rdt_values[2] = DataManager.ManufacturerUnknown; //Manufacturer Unknown
 				rdt_values[3] = MainCounter;
@@ -621,11 +621,6 @@ namespace melroza
 		protected static string rsInvalidPulseWeight => EventTypeResources.rsInvalidPulseWeight;
 		#endregion
 
-		public EventScout()
-			: this(EventKind.Info, EventType.Comment)
-		{
-		}
-
 		public EventScout(byte aKind, short aType)
 			: base((EventKind)aKind, (EventType)aType, DateTime.Now, null, null)
 		{
@@ -667,6 +662,12 @@ namespace melroza
 	public class EventScoutLowBattery : EventScout
 	{
 		public int DurationCounter { get { return (int)GetParameterValue(0); } }
+
+		public EventScoutLowBattery(DateTime aDetectionDate, int aDurationCounter)
+			: base((byte)EventKind.Warning, EventType.LowBattery, CheckDate(aDetectionDate), null, null,
+				new object[] { (short)EventParamType.BatteryLifeDuration, aDurationCounter })
+		{
+		}
 	}
 
 	public class EventScoutTampering : EventScout
@@ -729,6 +730,12 @@ namespace melroza
 	public class EventScoutBackFlowByVolume : EventScout
 	{
 		public ushort? Volume { get { return (ushort?)GetParameterValue(0); } }
+
+		public EventScoutBackFlowByVolume(ScoutModuleInputID aInput, DateTime aDetectionDate, DateTime aEndDetectionDate, double aVolume)
+			: base(aInput, (byte)EventKind.Alarm, EventType.Backflow, CheckDate(aDetectionDate), CheckDate(aEndDetectionDate),
+				rsBackFlowByVolume, new object[] { (short)EventParamType.MaxBackVolume, aVolume })
+		{
+		}
 	}
 
 	public class EventScoutBackFlowByRate : EventScout
@@ -736,11 +743,32 @@ namespace melroza
 		public ushort? DetectionDuration { get { return (ushort?)GetParameterValue(0); } }
 		public ushort? BackFlowDuration { get { return (ushort?)GetParameterValue(1); } }
 		public ushort? FlowRate { get { return (ushort?)GetParameterValue(2); } }
+
+		public EventScoutBackFlowByRate(ScoutModuleInputID aInput, DateTime aEndDetectionDate, ushort aDetectionDuration,
+			ushort aBackFlowDuration, double aFlowRate)
+			: base(aInput, (byte)EventKind.Alarm, EventType.Backflow, CheckDate(aEndDetectionDate), null, rsBackFlowByRate,
+				new object[] { (short)EventParamType.BackFlowDetection, aDetectionDuration,
+					(short)EventParamType.BackFlowDuration, aBackFlowDuration,
+					(short)EventParamType.MaxBackFlow, aFlowRate })
+		{
+		}
 	}
 
 	public class EventScoutNoMeterDetected : EventScout
 	{
 		public byte? MBusAddress { get { return (byte?)GetParameterValue(0); } }
+
+		public EventScoutNoMeterDetected()
+			: base((byte)EventKind.Error, EventType.NoMeterDetected, DateTime.Now, null, rsNoMeterDetected, null)
+		{
+		}
+
+		public EventScoutNoMeterDetected(byte aMBusAddress)
+			: base((byte)EventKind.Error, EventType.NoMeterDetected, DateTime.Now, null,
+				rsNoMeterAtAddress + ' ' + aMBusAddress.ToString(),
+				new object[] { (short)EventParamType.UnoccupiedMBusAddr, aMBusAddress })
+		{
+		}
 	}
 
 	public class EventScoutInvalidPulseWeight : EventScout

@@ -805,7 +805,7 @@ namespace melroza
 			if (a is int && (int)a == ChartHole)
 				a = yValues[8];
 
-			if (!(a is Double) && (int)a != ChartHole)
+			if (!(a is Double) && Convert.ToInt32(a) != ChartHole)
 				e.Graphics.DrawString(a.ToString() + " %", chart.Font, new SolidBrush(chart.ForeColor), chart.ClientSize.Width / 2 - 12, 4);
 		}
 

@@ -52,6 +52,10 @@ namespace melroza
             {
               UIUtils.ErrorBox(e.Message);
             }
+            catch (CultureNotFoundException e) // the desktop's answer to an unknown language
+            {
+              UIUtils.ErrorBox(e.Message);
+            }
           }
         }
       }

@@ -488,8 +488,8 @@ namespace melroza
 			bool success = DiNewConfigMBus.Execute(out fabNo, out type, out id);
 			if (success)
       {
-        rdt.Record[(int)MBusMeterMemory.Items.FabNo]/*[7]*/ = fabNo;
-        rdt.Record[(int)MBusMeterMemory.Items.IDNo]/*[4]*/ = id;
+        rdt.Record[(int)Column.FabricNo]/*[7]*/ = fabNo;
+        rdt.Record[(int)Column.MeterID]/*[4]*/ = id;
         rdt.Type = type;
       }
 			return success;

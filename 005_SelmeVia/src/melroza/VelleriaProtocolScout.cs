@@ -548,7 +548,7 @@ namespace melroza
                 aResultList.CopyTo(aResult);
             }
             else
-                if (_ErrorCode != (int)ScoutExceptionKind.NoError)
+                if (_ErrorCode != (int)ScoutExceptionKind.None)
             {
                 if (_ErrorCode == 259)
                     throw new System.Exception(_ErrorMessage);
@@ -570,7 +570,7 @@ namespace melroza
                 {
                     ScoutResponseReceivedBroadcast aResponceReceived =
                         (ScoutResponseReceivedBroadcast)aResponse;
-                    if (aResponceReceived.Status == ScoutReceivedBroadcastStatus.Ok)
+                    if (aResponceReceived.Status == ScoutResponseStatus.OK)
                     {
                         DoShowProgress(aResponceReceived.TotalFrames - aResponceReceived.FrameIndex + 1,
                             aResponceReceived.TotalFrames);
@@ -1018,7 +1018,7 @@ namespace melroza
                         return false;
                     }
                     ScoutAnswerWriteInternalParameters aWPResultPulseW = (ScoutAnswerWriteInternalParameters)(aWPResponse.Answer);
-                    if (aWPResultPulseW.ParameterStatus[0].Status != ScoutWriteParameterStatus.Ok)
+                    if (aWPResultPulseW.ParameterStatus[0].Status != ScoutResponseStatus.OK)
                     {
                         DoShowError(aAddress, ScoutModuleInputID.Unknown, rsPulseWeightUpdateFailed);
                         return false;
@@ -1069,9 +1069,9 @@ namespace melroza
                         return false;
                     }
                     ScoutAnswerWriteInternalParameters aWPResultLDWrite = (ScoutAnswerWriteInternalParameters)(aWPResponse.Answer);
-                    if (aWPResultLDWrite.ParameterStatus[0].Status != ScoutWriteParameterStatus.Ok ||
-                        aWPResultLDWrite.ParameterStatus[1].Status != ScoutWriteParameterStatus.Ok ||
-                        aWPResultLDWrite.ParameterStatus[2].Status != ScoutWriteParameterStatus.Ok)
+                    if (aWPResultLDWrite.ParameterStatus[0].Status != ScoutResponseStatus.OK ||
+                        aWPResultLDWrite.ParameterStatus[1].Status != ScoutResponseStatus.OK ||
+                        aWPResultLDWrite.ParameterStatus[2].Status != ScoutResponseStatus.OK)
                     {
                         DoShowError(aAddress, ScoutModuleInputID.Unknown, rsLoggerUpdateFailed);
                         return false;
@@ -1286,7 +1286,7 @@ namespace melroza
                 return false;
             }
             ScoutWriteInternalParameterStatus aParameterStatus = aInternalAnswer.ParameterStatus[0];
-            if (aParameterStatus.Status != ScoutWriteParameterStatus.Ok)
+            if (aParameterStatus.Status != ScoutResponseStatus.OK)
             {
                 DoShowProtocolActionWithAdd(aAddress, rsWritingAutoAdaptionFailed);
                 return false;
@@ -1301,7 +1301,7 @@ namespace melroza
 
             ReadingResultMBus aResult = new
                 ReadingResultMBus();
-            aResult.Address = (short)(aMBAddress);
+            aResult.Address = (byte)(aMBAddress);
             aResult.Type = aMBType;
             aResult.Wakeup = WakeupType.None;
             bool aFirstTelegramOk = false;
@@ -1698,7 +1698,7 @@ namespace melroza
                 DoShowError(aAddress, ScoutModuleInputID.Unknown, ErrorMessage);
                 return false;
             }
-            if (aParameterStatus.Status != ScoutWriteParameterStatus.Ok)
+            if (aParameterStatus.Status != ScoutResponseStatus.OK)
                 return false;
 
             _WakeupPeriod = aValue;

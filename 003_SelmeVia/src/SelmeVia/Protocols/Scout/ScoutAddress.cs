@@ -169,6 +169,8 @@ public const int In1 = A;
 public const int In2 = B;
 public const int In3 = C;
 public const int In4 = D;
+/// <summary>no input given (all inputs)</summary>
+public const int NoInput = All;
 
 private int _Value;
 

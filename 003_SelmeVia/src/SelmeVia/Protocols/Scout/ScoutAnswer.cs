@@ -8,23 +8,11 @@ namespace SelmeVia.Protocols.Scout
 	/// </summary>
 	public class ScoutAnswer
 	{
-		protected const int OFFSET_APPLCMD = 0;
-
 		protected ByteBuffer _ByteBuffer;
-
-		public ScoutCommand.APPLCMD ApplicativeCommand
-		{
-			get { return _ByteBuffer[OFFSET_APPLCMD]; }
-		}
 
 		public int Length
 		{
 			get { return _ByteBuffer.Count; }
-		}
-
-		public ByteBuffer AsByteBuffer
-		{
-			get { return _ByteBuffer; }
 		}
 
 		public ScoutAnswer(ByteBuffer aByteBuffer, int aOffset, int aLength)

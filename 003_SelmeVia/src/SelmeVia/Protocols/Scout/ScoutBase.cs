@@ -699,4 +699,14 @@ namespace SelmeVia.Protocols.Scout
     }
 
     #endregion ScoutCommandReadInternalParameters
+
+    #region ScoutApplicativeCommands
+
+    // applicative commands sent by REQ_SEND_MESSAGE instead of REQ_SEND_FRAME: none (None is no command)
+    public struct ScoutApplicativeCommands
+    {
+      public const byte SendMessage = ScoutCommand.APPLCMD.None;
+    }
+
+    #endregion ScoutApplicativeCommands
 }

@@ -51,6 +51,8 @@ namespace SelmeVia.Protocols.Scout
 		protected int _WakeupLength = DefaultWakeupLength;
 		protected int _RadioUserTimeout = 20;
 		protected ScoutExchangeStatus _ExchangeStatus;
+		// module types of the addresses by their GET_TYPE answers (the answer to some commands depends on it)
+		private Hashtable _ModuleTypes = new Hashtable();
 
 		/// <summary>
 		/// Every frame received from the modem (ACK frames aside).
@@ -61,11 +63,6 @@ namespace SelmeVia.Protocols.Scout
 		/// Scout module with M-Bus meters (ScoutMB) through which SendMBusRequest goes.
 		/// </summary>
 		public ScoutAddress MBusModuleAddress;
-
-		public int ErrorCode
-		{
-			get { return _ErrorCode; }
-		}
 
 		public string ErrorMessage
 		{
@@ -132,13 +129,6 @@ namespace SelmeVia.Protocols.Scout
 				WriteRadioParam(new ScoutRequestWriteRadioParam(ScoutRadioParamNO.EXCHANGE_STATUS, (byte)value));
 				_ExchangeStatus = value;
 			}
-		}
-
-		public static SerialCommunicator MakeTypicalRS232communicator(int aPortNumber)
-		{
-			SerialCommunicator vComm = new SerialCommunicator();
-			SetTypicalRS232communicator(vComm, aPortNumber);
-			return vComm;
 		}
 
 		/// <summary>
@@ -211,11 +201,14 @@ namespace SelmeVia.Protocols.Scout
 			{
 				ArrayList frames = Exchange(aRequest.AsByteBuffer, RemoteTimeout(), new WaitingTerminateProc(IsRemoteDone),
 					ScoutExceptionKind.RemoteNoResponse, rsRemoteNoResponse);
-				ScoutResponse response = ScoutResponse.CreateFromBytes(LastFrame(frames));
+				ScoutResponse response = ScoutResponse.CreateFromBytes(LastFrame(frames), ModuleType(aRequest));
 				if (response is ScoutResponseReceptionError)
 					throw ReceptionError((ScoutResponseReceptionError)response);
 				if (!(response is ScoutResponseRemote))
 					throw new ScoutException(ScoutExceptionKind.CommunicationFailed, rsSendFrameFailed);
+				ScoutAnswerGetType type = ((ScoutResponseRemote)response).Answer as ScoutAnswerGetType;
+				if (type != null)
+					_ModuleTypes[aRequest.Address.AsHexString] = type.ModuleType;
 				return (ScoutResponseRemote)response;
 			}
 			catch (ScoutException aEx)
@@ -310,6 +303,17 @@ namespace SelmeVia.Protocols.Scout
 		}
 
 		#region Frames
+
+		// type of the addressed module: CLEAR_MBUS_DATALOGGER (with the M-Bus address) goes to a ScoutMB
+		// module only, else as its GET_TYPE answer told
+		private ScoutModuleType ModuleType(ScoutRequestRemote aRequest)
+		{
+			ByteBuffer frame = aRequest.AsByteBuffer; // address at 4, command at 10, CRC and ETX after it
+			if (frame[10] == ScoutCommand.APPLCMD.CLEAR_MBUS_DATALOGGER && frame.Count == 10 + 2 + 3)
+				return ScoutModuleType.ScoutMB;
+			object type = _ModuleTypes[aRequest.Address.AsHexString];
+			return type == null ? ScoutModuleType.Unknown : (ScoutModuleType)type;
+		}
 
 		private T InvalidAnswer<T>() where T : class
 		{

@@ -13,7 +13,7 @@ namespace SelmeVia.Protocols.Scout
 		
 		public ScoutAnswer Answer
 		{
-			get { return ScoutAnswer.CreateFromBytes(_ByteBuffer, _OffsetAnswer, FrameLength - _OffsetAnswer - 3); }
+			get { return ScoutAnswer.CreateFromBytes(_ByteBuffer, _OffsetAnswer, FrameLength - _OffsetAnswer - 3, _ModuleType); }
 		}
 		
 		public ScoutResponseRemote(ByteBuffer aByteBuffer, ScoutModuleType aModuleType) : base(aByteBuffer)
