@@ -111,6 +111,106 @@ namespace Tests.Chart
 			Assert.Equal(Color.Red.ToArgb(), s.LineStyle.Color.ToArgb());
 		}
 
+		// The HiLo family: X 2, 5, 8; high 8, 9, 7; low 2, 3, 1; open 3, 7, 2; close 7, 4, 6 (red lines, size 10).
+		private static C1Chart MakeHiLoChart(Chart2DTypeEnum type)
+		{
+			C1Chart chart = MakeChart();
+			chart.ChartGroups.Group0.ChartType = type;
+			ChartDataSeries s = chart.ChartGroups.Group0.ChartData.SeriesList[0];
+			s.SymbolStyle.Size = 10;
+			s.X.CopyDataIn(new double[] { 2, 5, 8 });
+			s.Y.CopyDataIn(new double[] { 8, 9, 7 });
+			s.Y1.CopyDataIn(new double[] { 2, 3, 1 });
+			s.Y2.CopyDataIn(new double[] { 3, 7, 2 });
+			s.Y3.CopyDataIn(new double[] { 7, 4, 6 });
+			return chart;
+		}
+
+		[Fact]
+		public void HiLoLineRunsFromLowToHigh()
+		{
+			C1Chart chart = MakeHiLoChart(Chart2DTypeEnum.HiLo);
+			Bitmap bmp = (Bitmap)chart.GetImage();
+			Point mid = Pixel(chart, 5, 6), above = Pixel(chart, 5, 9.7), below = Pixel(chart, 5, 2.3);
+			Assert.True(IsRedNear(bmp, mid.X, mid.Y));
+			Assert.False(IsRedNear(bmp, above.X, above.Y));
+			Assert.False(IsRedNear(bmp, below.X, below.Y));
+		}
+
+		[Fact]
+		public void HiLoOpenCloseTicksOpenLeftCloseRight()
+		{
+			C1Chart chart = MakeHiLoChart(Chart2DTypeEnum.HiLoOpenClose);
+			Bitmap bmp = (Bitmap)chart.GetImage();
+			Point open = Pixel(chart, 5, 7), close = Pixel(chart, 5, 4);
+			Assert.True(IsRedNear(bmp, open.X - 6, open.Y));
+			Assert.False(IsRedNear(bmp, open.X + 6, open.Y));
+			Assert.True(IsRedNear(bmp, close.X + 6, close.Y));
+			Assert.False(IsRedNear(bmp, close.X - 6, close.Y));
+		}
+
+		[Fact]
+		public void CandleFillsFallingBoxesOnly()
+		{
+			C1Chart chart = MakeHiLoChart(Chart2DTypeEnum.Candle);
+			Bitmap bmp = (Bitmap)chart.GetImage();
+			Point rising = Pixel(chart, 2, 5), wick = Pixel(chart, 2, 7.5), falling = Pixel(chart, 5, 5.5);
+			Assert.False(IsRedNear(bmp, rising.X + 3, rising.Y));
+			Assert.True(IsRedNear(bmp, wick.X, wick.Y));
+			Assert.True(IsRedNear(bmp, falling.X + 3, falling.Y));
+		}
+
+		// Mid point of the pixels of two data points.
+		private static Point Between(C1Chart chart, double x1, double y1, double x2, double y2)
+		{
+			Point a = Pixel(chart, x1, y1), b = Pixel(chart, x2, y2);
+			return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);
+		}
+
+		[Fact]
+		public void PolarSeriesIsDrawnAtItsAnglesAndRadii()
+		{
+			C1Chart chart = MakeChart();
+			chart.ChartGroups.Group0.ChartType = Chart2DTypeEnum.Polar;
+			chart.ChartGroups.Group0.ChartData.SeriesList[0].PointData.CopyDataIn(new System.Drawing.PointF[] {
+				new System.Drawing.PointF(0, 5), new System.Drawing.PointF(90, 8), new System.Drawing.PointF(180, 5) });
+			Bitmap bmp = (Bitmap)chart.GetImage();
+			Point p90 = Pixel(chart, 90, 8), p270 = Pixel(chart, 270, 8), mid = Between(chart, 0, 5, 90, 8);
+			Assert.True(IsRedNear(bmp, p90.X, p90.Y));
+			Assert.True(IsRedNear(bmp, mid.X, mid.Y));
+			Assert.False(IsRedNear(bmp, p270.X, p270.Y));
+			Point c = Pixel(chart, 0, 0);
+			Assert.True(Math.Abs(p90.Y - c.Y) > 20 || Math.Abs(p90.X - c.X) > 20);
+		}
+
+		[Fact]
+		public void RadarLineClosesOverItsSpokes()
+		{
+			C1Chart chart = MakeChart();   // X 0, 4, 10 lie on the X axis major ticks (0, 2, .. 10)
+			chart.ChartGroups.Group0.ChartType = Chart2DTypeEnum.Radar;
+			Bitmap bmp = (Bitmap)chart.GetImage();
+			Point p4 = Pixel(chart, 4, 8), closing = Between(chart, 10, 2, 0, 0), off = Pixel(chart, 6, 8);
+			Assert.True(IsRedNear(bmp, p4.X, p4.Y));
+			Assert.True(IsRedNear(bmp, closing.X, closing.Y));
+			Assert.False(IsRedNear(bmp, off.X, off.Y));
+		}
+
+		[Fact]
+		public void BubbleSizeFollowsY1()
+		{
+			C1Chart chart = MakeChart();
+			chart.ChartGroups.Group0.ChartType = Chart2DTypeEnum.Bubble;   // sizes 5..20 pixels
+			ChartDataSeries s = chart.ChartGroups.Group0.ChartData.SeriesList[0];
+			s.SymbolStyle.Shape = SymbolShapeEnum.Dot;
+			s.SymbolStyle.Color = Color.Red;
+			s.Y1.CopyDataIn(new double[] { 1, 1, 3 });
+			Bitmap bmp = (Bitmap)chart.GetImage();
+			Point small = Pixel(chart, 4, 8), big = Pixel(chart, 10, 2);
+			Assert.True(IsRedNear(bmp, small.X, small.Y));
+			Assert.False(IsRedNear(bmp, small.X, small.Y + 8));
+			Assert.True(IsRedNear(bmp, big.X - 6, big.Y + 6));
+		}
+
 		private static int NoticeCount()
 		{
 			int n = 0;

@@ -146,12 +146,42 @@ namespace C1.Win.C1Chart
 		}
 
 		internal bool _isCartesian {get{return !_isCircular;}}
-		internal bool _isCircular {get{return false;}}
-		internal Circular _circular {get{return null;}}
-		internal Rectangle _circularRect {get{return _rect;}}
-		internal PointF _circularCenterF {get{return new PointF(_x + _width / 2f, _y + _height / 2f);}}
-		internal double _circularStart {get{return 0;}}
-		internal bool _circularDegrees {get{return true;}}
+		internal bool _isCircular {get{return _circular != null;}}
+
+		/// <summary>The Polar or Radar settings of a first group of that type, when this is the X axis.</summary>
+		internal Circular _circular
+		{
+			get
+			{
+				if (!_isAxisX || m_chartarea == null || m_chartarea._chart == null)
+					return null;
+				ChartGroup grp = m_chartarea._chart.ChartGroups.Group0;
+				if (grp.ChartType == Chart2DTypeEnum.Polar) return grp.Polar;
+				if (grp.ChartType == Chart2DTypeEnum.Radar) return grp.Radar;
+				return null;
+			}
+		}
+
+		/// <summary>The square of the circle: the largest one centred in the plot.</summary>
+		internal Rectangle _circularRect
+		{
+			get
+			{
+				Rectangle pr = plotRect;
+				int d = Math.Min(pr.Width, pr.Height);
+				return new Rectangle(pr.X + (pr.Width - d) / 2, pr.Y + (pr.Height - d) / 2, d, d);
+			}
+		}
+		internal PointF _circularCenterF
+		{
+			get
+			{
+				Rectangle cr = _circularRect;
+				return new PointF(cr.X + cr.Width / 2f, cr.Y + cr.Height / 2f);
+			}
+		}
+		internal double _circularStart {get{Circular c = _circular; return c != null ? c.Start : 0;}}
+		internal bool _circularDegrees {get{Circular c = _circular; return c == null || c.Degrees;}}
 
 		/// <summary>Whether the axis takes room and is drawn.</summary>
 		internal bool _isShowing
@@ -382,6 +412,14 @@ namespace C1.Win.C1Chart
 		/// </summary>
 		internal void setPlotRect(Rectangle plot)
 		{
+			if (_isCircular)
+			{
+				// pixels per unit of the value (Y) axis along the radius of the circle
+				double yr = m_chartarea.AxisY.Max - m_chartarea.AxisY.Min;
+				m_scaling = (Math.Min(plot.Width, plot.Height) - 1) / 2.0 / (yr != 0 ? yr : 1);
+				m_translation = 0;
+				return;
+			}
 			double min = Min, max = Max;
 			if (m_isLog)
 			{
@@ -671,7 +709,7 @@ namespace C1.Win.C1Chart
 
 		public override void Draw(Graphics g, Rectangle r)
 		{
-			if (!_isShowing || m_ChartStyle == null || m_chartarea == null)
+			if (!_isShowing || m_ChartStyle == null || m_chartarea == null || _isCircular)
 				return;
 			drawGrid(g, m_gridMinor, false);
 			drawGrid(g, m_gridMajor, true);
@@ -739,6 +777,17 @@ namespace C1.Win.C1Chart
 		{
 			if (!_isShowing || m_thickness <= 0 || m_ChartStyle == null || m_chartarea == null)
 				return;
+			if (_isCircular)
+			{
+				// the circle is the line of a circular axis
+				Pen pen = new Pen(m_ChartStyle.ForeColor, m_thickness);
+				Rectangle cr = _circularRect;
+				cr.Width--;
+				cr.Height--;
+				g.DrawEllipse(pen, cr);
+				pen.Dispose();
+				return;
+			}
 			Rectangle pr = plotRect;
 			int lp = linePos;
 			int a = outward < 0 ? lp - m_thickness + 1 : lp;

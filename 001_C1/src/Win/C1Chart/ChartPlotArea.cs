@@ -7,8 +7,8 @@ namespace C1.Win.C1Chart
 	/// <summary>
 	/// The plot area of the chart area: the rectangle inside the axes. It sets the axes' pixel
 	/// mapping to its rectangle, draws its background, and has each chart group drawn by the
-	/// drawer of its chart type (XYPlot, Area, Bar, Pie), which leaves the group's plot cache for
-	/// the hit tests.
+	/// drawer of its chart type (XYPlot, Area, Bar, Pie, Bubble, HiLo/HiLoOpenClose/Candle,
+	/// Polar/Radar), which leaves the group's plot cache for the hit tests.
 	/// </summary>
 	internal class ChartPlot : baseChartRect
 	{
@@ -108,6 +108,12 @@ namespace C1.Win.C1Chart
 				case Chart2DTypeEnum.Area: return new AreaPlot(this, grp);
 				case Chart2DTypeEnum.Bar: return new BarPlot(this, grp);
 				case Chart2DTypeEnum.Pie: return new PiePlot(this, grp);
+				case Chart2DTypeEnum.Bubble: return new BubblePlot(this, grp);
+				case Chart2DTypeEnum.HiLo:
+				case Chart2DTypeEnum.HiLoOpenClose:
+				case Chart2DTypeEnum.Candle: return new HiLoPlot(this, grp);
+				case Chart2DTypeEnum.Polar:
+				case Chart2DTypeEnum.Radar: return new PolarPlot(this, grp);
 			}
 			return null;
 		}
