@@ -30,6 +30,7 @@ namespace Tests.Forms
 					FormDriver.Find<ComboBox>(d, "cbType").SelectedIndex = 0;
 					FormDriver.Find<TextBox>(d, "tbValue").Text = (123.5).ToString();
 					FormDriver.Find<ComboBox>(d, "cbUnit").Text = "m3";
+					FormDriver.Find<TextBox>(d, "tbComment").Text = "gate locked";
 					FormDriver.Find<ComboBox>(d, "cbRouteName").Text = "North";
 					FormDriver.Find<TextBox>(d, "tbSiteID").Text = "S1";
 					Assert.True(FormDriver.Find<CheckBox>(d, "chbRouteReady").Checked);
@@ -42,7 +43,7 @@ namespace Tests.Forms
 				}))
 			{
 				FoPlanningTable.Execute(Channel.Manual);
-				Assert.True(lDriver.Finished, lDriver.Failure);
+				Assert.True(lDriver.Finished && lDriver.Failure == null, lDriver.Failure);
 			}
 			Assert.Equal(1, lRows);
 
@@ -54,6 +55,40 @@ namespace Tests.Forms
 			Assert.Equal("North 0/1", RouteData.Routes());
 			Assert.Contains("M-100", RouteData.Sites("North"));
 			Assert.Contains("S1", RouteData.Sites("North"));
+		}
+
+		// a manual reading of meter aMeterID with its plan, saved
+		private static void EnterManual(DiPlanningReadManual aDialog, string aMeterID)
+		{
+			FormDriver.Find<TextBox>(aDialog, "tbMeterID").Text = aMeterID;
+			FormDriver.Find<ComboBox>(aDialog, "cbType").SelectedIndex = 0;
+			FormDriver.Find<TextBox>(aDialog, "tbSiteID").Text = "S" + aMeterID;
+			FormDriver.Find<Button>(aDialog, "buSave").PerformClick();
+		}
+
+		[Fact]
+		public void TheSameMeterIsNotPlannedTwice()
+		{
+			RouteData.Use(RouteData.NewDir("planning-twice"));
+			string lMessage = null;
+			int lRows = -1;
+			using (FormDriver lDriver = new FormDriver()
+				.Then<FoPlanningTable>(f => FormDriver.Find<Button>(f, "buRead").PerformClick())
+				.Then<DiPlanningReadManual>(d => EnterManual(d, "M-7"))
+				.Then<FoPlanningTable>(f => FormDriver.Find<Button>(f, "buRead").PerformClick())
+				.Then<DiPlanningReadManual>(d => EnterManual(d, "M-7"))
+				.ThenMessageBox((c, t) => lMessage = t)
+				.Then<FoPlanningTable>(f =>
+				{
+					lRows = Grid(f).Rows.Count - Grid(f).Rows.Fixed;
+					f.Close();
+				}))
+			{
+				FoPlanningTable.Execute(Channel.Manual);
+				Assert.True(lDriver.Finished && lDriver.Failure == null, lDriver.Failure);
+			}
+			Assert.Contains("M-7", lMessage);
+			Assert.Equal(1, lRows);
 		}
 
 		[Fact]
@@ -71,7 +106,7 @@ namespace Tests.Forms
 			int lResults = -1, lRows = -1;
 			try
 			{
-				using (new DeviceLine("sirt", "meter 12345678 " + Key1 + " 1234567 13 00 150\nmeter 87654321 " + Key2 + " 42000 14 00 120\ninterval 200\n", "COM1"))
+				using (new DeviceLine("sirt", "meter 12345678 " + Key1 + " 1234567 13 00 150\nmeter 87654321 " + Key2 + " 42000 14 00 120\nreg 200000B2 64\ninterval 200\n", "COM1"))
 				using (FormDriver lDriver = new FormDriver()
 					.Then<FoPlanningTable>(f => FormDriver.Find<Button>(f, "buRead").PerformClick())
 					.Then<DiOffrouteResults>(d =>
@@ -91,7 +126,7 @@ namespace Tests.Forms
 					}))
 				{
 					FoPlanningTable.Execute(Channel.AlrenoRF);
-					Assert.True(lDriver.Finished, lDriver.Failure);
+					Assert.True(lDriver.Finished && lDriver.Failure == null, lDriver.Failure);
 				}
 			}
 			finally

@@ -259,6 +259,16 @@ namespace Tests.Reading
 			ReadingManager manager = _DataManager.ReadingManagers[Channel.AlrenoRF];
 			SimpleTable sites = AlrenoRFSites(config1, config2);
 			ReadingManager.GetMeterSite = aRow => aRow < sites.RowCount ? sites[aRow] : null;
+			// the hooks a route table sets (other tests leave theirs behind)
+			ReadingManager.GetConfigByAddress = delegate(ReadingManager aManager, string aAddress, object aDetail)
+			{
+				for (int i = 0; i < sites.RowCount; i++)
+					if (aManager.IsThatConfig(new ConfigStr((string)sites[i, 6]), aAddress, aDetail))
+						return new ConfigStr((string)sites[i, 6]);
+				return null;
+			};
+			ReadingManager.BeforeReadout = ReadingManager.AfterReadout = null;
+			ReadingManager.UpdateRouteProgress = null;
 			ReadingManager.GetMeterSiteByAddress = delegate(ReadingManager aManager, string aAddress, object aDetail)
 			{
 				for (int i = 0; i < sites.RowCount; i++)

@@ -9,7 +9,6 @@
  * become routes through DataManager.MakeRoutes (FoMain) or one by one through Copy to route.
  */
 using System;
-using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Text;
@@ -350,6 +349,7 @@ namespace melroza
 				return false;
 			}
 			MeterEventType eventType;
+			Directory.CreateDirectory(dataManager.OffRouteDirPath);
 			rdt_values[DataManager.i_rdtEVENT] = dataManager.StoreComment(ref template,false,p.Comment,out eventType);
 			rdt_values[DataManager.i_rdtTEMPLATE] = template;
 			rdt_values[DataManager.i_rdtSTATUS] = DataManager.GetStatus(rdt_values,eventType);

@@ -721,7 +721,9 @@ namespace melroza
 			{
 				if (rdt.IsNew)
 				{
-					if (!getNewMeterConfig(rdt))
+					// a new meter needs its configuration: from the channel's dialog, or from the
+					// readout itself where the channel has none (AlrenoRF: the radio address)
+					if (!getNewMeterConfig(rdt) && String.IsNullOrEmpty(rdt.Record[(int)Column.ConfigStr] as string))
 						continue;
 				}
 				else if (!update)

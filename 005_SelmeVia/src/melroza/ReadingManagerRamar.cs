@@ -92,7 +92,7 @@ namespace melroza
           ConfigStr rdtConfigStr = new ConfigStr(selectedConfig);
 
           rdtConfig.SetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtRamar, DataManager.rdtRamarAddress, rdtConfigStr["RMAdd"]);
-          rdtConfig.SetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtRamar, DataManager.rdtRamarType, short.Parse(rdtConfigStr["FGAddr"]));
+          rdtConfig.SetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtRamar, DataManager.rdtRamarType, short.Parse(rdtConfigStr["Type"]));
         }
 
         return
