@@ -21,12 +21,8 @@ namespace Devices
 		{
 			List<string> items = new List<string>();
 			bool mute = false;
-			foreach (string raw in File.ReadAllLines(aDataFile))
+			foreach (string[] w in DataFile.Lines(aDataFile))
 			{
-				string line = raw.Split('#')[0].Trim();
-				if (line.Length == 0)
-					continue;
-				string[] w = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 				if (w[0] == "mute")
 					mute = true;
 				else if (w[0] == "fixed" && w.Length == 3)
@@ -34,7 +30,7 @@ namespace Devices
 				else if (w[0] == "variable" && w.Length == 6)
 					items.Add(";I" + w[1] + w[2] + ";RB" + w[3] + "," + w[4] + "," + w[5] + "\r");
 				else
-					throw new FormatException("alreno data: " + raw);
+					throw new FormatException("alreno data: " + string.Join(" ", w));
 			}
 			bool ready = false;
 			while (true)

@@ -150,17 +150,13 @@ namespace Devices
 		static List<Meter> Load(string aDataFile)
 		{
 			List<Meter> meters = new List<Meter>();
-			foreach (string raw in File.ReadAllLines(aDataFile))
+			foreach (string[] w in DataFile.Lines(aDataFile))
 			{
-				string line = raw.Split('#')[0].Trim();
-				if (line.Length == 0)
-					continue;
-				string[] w = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 				if (w[0] != "meter" || w.Length < 6)
-					throw new FormatException("mbus data: " + raw);
+					throw new FormatException("mbus data: " + string.Join(" ", w));
 				Meter m = new Meter();
 				m.Address = byte.Parse(w[1]);
-				Bcd(ulong.Parse(w[2]), 4).CopyTo(m.SecondaryAddress, 0);
+				DataFile.Bcd(ulong.Parse(w[2]), 4).CopyTo(m.SecondaryAddress, 0);
 				string man = w[3].ToUpperInvariant();
 				int code = ((man[0] - 64) << 10) | ((man[1] - 64) << 5) | (man[2] - 64);
 				m.SecondaryAddress[4] = (byte)code;
@@ -201,23 +197,13 @@ namespace Devices
 				return field;
 			}
 			if (kind >= 0x09)
-				return Bcd(ulong.Parse(aValue), lengths[kind]);
+				return DataFile.Bcd(ulong.Parse(aValue), lengths[kind]);
 			byte[] bin = BitConverter.GetBytes(long.Parse(aValue));
 			byte[] result = new byte[lengths[kind]];
 			Array.Copy(bin, result, result.Length);
 			return result;
 		}
 
-		static byte[] Bcd(ulong aValue, int aBytes)
-		{
-			byte[] result = new byte[aBytes];
-			for (int i = 0; i < aBytes; i++)
-			{
-				result[i] = (byte)(aValue % 10 | (aValue / 10 % 10) << 4);
-				aValue /= 100;
-			}
-			return result;
-		}
 
 		// aFirst (when >= 0) and then aCount more bytes
 		static byte[] Read(FileStream aPort, int aFirst, int aCount)

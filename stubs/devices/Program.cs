@@ -2,6 +2,8 @@
 // device end of a pty pair, answering the requests the protocol code sends from a data file the
 // tester writes. Usage: Devices <kind> <device-end-of-pty> <data-file>
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace Devices
@@ -32,6 +34,41 @@ namespace Devices
 				}
 			}
 			return 0;
+		}
+	}
+
+	/// <summary>What the devices share: their data files and value encodings.</summary>
+	static class DataFile
+	{
+		/// <summary>The words of each line of a data file; '#' starts a comment, empty lines are skipped.</summary>
+		public static IEnumerable<string[]> Lines(string aDataFile)
+		{
+			foreach (string raw in File.ReadAllLines(aDataFile))
+			{
+				string line = raw.Split('#')[0].Trim();
+				if (line.Length > 0)
+					yield return line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			}
+		}
+
+		public static byte[] Hex(string aText)
+		{
+			byte[] result = new byte[aText.Length / 2];
+			for (int i = 0; i < result.Length; i++)
+				result[i] = byte.Parse(aText.Substring(2 * i, 2), NumberStyles.HexNumber);
+			return result;
+		}
+
+		/// <summary>aValue in BCD, least significant byte first.</summary>
+		public static byte[] Bcd(ulong aValue, int aBytes)
+		{
+			byte[] result = new byte[aBytes];
+			for (int i = 0; i < aBytes; i++)
+			{
+				result[i] = (byte)(aValue % 10 | (aValue / 10 % 10) << 4);
+				aValue /= 100;
+			}
+			return result;
 		}
 	}
 

@@ -19,18 +19,14 @@ namespace Devices
 		{
 			List<string> records = new List<string>();
 			bool mute = false;
-			foreach (string raw in File.ReadAllLines(aDataFile))
+			foreach (string[] w in DataFile.Lines(aDataFile))
 			{
-				string line = raw.Split('#')[0].Trim();
-				if (line.Length == 0)
-					continue;
-				string[] w = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 				if (w[0] == "mute")
 					mute = true;
 				else if (w[0] == "transponder" && w.Length == 4)
 					records.Add("#" + int.Parse(w[1]).ToString("00000000") + " " + int.Parse(w[2]).ToString("000") + " " + int.Parse(w[3]).ToString("00000000"));
 				else
-					throw new FormatException("ramar data: " + raw);
+					throw new FormatException("ramar data: " + string.Join(" ", w));
 			}
 			StringBuilder command = new StringBuilder();
 			while (true)

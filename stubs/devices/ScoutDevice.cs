@@ -378,30 +378,13 @@ namespace Devices
 		static byte[] Address(string aText)
 		{
 			if (aText.Length == 12)
-				return Hex(aText);
+				return DataFile.Hex(aText);
 			string[] p = aText.Split('-');
 			uint prefix = uint.Parse(p[0]), serial = uint.Parse(p[2]);
 			return new byte[] { (byte)(prefix >> 8), (byte)prefix, byte.Parse(p[1]), (byte)(serial >> 16), (byte)(serial >> 8), (byte)serial };
 		}
 
-		static byte[] Hex(string aText)
-		{
-			byte[] r = new byte[aText.Length / 2];
-			for (int i = 0; i < r.Length; i++)
-				r[i] = byte.Parse(aText.Substring(i * 2, 2), NumberStyles.HexNumber);
-			return r;
-		}
 
-		static byte[] Bcd(ulong aValue, int aBytes)
-		{
-			byte[] result = new byte[aBytes];
-			for (int i = 0; i < aBytes; i++)
-			{
-				result[i] = (byte)(aValue % 10 | (aValue / 10 % 10) << 4);
-				aValue /= 100;
-			}
-			return result;
-		}
 
 		static void Load(string aDataFile)
 		{
@@ -412,12 +395,8 @@ namespace Devices
 			types["scoutmb"] = 0x48;
 			types["scouts"] = 0x49;
 			types["waveflowv2"] = 0x60;
-			foreach (string raw in File.ReadAllLines(aDataFile))
+			foreach (string[] w in DataFile.Lines(aDataFile))
 			{
-				string line = raw.Split('#')[0].Trim();
-				if (line.Length == 0)
-					continue;
-				string[] w = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 				if (w[0] == "wavecard")
 				{
 					_Address = Address(w[1]);
@@ -448,10 +427,10 @@ namespace Devices
 								break;
 							case "param":
 								string[] kv = w[++i].Split('=');
-								m.Params[byte.Parse(kv[0])] = Hex(kv[1]);
+								m.Params[byte.Parse(kv[0])] = DataFile.Hex(kv[1]);
 								break;
 							default:
-								throw new FormatException("scout data: " + raw);
+								throw new FormatException("scout data: " + string.Join(" ", w));
 						}
 					}
 					_Modules.Add(m);
@@ -461,7 +440,7 @@ namespace Devices
 					Module m = Find(Address(w[1]));
 					MBusMeter meter = new MBusMeter();
 					meter.Address = byte.Parse(w[2]);
-					Bcd(ulong.Parse(w[3]), 4).CopyTo(meter.Header, 0);
+					DataFile.Bcd(ulong.Parse(w[3]), 4).CopyTo(meter.Header, 0);
 					string man = w[4].ToUpperInvariant();
 					int code = ((man[0] - 64) << 10) | ((man[1] - 64) << 5) | (man[2] - 64);
 					meter.Header[4] = (byte)code;
@@ -471,12 +450,12 @@ namespace Devices
 					for (int i = 7; i < w.Length; i++)
 					{
 						string[] kv = w[i].Split('=');
-						byte[] head = Hex(kv[0]);
+						byte[] head = DataFile.Hex(kv[0]);
 						meter.Records.AddRange(head);
 						int kind = head[0] & 0x0F;
 						int[] lengths = { 0, 1, 2, 3, 4, 4, 6, 8, 0, 1, 2, 3, 4, 0, 6, 0 };
 						if (kind >= 0x09)
-							meter.Records.AddRange(Bcd(ulong.Parse(kv[1]), lengths[kind]));
+							meter.Records.AddRange(DataFile.Bcd(ulong.Parse(kv[1]), lengths[kind]));
 						else
 						{
 							byte[] bin = BitConverter.GetBytes(long.Parse(kv[1]));
@@ -487,7 +466,7 @@ namespace Devices
 					m.Meters.Add(meter);
 				}
 				else
-					throw new FormatException("scout data: " + raw);
+					throw new FormatException("scout data: " + string.Join(" ", w));
 			}
 		}
 	}

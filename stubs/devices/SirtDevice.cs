@@ -85,18 +85,14 @@ namespace Devices
 
 		static void Load(string aDataFile)
 		{
-			foreach (string raw in File.ReadAllLines(aDataFile))
+			foreach (string[] f in DataFile.Lines(aDataFile))
 			{
-				string line = raw.Split('#')[0].Trim();
-				if (line.Length == 0)
-					continue;
-				string[] f = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 				switch (f[0])
 				{
 					case "meter":
 						Meter m = new Meter();
 						m.Address = uint.Parse(f[1]);
-						m.Key = f[2] == "-" ? null : Hex(f[2]);
+						m.Key = f[2] == "-" ? null : DataFile.Hex(f[2]);
 						m.Index = uint.Parse(f[3]);
 						m.Unit = byte.Parse(f[4], NumberStyles.HexNumber);
 						m.Alarm = byte.Parse(f[5], NumberStyles.HexNumber);
@@ -106,7 +102,7 @@ namespace Devices
 						break;
 					case "reg":
 						uint address = uint.Parse(f[1], NumberStyles.HexNumber);
-						byte[] value = Hex(f[2]);
+						byte[] value = DataFile.Hex(f[2]);
 						for (int i = 0; i < value.Length; i++)
 							_Registers[address + (uint)i] = value[i];
 						break;
@@ -117,13 +113,6 @@ namespace Devices
 			}
 		}
 
-		static byte[] Hex(string aText)
-		{
-			byte[] result = new byte[aText.Length / 2];
-			for (int i = 0; i < result.Length; i++)
-				result[i] = byte.Parse(aText.Substring(2 * i, 2), NumberStyles.HexNumber);
-			return result;
-		}
 
 		static bool RadioOn()
 		{
