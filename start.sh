@@ -32,11 +32,12 @@ if [ "$PROG" != melroza ]; then
 	if [ "$PROG" = d4iutil ]; then INST="$DEV/d4iutil"; else INST="$DEV/Program Files/CalleRex"; fi
 	mkdir -p "$INST"
 	cp "$BIN/$PROG.exe" "$BIN/$PROG.exe.config" "$BIN/libcoredll.so" "$INST/"
-	WORK=$(mktemp -d)
+	# beside the device folder (not in it: the scans would follow the links), kept after the
+	# exit, as the program the starter starts runs on from there
+	WORK="$DEV.work"; rm -rf "$WORK"; mkdir -p "$WORK"
 	ln -s "$DEV" "$WORK/\\"; ln -s "$DEV/Windows" "$WORK/\\Windows"; ln -s / "$WORK/file:"
 	(cd "$WORK" && env -u MONO_IOMAP mono "$INST/$PROG.exe")
 	rc=$?
-	rm -rf "$WORK"
 	if [ "$PROG" = d4iutil ]; then
 		echo "== $DEV/d4iutil\\DeviceInfo.txt"
 		cat "$DEV/d4iutil\\DeviceInfo.txt" 2>/dev/null || echo "(none written: neither CF 2.0 nor melrozaCF2CE.exe found)"

@@ -82,6 +82,22 @@ namespace Tests.Tools
 		}
 
 		[Fact]
+		public void StarterStartsCalleRexWhenCFIsPresent()
+		{
+			File.WriteAllText(Path.Combine(Device, "Windows", "GAC_System.Windows.Forms_v2_0_0_0_cneutral_1.dll"), "");
+			string exe = Install("melrozaStarter", Path.Combine("Program Files", "CalleRex"));
+			string marker = Path.Combine(_Root, "started.txt");
+			// CalleRex.bin: a tiny .NET exe that leaves a mark file
+			File.WriteAllText(Path.Combine(_Root, "app.cs"), "class A { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", \"\"); } }");
+			Shell("mcs", "-out:\"" + Path.Combine(Path.GetDirectoryName(exe), "CalleRex.bin") + "\" \"" + Path.Combine(_Root, "app.cs") + "\"");
+			Process p = Run(exe);
+			Assert.True(p.WaitForExit(60000));
+			for (int i = 0; i < 300 && !File.Exists(marker); i++)
+				Thread.Sleep(100);
+			Assert.True(File.Exists(marker), "CalleRex.bin did not run");
+		}
+
+		[Fact]
 		public void StarterTellsThatCFIsMissingAndStartsNothing()
 		{
 			string exe = Install("melrozaStarter", Path.Combine("Program Files", "CalleRex"));

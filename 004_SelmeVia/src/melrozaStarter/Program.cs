@@ -30,8 +30,8 @@ namespace melrozaStarter
 
         private const uint LMEM_ZEROINIT = 0x0040;
 
-        [DllImport("Coredll.dll", EntryPoint = "CreateProcessW", CharSet = CharSet.Unicode)]
-        private static extern bool CreateProcess(string pszImageName, string pszCmdLine, object psaProcess, object psaThread, bool fInheritHandles, uint fdwCreate, object pvEnvironment, object pszCurDir, object psiStartInfo, [Out] PROCESS_INFORMATION pProcInfo);
+        [DllImport("Coredll.dll", EntryPoint = "CreateProcessW", CharSet = CharSet.Unicode, SetLastError = true)]
+        private static extern bool CreateProcess(string pszImageName, string pszCmdLine, [MarshalAs(UnmanagedType.AsAny)] object psaProcess, [MarshalAs(UnmanagedType.AsAny)] object psaThread, bool fInheritHandles, uint fdwCreate, [MarshalAs(UnmanagedType.AsAny)] object pvEnvironment, [MarshalAs(UnmanagedType.AsAny)] object pszCurDir, [MarshalAs(UnmanagedType.AsAny)] object psiStartInfo, [Out] PROCESS_INFORMATION pProcInfo);
         [DllImport("Coredll.dll")]
         private static extern uint WaitForSingleObject(uint hHandle, int dwMilliseconds);
 

@@ -36,7 +36,8 @@
 
 static __thread int _LastError;
 
-void coredll_set_last_error(int aError) { _LastError = aError; }
+/* errno too: for a DllImport with SetLastError = true, Mono keeps errno as the last Win32 error */
+void coredll_set_last_error(int aError) { _LastError = aError; errno = aError; }
 int GetLastError(void) { return _LastError; }
 
 static int error_from_errno(int aErrno)
