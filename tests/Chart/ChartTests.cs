@@ -90,6 +90,7 @@ namespace Tests.Chart
 			chart.ChartArea.AxisY.Max = 50;
 			chart.ChartArea.AxisX.Text = "Reads";
 			chart.ChartArea.AxisY.GridMajor.Visible = true;
+			chart.ChartArea.AxisX.Compass = CompassEnum.North;
 			chart.ChartGroups.Group1.ChartType = Chart2DTypeEnum.Bar;
 			chart.Header.Text = "RSSI";
 			chart.Header.Style.ForeColor = Color.Blue;
@@ -109,6 +110,14 @@ namespace Tests.Chart
 			Assert.Equal(8.0, s.Y.GetElementAsDouble(1));
 			Assert.Equal(10.0, s.X.GetElementAsDouble(2));
 			Assert.Equal(Color.Red.ToArgb(), s.LineStyle.Color.ToArgb());
+			// the axes stand where they stood: X on top as set, Y on the west side (its default)
+			Assert.Equal(CompassEnum.North, copy.ChartArea.AxisX.Compass);
+			Assert.Equal(CompassEnum.West, copy.ChartArea.AxisY.Compass);
+			copy.Size = chart.Size;
+			chart.GetImage();
+			copy.GetImage();
+			Assert.Equal(Pixel(chart, 0, 0), Pixel(copy, 0, 0));
+			Assert.Equal(Pixel(chart, 10, 50), Pixel(copy, 10, 50));
 		}
 
 		// The HiLo family: X 2, 5, 8; high 8, 9, 7; low 2, 3, 1; open 3, 7, 2; close 7, 4, 6 (red lines, size 10).

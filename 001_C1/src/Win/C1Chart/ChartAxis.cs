@@ -112,6 +112,7 @@ namespace C1.Win.C1Chart
 			_onTop = other._onTop;
 			_alignment = other._alignment;
 			m_defCompass = other.m_defCompass;
+			if (m_defCompass) setDefaultCompass();
 			if (other.m_ChartStyle != null && m_ChartStyle != null)
 			{
 				m_ChartStyle.ForeColor = other.m_ChartStyle.ForeColor;
