@@ -12,7 +12,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace C1.Win.C1FlexGrid
@@ -34,13 +33,43 @@ namespace C1.Win.C1FlexGrid
 		private Column _SizingCol, _PressedCol;
 		private int _SizingX, _SizingW;
 		private C1.Util.Licensing.LicenseProvider _Licence;
+		private bool _AllowEditing = true;
+		private AllowSortingEnum _AllowSorting = AllowSortingEnum.Free;
+		private AllowDraggingEnum _AllowDragging = AllowDraggingEnum.None;
+		private SelectionModeEnum _SelectionMode = SelectionModeEnum.Default;
+		private DrawModeEnum _DrawMode = DrawModeEnum.Normal;
+		private string _StyleInfo;
 
-		public bool AllowEditing { get; set; } = true;
-		public AllowSortingEnum AllowSorting { get; set; } = AllowSortingEnum.Free;
-		public AllowDraggingEnum AllowDragging { get; set; } = AllowDraggingEnum.None;
-		public SelectionModeEnum SelectionMode { get; set; } = SelectionModeEnum.Default;
-		public DrawModeEnum DrawMode { get; set; } = DrawModeEnum.Normal;
-		public string StyleInfo { get; set; }
+		public bool AllowEditing
+		{
+			get { return _AllowEditing; }
+			set { _AllowEditing = value; }
+		}
+		public AllowSortingEnum AllowSorting
+		{
+			get { return _AllowSorting; }
+			set { _AllowSorting = value; }
+		}
+		public AllowDraggingEnum AllowDragging
+		{
+			get { return _AllowDragging; }
+			set { _AllowDragging = value; }
+		}
+		public SelectionModeEnum SelectionMode
+		{
+			get { return _SelectionMode; }
+			set { _SelectionMode = value; }
+		}
+		public DrawModeEnum DrawMode
+		{
+			get { return _DrawMode; }
+			set { _DrawMode = value; }
+		}
+		public string StyleInfo
+		{
+			get { return _StyleInfo; }
+			set { _StyleInfo = value; }
+		}
 
 		public event OwnerDrawCellEventHandler OwnerDrawCell;
 		public event SortColEventHandler BeforeSort;
@@ -193,10 +222,17 @@ namespace C1.Win.C1FlexGrid
 			Column col = _Cols.List[aCol];
 			int f = Math.Min(_Rows.Fixed, _Rows.Count);
 			List<Row> body = _Rows.List.GetRange(f, _Rows.Count - f);
-			if ((aOrder & SortFlags.Descending) != 0)
-				body = body.OrderByDescending(r => r[col], ValueComparer.Instance).ToList();
-			else
-				body = body.OrderBy(r => r[col], ValueComparer.Instance).ToList();
+			bool descending = (aOrder & SortFlags.Descending) != 0;
+			// insertion sort: rows of equal values keep their order
+			for (int i = 1; i < body.Count; i++) {
+				Row row = body[i];
+				int j = i - 1;
+				while (j >= 0 && (descending ? ValueComparer.Instance.Compare(row[col], body[j][col]) : ValueComparer.Instance.Compare(body[j][col], row[col])) > 0) {
+					body[j + 1] = body[j];
+					j--;
+				}
+				body[j + 1] = row;
+			}
 			_Rows.List.RemoveRange(f, body.Count);
 			_Rows.List.InsertRange(f, body);
 			_SortCol = col;

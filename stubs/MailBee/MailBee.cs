@@ -25,8 +25,14 @@ namespace MailBee
 
 	public static class Global
 	{
+		private static int _DefaultTimeout;
+
 		/// <summary>Timeout of mail operations in milliseconds.</summary>
-		public static int DefaultTimeout { get; set; }
+		public static int DefaultTimeout
+		{
+			get { return _DefaultTimeout; }
+			set { _DefaultTimeout = value; }
+		}
 	}
 }
 

@@ -14,19 +14,25 @@ namespace MailBee.Pop3Mail
 
 	public class Pop3
 	{
+		private static string _LicenseKey;
+
 		/// <summary>Licence key of the component; it is kept, never accepted.</summary>
-		public static string LicenseKey { get; set; }
+		public static string LicenseKey
+		{
+			get { return _LicenseKey; }
+			set { _LicenseKey = value; }
+		}
 
 		public Pop3() { throw new MailBeeLicenseException(); }
 
-		public bool IsConnected => throw new MailBeeLicenseException();
+		public bool IsConnected { get { throw new MailBeeLicenseException(); } }
 
-		public bool Connect(string aServerName) => throw new MailBeeLicenseException();
-		public bool Login(string aAccountName, string aPassword) => throw new MailBeeLicenseException();
-		public bool Login(string aAccountName, string aPassword, AuthenticationMethods aMethods) => throw new MailBeeLicenseException();
-		public MailMessageCollection DownloadMessageHeaders() => throw new MailBeeLicenseException();
-		public MailMessage DownloadEntireMessage(int aIndex) => throw new MailBeeLicenseException();
-		public bool DeleteMessage(int aIndex) => throw new MailBeeLicenseException();
-		public bool Disconnect() => throw new MailBeeLicenseException();
+		public bool Connect(string aServerName) { throw new MailBeeLicenseException(); }
+		public bool Login(string aAccountName, string aPassword) { throw new MailBeeLicenseException(); }
+		public bool Login(string aAccountName, string aPassword, AuthenticationMethods aMethods) { throw new MailBeeLicenseException(); }
+		public MailMessageCollection DownloadMessageHeaders() { throw new MailBeeLicenseException(); }
+		public MailMessage DownloadEntireMessage(int aIndex) { throw new MailBeeLicenseException(); }
+		public bool DeleteMessage(int aIndex) { throw new MailBeeLicenseException(); }
+		public bool Disconnect() { throw new MailBeeLicenseException(); }
 	}
 }

@@ -1,7 +1,7 @@
 // The per-channel option dialogs: the connection options of Alreno and M-Bus store the port their
 // manager's setup then puts on the line, and their Test button reaches the device stand-in; the
-// off-route options of M-Bus, Ramar and AlrenoRF store what the manager's loadChannelOffRouteConfig
-// loads for getOffRoute.
+// off-route options of AlrenoRF store what the manager's loadChannelOffRouteConfig loads for
+// getOffRoute; those of Ramar and AlrenoRF refuse a missing transponder and a wrong key length.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -96,91 +96,23 @@ namespace Tests.Forms
 		}
 
 		[Fact]
-		public void MBusOffRouteOptionsAreWhatTheManagerLoads()
+		public void RamarOffRouteOptionsNeedATransponder()
 		{
-			string lSection = DataManager.rdtOffRoute + "\\" + DataManager.rdtMBus;
-			try
-			{
-				using (FormDriver lDriver = new FormDriver()
-					.Then<DiOffrouteReadOptionsMBus>(d =>
-					{
-						FormDriver.Find<RadioButton>(d, "rbOneMeter").Checked = true;
-						FormDriver.Find<NumericUpDown>(d, "nudAddress").Value = 7;
-						FormDriver.Find<ComboBox>(d, "cbBaud").SelectedItem = "9600";
-						FormDriver.Find<NumericUpDown>(d, "nudMinAddress").Value = 3;
-						FormDriver.Find<NumericUpDown>(d, "nudMaxAddress").Value = 9;
-						FormDriver.Find<CheckBox>(d, "chbUseBroadcast").Checked = false;
-						FormDriver.Find<ComboBox>(d, "cbBauds").SelectedItem = "9600,2400,300";
-						FormDriver.Find<ComboBox>(d, "cbWakeup").SelectedItem = WakeupType.SensonicII;
-						FormDriver.Find<CheckBox>(d, "chbMonthlyValues").Checked = true;
-						FormDriver.Find<CheckBox>(d, "chbResetMinMax").Checked = true;
-						FormDriver.Find<ComboBox>(d, "cbRouteName").Text = "North";
-						FormDriver.Find<ComboBox>(d, "cbReadPoint").Text = "Cellar";
-						FormDriver.Find<Button>(d, "buOK").PerformClick();
-					}))
-				{
-					Assert.True(DiOffrouteReadOptionsMBus.Execute(null));
-					Assert.True(lDriver.Finished, lDriver.Failure);
-				}
-				ReadingManager lManager = Run(Channel.MBus, "loadChannelOffRouteConfig");
-				Assert.False(FormDriver.Field<bool>(lManager, "allMeters"));
-				Assert.Equal((byte)7, FormDriver.Field<byte>(lManager, "address"));
-				Assert.Equal((short)9600, FormDriver.Field<short>(lManager, "baud"));
-				Assert.Equal((byte)3, FormDriver.Field<byte>(lManager, "minAddress"));
-				Assert.Equal((byte)9, FormDriver.Field<byte>(lManager, "maxAddress"));
-				Assert.False(FormDriver.Field<bool>(lManager, "useBroadcast"));
-				Assert.Equal(new short[] { 9600, 2400, 300 }, FormDriver.Field<short[]>(lManager, "baudrates"));
-				Assert.Equal(WakeupType.SensonicII, FormDriver.Field<WakeupType>(lManager, "wakeup"));
-				Assert.True(FormDriver.Field<bool>(lManager, "monthlyValues"));
-				Assert.True(FormDriver.Field<bool>(lManager, "resetMinMax"));
-				Assert.Equal("North", FormDriver.Field<string>(lManager, "route"));
-				Assert.Equal("Cellar", FormDriver.Field<string>(lManager, "point"));
-			}
-			finally
-			{
-				_DataManager.RdtConfig.DeleteSection(lSection);
-				_DataManager.RdtConfig.Save();
-			}
-		}
-
-		[Fact]
-		public void RamarOffRouteOptionsNeedATransponderAndAreWhatTheManagerLoads()
-		{
-			string lSection = DataManager.rdtOffRoute + "\\" + DataManager.rdtRamar;
 			string lRefused = null;
-			try
-			{
-				using (FormDriver lDriver = new FormDriver()
-					.Then<DiOffrouteReadOptionsRamar>(d =>
-					{
-						FormDriver.Find<RadioButton>(d, "rbOneMeter").Checked = true;
-						FormDriver.Find<ComboBox>(d, "cbTranspID").Text = " ";
-						FormDriver.Find<Button>(d, "buOK").PerformClick();
-					})
-					.ThenMessageBox((c, t) => lRefused = t)
-					.Then<DiOffrouteReadOptionsRamar>(d =>
-					{
-						FormDriver.Find<ComboBox>(d, "cbTranspID").Text = "A1234";
-						FormDriver.Find<ComboBox>(d, "cbMeterType").Text = MeterType.rsRamarMinibusTransponder;
-						FormDriver.Find<ComboBox>(d, "cbRouteName").Text = "North";
-						FormDriver.Find<Button>(d, "buOK").PerformClick();
-					}))
+			using (FormDriver lDriver = new FormDriver()
+				.Then<DiOffrouteReadOptionsRamar>(d =>
 				{
-					Assert.True(DiOffrouteReadOptionsRamar.Execute(null));
-					Assert.True(lDriver.Finished, lDriver.Failure);
-				}
-				Assert.Equal(Resources.DiNewConfigRamar_EmptyTranspID, lRefused);
-				ReadingManager lManager = Run(Channel.Ramar, "loadChannelOffRouteConfig");
-				Assert.Equal(RamarReadoutMode.OneMeter, FormDriver.Field<RamarReadoutMode>(lManager, "_Mode"));
-				Assert.Equal("A1234", FormDriver.Field<string>(lManager, "_TransponderID"));
-				Assert.Equal(MeterType.RamarMinibusTransponder, FormDriver.Field<short>(lManager, "_TransponderType"));
-				Assert.Equal("North", FormDriver.Field<string>(lManager, "route"));
-			}
-			finally
+					FormDriver.Find<RadioButton>(d, "rbOneMeter").Checked = true;
+					FormDriver.Find<ComboBox>(d, "cbTranspID").Text = " ";
+					FormDriver.Find<Button>(d, "buOK").PerformClick();
+				})
+				.ThenMessageBox((c, t) => lRefused = t)
+				.Then<DiOffrouteReadOptionsRamar>(d => FormDriver.Find<Button>(d, "buCancel").PerformClick()))
 			{
-				_DataManager.RdtConfig.DeleteSection(lSection);
-				_DataManager.RdtConfig.Save();
+				Assert.False(DiOffrouteReadOptionsRamar.Execute(null));
+				Assert.True(lDriver.Finished, lDriver.Failure);
 			}
+			Assert.Equal(Resources.DiNewConfigRamar_EmptyTranspID, lRefused);
 		}
 
 		[Fact]

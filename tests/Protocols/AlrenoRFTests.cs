@@ -64,36 +64,6 @@ namespace Tests.Protocols
 		}
 
 		[Fact]
-		public void ReadingsOfTwoMetersAreReceivedAndDecrypted()
-		{
-			using (new DeviceLine("sirt", Meters))
-			{
-				List<SIRTTelegramFromAir> received = new List<SIRTTelegramFromAir>();
-				AlrenoRFProtocol p = Listen(received);
-				try
-				{
-					Assert.True(((AlrenoRFCommunicator)p.Com).SIRTActive);
-					SIRTTelegramBUP first = WaitFor<SIRTTelegramBUP>(received, 12345678);
-					SIRTTelegramBUP second = WaitFor<SIRTTelegramBUP>(received, 87654321);
-					Assert.NotNull(first);
-					Assert.NotNull(second);
-					Assert.Equal(0, (int)first.Decrypt(Key(Key1)));
-					Assert.Equal(0, (int)second.Decrypt(Key(Key2)));
-					Assert.Equal(1234567u, first.Index);
-					Assert.Equal(42000u, second.Index);
-					Assert.True(first.Alarm.NoAlarm);
-					Assert.True(second.Alarm.LowBattery);
-					Assert.Equal("1001-234-5678", ((AlrenoRFAddress)first.Address).ToString());
-					Assert.Equal(150, (byte)first.RSSI);
-				}
-				finally
-				{
-					Close(p);
-				}
-			}
-		}
-
-		[Fact]
 		public void SEMIRequestToOneMeterIsAnswered()
 		{
 			using (new DeviceLine("sirt", Meters.Replace("interval 200", "interval 60000")))

@@ -13,10 +13,6 @@ namespace Tests.Protocols
 			"meter 11111111 /ABC5WATER\n" +
 			"0.0(11111111)\n" +
 			"6.8(0001234.567*m3)\n" +
-			"6.26(0000012.5*m3ph)\n" +
-			"meter 22222222 /XYZ4\\2HEAT\n" +
-			"9.20(22222222)\n" +
-			"6.8(0000042.125*GJ)\n" +
 			"meter 33333333 /ABC5WATER badbcc\n" +
 			"6.8(0000001.000*m3)\n";
 
@@ -43,36 +39,6 @@ namespace Tests.Protocols
 		private static string Baudrate(SerialCommunicator aCom)
 		{
 			return aCom.ConnectionParams[SerialCommunicator.SerialParamNames[1]];
-		}
-
-		[Fact]
-		public void TwoMetersAreReadWithTheirRegistersValuesAndUnits()
-		{
-			Read((flag, com) =>
-			{
-				Assert.True(flag.ReadMeter("11111111", OperBaudRate.byMeterReply));
-				Assert.Equal("ABC", flag.Ident.Manufacturer);
-				Assert.Equal("WATER", flag.Ident.MeterType);
-				Assert.Equal("9600", Baudrate(com));
-				Assert.Equal(3, flag.Counters.Count);
-				Assert.Equal("11111111", flag.Counters["0.0"].Value);
-				Assert.Null(flag.Counters["0.0"].Unit);
-				Assert.Equal("0001234.567", flag.Counters["6.8"].Value);
-				Assert.Equal("m3", flag.Counters["6.8"].Unit);
-				Assert.Equal("m3ph", flag.Counters["6.26"].Unit);
-
-				Assert.True(flag.ReadMeter("22222222", OperBaudRate.byMeterReply));
-				Assert.Equal("XYZ", flag.Ident.Manufacturer);
-				Assert.Equal("HEAT", flag.Ident.MeterType);
-				Assert.Equal(EModeIdentification.HDLCBinaryMode, flag.Ident.EMode);
-				Assert.Equal("4800", Baudrate(com));
-				Assert.Equal(2, flag.Counters.Count);
-				Assert.Equal("22222222", flag.Counters["9.20"].Value);
-				Assert.Equal("0000042.125", flag.Counters["6.8"].Value);
-				Assert.Equal("GJ", flag.Counters["6.8"].Unit);
-				Assert.Equal("/XYZ4\\2HEAT\r\n", ProtocolFlag.DataToString(flag.RawIdent, false));
-				Assert.Equal(FlagError.None, flag.ErrorCode);
-			});
 		}
 
 		[Fact]

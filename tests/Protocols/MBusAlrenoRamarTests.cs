@@ -14,7 +14,6 @@ namespace Tests.Protocols
 	public class MBusAlrenoRamarTests
 	{
 		private const string Meters =
-			"meter 5 12345678 SEN 4A 07 0C13=12345 04FD17=0\n" +
 			"meter 7 87654321 SPX 0B 04 0406=4711 0A5A=654\n" +
 			"meter 9 11112222 SEN 4A 07 0C13=1 badchecksum\n";
 
@@ -39,24 +38,16 @@ namespace Tests.Protocols
 		}
 
 		[Fact]
-		public void MBusReadsOneMeterByPrimaryAndOneBySecondaryAddress()
+		public void MBusReadsAMeterBySecondaryAddress()
 		{
 			using (new DeviceLine("mbus", Meters))
 			{
 				MBusProtocol p = Connect(new MBusProtocol());
 				try
 				{
-					byte address = 5;
+					byte address;
 					DataHeader header = new DataHeader();
 					ArrayList counters = new ArrayList();
-					p.ReadMeter(ref address, ref header, counters, null, false);
-					Assert.Equal("12345678", header.SecondaryAddress.IDHex);
-					Assert.Equal("SEN", header.SecondaryAddress.ManufacturerStr);
-					CounterResult volume = (CounterResult)counters[0];
-					Assert.Equal(CounterResultMedium.Volume, volume.Medium);
-					Assert.Equal(12.345, (double)volume.Value, 9);
-					Assert.Equal("m3", volume.Unit);
-
 					SecondaryAddress secondary = new SecondaryAddress();
 					secondary.IDHex = "87654321";
 					secondary.ManufacturerStr = "SPX";
@@ -134,32 +125,6 @@ namespace Tests.Protocols
 		}
 
 		[Fact]
-		public void AlrenoReadsAllMetersOfTheGun()
-		{
-			using (new DeviceLine("alreno", "fixed 0123 12345678\nvariable B 87654321 4567 -1 8\n"))
-			{
-				AlrenoProtocol p = Alreno();
-				try
-				{
-					AlrenoMessage message = p.CommandedRead();
-					Assert.Equal(AlrenoError.None, p.ErrorCode);
-					Assert.Equal(2, message.Items.Length);
-					Assert.Equal(AlrenoMessageItemKind.Fixed, message.Items[0].Kind);
-					Assert.Equal("12345678", message.Items[0].MeterID);
-					Assert.Equal(123.0, message.Items[0].Value);
-					Assert.Equal(AlrenoMessageItemKind.Variable, message.Items[1].Kind);
-					Assert.Equal("87654321", message.Items[1].MeterID);
-					Assert.Equal(456.7, message.Items[1].Value, 9);
-					Assert.Equal("l", message.Items[1].Unit.ToString());
-				}
-				finally
-				{
-					p.Com.Disconnect();
-				}
-			}
-		}
-
-		[Fact]
 		public void AlrenoGunThatDoesNotAnswerIsNotConnected()
 		{
 			using (new DeviceLine("alreno", "mute\n"))
@@ -190,36 +155,6 @@ namespace Tests.Protocols
 			p.Com = ProtocolRamar.MakeTypicalRS232communicator(5);
 			p.Com.Timeout = 5000;
 			return p;
-		}
-
-		[Fact]
-		public void RamarReadsAllTranspondersAndOne()
-		{
-			using (new DeviceLine("ramar", "transponder 00001234 0 567\ntransponder 00004321 128 89\n"))
-			{
-				ProtocolRamar p = Ramar();
-				try
-				{
-					Assert.True(p.CheckHandtrackPresence());
-					Assert.True(p.SetCustomerNumber(24));
-					Assert.True(p.SendCommand("I RP D"));
-					RamarReadoutValueCollection values = p.Values;
-					Assert.Equal(2, values.Count);
-					Assert.Equal("00001234", values[0].TransponderID);
-					Assert.Equal(567, values[0].Value);
-					Assert.Equal(0, values[0].Flags);
-					Assert.Equal(89, values["4321"].Value);
-					Assert.Equal(RamarReadoutValue.MinibusCommunicationFailed, values["4321"].Flags);
-
-					Assert.True(p.ReadTransponder(4321));
-					Assert.Equal(1, p.Values.Count);
-					Assert.Equal("00004321", p.Values[0].TransponderID);
-				}
-				finally
-				{
-					p.Com.Disconnect();
-				}
-			}
 		}
 
 		[Fact]

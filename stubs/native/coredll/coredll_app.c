@@ -1,9 +1,8 @@
 /* Stand-in for coredll.dll (Windows CE system calls), the calls of the melroza program:
    CreateMutex (a named mutex that detects a second instance across processes: an flock'ed lock
    file named after the mutex in $XDG_RUNTIME_DIR or /tmp), CloseHandle of those mutexes,
-   FindWindow/SetForegroundWindow (no windows to find: NULL/FALSE), SystemParametersInfo (the
-   platform strings of the SPI_GET* codes the program asks for), SetLocalTime (writes the time asked
-   for to coredll-localtime.txt in the same folder; never sets the clock). */
+   FindWindow/SetForegroundWindow (no windows to find: NULL/FALSE), SetLocalTime (writes the time
+   asked for to coredll-localtime.txt in the same folder; never sets the clock). */
 #include <errno.h>
 #include <fcntl.h>
 #include <stdint.h>
@@ -76,29 +75,6 @@ int CloseHandle(void *aHandle)
 void *FindWindow(const void *aClassName, const void *aWindowName) { return NULL; }
 void *FindWindowW(const void *aClassName, const void *aWindowName) { return NULL; }
 int SetForegroundWindow(void *aWnd) { return 0; }
-
-/* BOOL SystemParametersInfo(UINT uiAction, UINT uiParam, PVOID pvParam, UINT fWinIni):
-   the SPI_GET* string codes of the handheld (257..264) */
-int SystemParametersInfo(unsigned aAction, unsigned aParam, char *aBuf, unsigned aWinIni)
-{
-	const char *s;
-	switch (aAction) {
-	case 257: s = "PocketPC"; break;          /* SPI_GETPLATFORMTYPE */
-	case 258: s = "Stand-in handheld"; break; /* SPI_GETOEMINFO */
-	case 259: s = "melroza"; break;           /* SPI_GETPROJECTNAME */
-	case 260: s = "PocketPC"; break;          /* SPI_GETPLATFORMNAME */
-	case 261: s = "standin"; break;           /* SPI_GETBOOTMENAME */
-	case 262: s = "Stand-in"; break;          /* SPI_GETPLATFORMMANUFACTURER */
-	default: set_last_error(ERROR_INVALID_PARAMETER); return 0;
-	}
-	if (aBuf == NULL || aParam <= strlen(s)) { set_last_error(ERROR_INVALID_PARAMETER); return 0; }
-	strcpy(aBuf, s);
-	return 1;
-}
-int SystemParametersInfoW(unsigned aAction, unsigned aParam, char *aBuf, unsigned aWinIni)
-{
-	return SystemParametersInfo(aAction, aParam, aBuf, aWinIni);
-}
 
 typedef struct { unsigned short wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; } SYSTEMTIME;
 
