@@ -3,9 +3,9 @@
 // length, payload; write to / read from PAM end in a CRC-16 over the telegram) with CommandResponse
 // telegrams (0x12, P12), and while its radio is on (CTRL_02 written with a mode) it sends the
 // telegrams "received from the air" (0x11) of the meters of the data file: a BUP reading of every
-// meter each interval, a SEMI answer (and the data logger when asked for) after a write to PAM for a
-// meter. The payload from the module address on is CRC-checked and encrypted with the meter's key,
-// as the meter does (SIRTTelegram.Encrypt).
+// meter each interval, a SEMI answer (and the data logger when asked for it or for the fixed-date
+// values) after a write to PAM for a meter. The payload from the module address on is CRC-checked
+// and encrypted with the meter's key, as the meter does (SIRTTelegram.Encrypt).
 //
 // Data file, one item a line (# starts a comment):
 //   meter <address> <key: 32 hex digits, or - for none> <index> <unit byte hex> <alarm byte hex> <rssi> [badcrc]
@@ -40,7 +40,7 @@ namespace Devices
 		const byte P12WrongCRC = 0x04, P12PAMPoolFull = 0x01, P12CmdUnknown = 0x10;
 		const byte ClearPamAll = 0x80, ClearPamAddress = 0x40, DeletePamNever = 0x08;
 		const uint CTRL00 = 0x20000000, CTRL02 = 0x20000002;
-		const byte RequestLoggingData = 65;
+		const byte RequestFixedDateReading = 64, RequestLoggingData = 65;
 
 		static readonly List<Meter> _Meters = new List<Meter>();
 		static readonly Dictionary<uint, byte> _Registers = new Dictionary<uint, byte>();
@@ -180,7 +180,7 @@ namespace Devices
 					{
 						_PAM.Add(address);
 						answering = _Meters.Find(m => m.Address == address);
-						logger = aRequest[7] > 0 && aRequest[8] == RequestLoggingData;
+						logger = aRequest[7] > 0 && (aRequest[8] == RequestLoggingData || aRequest[8] == RequestFixedDateReading);
 						if (answering != null && (p1 & DeletePamNever) == 0)
 							_PAM.Remove(address);
 					}

@@ -1,7 +1,8 @@
 // The per-channel option dialogs: the connection options of Alreno and M-Bus store the port their
 // manager's setup then puts on the line, and their Test button reaches the device stand-in; the
 // off-route options of AlrenoRF store what the manager's loadChannelOffRouteConfig loads for
-// getOffRoute; those of Ramar and AlrenoRF refuse a missing transponder and a wrong key length.
+// getOffRoute; those of Ramar and AlrenoRF refuse a missing transponder and a wrong key length; the
+// connection options of AlrenoRF open with any stored transmit interval.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -93,6 +94,35 @@ namespace Tests.Forms
 				_DataManager.RdtConfig.SetValue(DataManager.rdtMBus, DataManager.rdtMBusComNumber, null);
 				_DataManager.RdtConfig.Save();
 			}
+		}
+
+		[Fact]
+		public void AlrenoRFConnectionOptionsOpenWithTheLeastTransmitIntervalStored()
+		{
+			decimal lBUP = 0, lLAT = 0;
+			_DataManager.RdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpBUPInterval, 5);
+			_DataManager.RdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, 20);
+			try
+			{
+				using (FormDriver lDriver = new FormDriver()
+					.Then<DiConnectionOptionsAlrenoRF>(d =>
+					{
+						lBUP = FormDriver.Find<NumericUpDown>(d, "nudBUPInterval").Value;
+						lLAT = FormDriver.Find<NumericUpDown>(d, "nudLATInterval").Value;
+						d.DialogResult = DialogResult.Cancel;
+					}))
+				{
+					DiConnectionOptionsAlrenoRF.Execute(false);
+					Assert.True(lDriver.Finished, lDriver.Failure);
+				}
+			}
+			finally
+			{
+				_DataManager.RdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpBUPInterval, null);
+				_DataManager.RdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, null);
+			}
+			Assert.Equal(5m, lBUP);
+			Assert.Equal(20m, lLAT);
 		}
 
 		[Fact]

@@ -1,13 +1,17 @@
-// The routes screen: its list of routes and opening one in the route table.
+// The routes screen: its list of routes and opening one in the route table; in the route table a
+// meter read by hand, its Readout and Log tabs, and the monthly values of an AlrenoRF meter.
 using System;
 using System.Windows.Forms;
 using melroza;
+using SelmeVia;
 using Xunit;
 
 namespace Tests.Forms
 {
 	public class FoRoutesTests
 	{
+		// the unread meter is then read by hand, its readout shown in the Readout tab, and the
+		// route opened a second time
 		[Fact]
 		public void RouteOfTwoMetersIsListedAndOpensInTheRouteTable()
 		{
@@ -16,7 +20,9 @@ namespace Tests.Forms
 
 			string lName = null, lMeters = null;
 			int lCount = -1, lRows = -1;
-			string lTitle = null;
+			string lTitle = null, lReadout = null, lSecondTitle = null;
+			System.Drawing.Size lReadoutSize = System.Drawing.Size.Empty, lLogSize = System.Drawing.Size.Empty;
+			System.Drawing.Size lReadoutPage = System.Drawing.Size.Empty, lLogPage = System.Drawing.Size.Empty;
 			using (FormDriver lDriver = new FormDriver()
 				.Then<FoRoutes>(f =>
 				{
@@ -31,6 +37,43 @@ namespace Tests.Forms
 					C1.Win.C1FlexGrid.C1FlexGrid lGrid = FormDriver.Field<C1.Win.C1FlexGrid.C1FlexGrid>(f, "fgSites");
 					lRows = lGrid.Rows.Count - lGrid.Rows.Fixed;
 					lTitle = f.Text;
+					SimpleTable lSites = FormDriver.Field<SimpleTable>(f, "_DataSource");
+					for (int i = 0; i < lSites.RowCount; i++)
+						if ((string)lSites[i, 10] == "A2")
+							lGrid.Row = i + lGrid.Rows.Fixed;
+					FormDriver.Find<Button>(f, "buStart").PerformClick();
+				})
+				.Then<DiRouteReadManual>(d =>
+				{
+					FormDriver.Find<TextBox>(d, "tbValue").Text = "3.25";
+					d.DialogResult = DialogResult.OK;
+				})
+				.Then<FoRouteTable>(f =>
+				{
+					// tabs switched on and off while the grid has the focus
+					FormDriver.Field<C1.Win.C1FlexGrid.C1FlexGrid>(f, "fgSites").Focus();
+					foreach (string lTab in new string[] { "miTabReadout", "miTabLog", "miTabEvents" })
+						FormDriver.Field<MenuItem>(f, lTab).PerformClick();
+					foreach (string lTab in new string[] { "miTabReadout", "miTabLog" })
+						if (!FormDriver.Field<MenuItem>(f, lTab).Checked)
+							FormDriver.Field<MenuItem>(f, lTab).PerformClick();
+					TabControl lTabs = FormDriver.Field<TabControl>(f, "tcMain");
+					lTabs.SelectedTab = FormDriver.Field<TabPage>(f, "tpLog");
+					lTabs.SelectedTab = FormDriver.Field<TabPage>(f, "tpReadout");
+					Application.DoEvents();
+					TextBox lBox = FormDriver.Field<TextBox>(f, "tbReadout");
+					lReadout = lBox.Text;
+					lReadoutSize = lBox.Size;
+					lReadoutPage = lBox.Parent.ClientSize;
+					lBox = FormDriver.Field<TextBox>(f, "tbLog");
+					lLogSize = lBox.Size;
+					lLogPage = lBox.Parent.ClientSize;
+					f.Close();
+				})
+				.Then<FoRoutes>(f => FormDriver.Find<Button>(f, "buOpen").PerformClick())
+				.Then<FoRouteTable>(f =>
+				{
+					lSecondTitle = f.Text;
 					f.Close();
 				})
 				.Then<FoRoutes>(f => f.Close()))
@@ -48,6 +91,80 @@ namespace Tests.Forms
 			Assert.Equal("1/2", lMeters);
 			Assert.Equal(2, lRows);
 			Assert.StartsWith("Main street", lTitle);
+			Assert.Contains("MA2", lReadout);
+			Assert.Contains("3.25", lReadout);
+			Assert.Equal(lReadoutPage, lReadoutSize);
+			Assert.Equal(lLogPage, lLogSize);
+			Assert.StartsWith("Main street - 2/2", lSecondTitle);
+		}
+
+		// File > Read monthly values of an AlrenoRF route meter, from the SIRT receiver stand-in; a
+		// meter the receiver does not hear ends in an error box
+		[Fact]
+		public void AlrenoRFMonthlyValuesAreReadAndStoredAndANoAnswerIsAnErrorBox()
+		{
+			const string Key = "000102030405060708090A0B0C0D0E0F";
+			DataManager lDM = RouteData.Use(RouteData.NewDir("routes-rf"));
+			object[] lRoute = DataManager.Create_rts_values();
+			lRoute[DataManager.i_rtsROUTEID] = (short)3;
+			lRoute[DataManager.i_rtsNAME] = "Radio street";
+			lRoute[DataManager.i_rtsDONE] = (short)0;
+			lRoute[DataManager.i_rtsTOTAL] = (short)2;
+			lDM.StoreRoute(lRoute, -1);
+			uint[] lAddresses = { 12345678u, 11223344u };
+			for (int i = 0; i < lAddresses.Length; i++)
+			{
+				object[] lSite = DataManager.Create_ste_values();
+				lSite[DataManager.i_steCHANNEL] = Channel.AlrenoRF;
+				lSite[DataManager.i_steMTRCNF] = "Type=" + MeterType.iPERL + ",SRFAdd=" + ((SelmeVia.Protocols.AlrenoRF.AlrenoRFAddress)lAddresses[i]).ToString() + ",EncKey=" + Key;
+				lSite[DataManager.i_steSITEID] = "R" + i;
+				lDM.StoreMeterToRoute(3, lSite, "Radio street");
+			}
+			// the LAT interval as the connection options store it: each of the three requests to the
+			// meter not heard waits 1 + 3 s
+			lDM.RdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, 1);
+			string lStatistics = null, lError = null;
+			Action<FoRouteTable, string> lRead = (f, aSite) =>
+			{
+				C1.Win.C1FlexGrid.C1FlexGrid lGrid = FormDriver.Field<C1.Win.C1FlexGrid.C1FlexGrid>(f, "fgSites");
+				SimpleTable lSites = FormDriver.Field<SimpleTable>(f, "_DataSource");
+				for (int i = 0; i < lSites.RowCount; i++)
+					if ((string)lSites[i, 10] == aSite)
+						lGrid.Row = i + lGrid.Rows.Fixed;
+				FormDriver.Field<MenuItem>(f, "miReadMonthlyValues").PerformClick();
+			};
+			try
+			{
+				using (new Tests.Common.DeviceLine("sirt", "meter 12345678 " + Key + " 1234567 13 00 150\ninterval 200\nreg 200000B2 64\n", "COM1"))
+				using (FormDriver lDriver = new FormDriver()
+					.Then<FoRouteTable>(f => lRead(f, "R0"))
+					.Then<DiLoggerReadOptionsAlrenoRF>(d => FormDriver.Find<Button>(d, "buOK").PerformClick())
+					.Then<DiStoredValuesReadoutStatistics>(d =>
+					{
+						lStatistics = FormDriver.Find<TextBox>(d, "tbStatistics").Text;
+						d.DialogResult = DialogResult.OK;
+					})
+					.Then<FoRouteTable>(f => lRead(f, "R1"))
+					.Then<DiLoggerReadOptionsAlrenoRF>(d => FormDriver.Find<Button>(d, "buOK").PerformClick())
+					.ThenMessageBox((c, t) => lError = t)
+					.Then<FoRouteTable>(f => f.Close()))
+				{
+					FoRouteTable.Execute(3, "Radio street", null);
+					Assert.True(lDriver.Finished && lDriver.Failure == null, lDriver.Failure);
+				}
+			}
+			finally
+			{
+				lDM.RdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, null);
+				if (FoRouteTable.Instance != null)
+				{
+					FoRouteTable.Instance.Dispose();
+					FoRouteTable.Instance = null;
+				}
+			}
+			Assert.StartsWith("Counter", lStatistics);
+			Assert.Contains(((SelmeVia.Protocols.AlrenoRF.AlrenoRFAddress)12345678u).ToString(), System.IO.File.ReadAllText(lDM.MonthlyValuesDirPath + DataManager.StoredValuesFileName, System.Text.Encoding.Unicode));
+			Assert.Equal("Timeout expired", lError);
 		}
 	}
 }

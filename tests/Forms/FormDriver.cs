@@ -59,6 +59,9 @@ namespace Tests.Forms
 		/// </summary>
 		private void Tick(object sender, EventArgs e)
 		{
+			// after a failure the screens still coming (a late message box) are closed as well
+			if (Failure != null)
+				CloseAll();
 			if (_Steps.Count == 0 || _Busy)
 				return;
 			Form lTop = null;
@@ -151,8 +154,8 @@ namespace Tests.Forms
 		}
 
 		/// <summary>
-		/// A route aID named aName with one Manual-channel site per site id, the first aRead of them
-		/// read (value 10 + index).
+		/// A route aID named aName with one Manual-channel water meter site per site id, the first
+		/// aRead of them read (value 10 + index).
 		/// </summary>
 		public static void AddRoute(short aID, string aName, string[] aSiteIDs, int aRead)
 		{
@@ -170,6 +173,7 @@ namespace Tests.Forms
 				lSite[DataManager.i_steCOUNTER] = (short)1;
 				lSite[DataManager.i_steMTRID] = "M" + aSiteIDs[i];
 				lSite[DataManager.i_steCHANNEL] = (short)0;
+				lSite[DataManager.i_steMTRCNF] = "Type=" + SelmeVia.MeterType.WaterMeter;
 				lSite[DataManager.i_steSITEID] = aSiteIDs[i];
 				lSite[DataManager.i_steCSTNAME] = "Customer " + aSiteIDs[i];
 				lDM.StoreMeterToRoute(aID, lSite, aName);

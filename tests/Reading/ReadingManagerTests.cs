@@ -35,6 +35,10 @@ namespace Tests.Reading
 			_DataManager = new DataManager();
 			_DataManager.DataDirPath = _Dir + Path.DirectorySeparatorChar;
 			ReadingManager.GetConfigByAddress = delegate { return null; };
+			// the program makes one DataManager a run and the AlrenoRF classes keep its manager in
+			// static fields: a test's new DataManager drops the one an earlier test left there
+			typeof(VelleriaProtocolAlrenoRF).GetField("_ReadingManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(ReadingResultAlrenoRF).GetField("_ReadingManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		public void Dispose()
@@ -248,16 +252,18 @@ namespace Tests.Reading
 			return sites;
 		}
 
+		// the third meter of the route is not heard by the receiver; the second counts 10 l pulses
 		[Fact]
-		public void AlrenoRFReadsARouteOfTwoMetersFromTheReceiver()
+		public void AlrenoRFReadsARouteOfThreeMetersFromTheReceiverOnce()
 		{
 			const string Key1 = "000102030405060708090A0B0C0D0E0F";
 			const string Key2 = "F0E1D2C3B4A5968778695A4B3C2D1E0F";
 			string config1 = "Type=" + MeterType.iPERL + ",SRFAdd=" + ((AlrenoRFAddress)12345678u).ToString() + ",EncKey=" + Key1;
 			string config2 = "Type=" + MeterType.iPERL + ",SRFAdd=" + ((AlrenoRFAddress)87654321u).ToString() + ",EncKey=" + Key2;
-			CreateRoute(2);
+			string config3 = "Type=" + MeterType.iPERL + ",SRFAdd=" + ((AlrenoRFAddress)11223344u).ToString() + ",EncKey=" + Key1;
+			CreateRoute(3);
 			ReadingManager manager = _DataManager.ReadingManagers[Channel.AlrenoRF];
-			SimpleTable sites = AlrenoRFSites(config1, config2);
+			SimpleTable sites = AlrenoRFSites(config1, config2, config3);
 			ReadingManager.GetMeterSite = aRow => aRow < sites.RowCount ? sites[aRow] : null;
 			// the hooks a route table sets (other tests leave theirs behind)
 			ReadingManager.GetConfigByAddress = delegate(ReadingManager aManager, string aAddress, object aDetail)
@@ -268,7 +274,14 @@ namespace Tests.Reading
 				return null;
 			};
 			ReadingManager.BeforeReadout = ReadingManager.AfterReadout = null;
-			ReadingManager.UpdateRouteProgress = null;
+			int read = 0, processed = 0, errors = 0;
+			ReadingManager.UpdateRouteProgress = delegate(RouteReadingError aError, string aMessage, int aRead, int aProcessed)
+			{
+				read += aRead;
+				processed += aProcessed;
+				if (aError != RouteReadingError.None)
+					errors++;
+			};
 			ReadingManager.GetMeterSiteByAddress = delegate(ReadingManager aManager, string aAddress, object aDetail)
 			{
 				for (int i = 0; i < sites.RowCount; i++)
@@ -282,19 +295,36 @@ namespace Tests.Reading
 				aMeterID = null;
 				aCheck = new PlausibilityCheck();
 			};
+			// not fast: each meter is asked for its SEMI (with its pulse weight); the meter not heard
+			// ends its wait after two BUP intervals (1 s) and is skipped in the error dialog
+			ConfigurationFileXml rdtConfig = _DataManager.RdtConfig;
+			rdtConfig.SetValue(DataManager.rdtRoute + "\\" + DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFFastMode, false);
+			rdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpBUPInterval, 1);
+			Timer skip = new Timer();
+			skip.Interval = 100;
+			skip.Tick += delegate
+			{
+				DiRouteReadoutError dialog = UIUtils.CurrentForm as DiRouteReadoutError;
+				if (dialog != null && dialog.Visible)
+					dialog.DialogResult = DialogResult.Ignore;
+			};
 			using (new DeviceLine("sirt", "meter 12345678 " + Key1 + " 1234567 13 00 150\nmeter 87654321 " + Key2 + " 42000 14 00 120\ninterval 200\n" +
 				"reg 200000B2 64\n", "COM1"))
 			{
 				Timer watchdog = Watchdog(60);
+				skip.Start();
 				try
 				{
 					Assert.True(manager.Connect());
-					Assert.True(manager.ReadRoute(new int[] { 0, 1 }, prepare, null, null));
+					Assert.True(manager.ReadRoute(new int[] { 0, 1, 2 }, prepare, null, null));
 				}
 				finally
 				{
+					skip.Stop();
 					watchdog.Stop();
 					manager.Disconnect();
+					rdtConfig.SetValue(DataManager.rdtRoute + "\\" + DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFFastMode, null);
+					rdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpBUPInterval, null);
 				}
 			}
 
@@ -304,7 +334,19 @@ namespace Tests.Reading
 			Assert.NotNull(second[DataManager.i_rdtVALUE]);
 			Assert.Contains(((AlrenoRFAddress)12345678u).ToString(), (string)first[DataManager.i_rdtMTRCNF]);
 			Assert.Contains(((AlrenoRFAddress)87654321u).ToString(), (string)second[DataManager.i_rdtMTRCNF]);
+			// 42000 pulses of 10 l
+			Assert.Equal(420.0, (double)second[DataManager.i_rdtVALUE], 9);
+			Assert.Equal("m3", second[DataManager.i_rdtUNIT]);
+			Assert.Equal(-1, _DataManager.LoadRouteReadout(2, DataManager.Create_rdt_values()));
 			Assert.Equal(2, DoneCount());
+			// one readout: two read, the third reported as not read
+			Assert.Equal(2, read);
+			Assert.Equal(3, processed);
+			Assert.Equal(1, errors);
+			// each reading with its log file
+			string log;
+			_DataManager.LoadLog((string)second[DataManager.i_rdtTEMPLATE], true, out log);
+			Assert.Contains(((AlrenoRFAddress)87654321u).ToString(), log);
 		}
 
 		// below the licence check: the channel's line set up as its manager does, connected

@@ -19,7 +19,7 @@ namespace SelmeVia
         public const short ItronRF = 6;
         public const short AlrenoRF = 7;
         public const short Count = 8;
-        public const short unKnown = -1; // Parse of an unknown name
+        public const short unKnown = 0; // the channel of hand-entered readings: Manual
 
         public static string rsManual
         {

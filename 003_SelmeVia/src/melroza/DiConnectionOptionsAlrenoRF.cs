@@ -617,7 +617,7 @@ namespace melroza
 		//=================================================================================
 		private void nudBUPInterval_ValueChanged(object sender, System.EventArgs e)
 		{
-			decimal factor = Math.Round( nudLATInterval.Value / _PrevBUPInterval );
+			decimal factor = Math.Min( Math.Round( nudLATInterval.Value / _PrevBUPInterval ), 10 );
 			if ( factor < 1 ) {
 				factor = 1;
 			}

@@ -599,7 +599,6 @@ namespace melroza
 		private void loadReadout(int row) {
 			if(tbReadout == null) {
 				tbReadout = new System.Windows.Forms.TextBox();
-				tbReadout.Parent = tpReadout;
 				tbReadout.Multiline = true;
 				tbReadout.BorderStyle = BorderStyle.FixedSingle;
 				tbReadout.ScrollBars = ScrollBars.Both;
@@ -607,6 +606,7 @@ namespace melroza
 				tbReadout.WordWrap = false;
 				tbReadout.ReadOnly = true;
 				tbReadout.Font = new Font(FontFamily.GenericMonospace,8,FontStyle.Regular);
+				tbReadout.Parent = tpReadout;
 			}
 			tbReadout.Text = "";
 			ReadingResult readout = getReadout(row);
@@ -651,7 +651,6 @@ namespace melroza
 		private void loadLog(int row) {
 			if(tbLog == null) {
 				tbLog = new System.Windows.Forms.TextBox();
-				tbLog.Parent = tpLog;
 				tbLog.Multiline = true;
 				tbLog.BorderStyle = BorderStyle.FixedSingle;
 				tbLog.ScrollBars = ScrollBars.Both;
@@ -660,6 +659,7 @@ namespace melroza
 				tbLog.BorderStyle = BorderStyle.Fixed3D;
 				tbLog.WordWrap = false;
 				tbLog.ReadOnly = true;
+				tbLog.Parent = tpLog;
 			}
 			tbLog.Text = "";
 			if(row < 0) return;
@@ -989,8 +989,10 @@ namespace melroza
 		}
 
 		private void refreshPages() {
-			tcMain.TabPages.Clear();
-			tcMain.TabPages.Add(tpMeters);
+			// the meters page stays, selected: Mono's TabControl reads its selected page while a
+			// removed page gives up the focus, which fails once no page is left
+			tcMain.SelectedTab = tpMeters;
+			while(tcMain.TabPages.Count > 1) tcMain.TabPages.RemoveAt(1);
 			if(miTabDetails.Checked) tcMain.TabPages.Add(tpDetails);
 			if(miTabReadout.Checked) tcMain.TabPages.Add(tpReadout);
 			if(miTabEvents.Checked) tcMain.TabPages.Add(tpEvents);

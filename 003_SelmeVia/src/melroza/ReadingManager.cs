@@ -424,6 +424,7 @@ namespace melroza
 				string errorMsg = null;
 				RouteReadingError error = RouteReadingError.None;
 				int reports = _ProgressReports;
+				int logStart = LogLength;
 				try
 				{
 					setupRouteReading(ids[i], rdt, configStr, meterID, plausCheck == null ? null : plausCheck.LastFabNo);
@@ -475,14 +476,17 @@ namespace melroza
 							ReadingResult res = CreateReadingResult();
 							res.Row = dataManager.LoadRouteReadout(id, res.Record);
 							FillResult(address, res);
+							res.Log = Log.Substring(logStart);
 							storeRouteReading(id, res, updateRouteSite, addRoute);
 							readCount++;
-							if (id != ids[i] && Array.IndexOf(ids, id) >= 0 && !done.Contains(id))
+						}
+						// the readout covered the whole list: a meter it did not give is done too
+						foreach (int id in ids)
+							if (!done.Contains(id))
 							{
 								done.Add(id);
 								procCount++;
 							}
-						}
 					}
 				}
 				// a manager that reports the progress of its meters itself is not counted twice
@@ -659,6 +663,11 @@ namespace melroza
 					ReadLoggerValues(aRoute);
 				else
 					ReadMonthlyValues(aRoute);
+			}
+			catch (Exception ex)
+			{
+				UIUtils.ErrorBox(ex.Message);
+				return;
 			}
 			finally
 			{

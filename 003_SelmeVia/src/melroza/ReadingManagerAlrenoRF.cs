@@ -1635,7 +1635,7 @@ namespace melroza
 			DateTime aFrom = (DateTime)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFLoggerFrom, typeof(DateTime), DateTime.Now);
 			DateTime aTo = (DateTime)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFLoggerTo, typeof(DateTime), DateTime.Now.AddMonths(-1));
 			LoggerPeriod aPeriod = (LoggerPeriod)(ushort)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFLoggerPeriod, typeof(ushort), (ushort)0);
-			_LATTimeout = ((int)ReadingManager.rdtConfig.GetValue((aRoute ? DataManager.rdtRoute : DataManager.rdtOffRoute) + "\\" + DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, typeof(int), 60) + 3) * 1000;
+			_LATTimeout = ((int)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, typeof(int), 60) + 3) * 1000;
 			ReadStoredValues(aAddress, aFrom, aTo, aContent, aPeriod, true, aRoute);
 		}
 
@@ -1646,7 +1646,7 @@ namespace melroza
 			DateTime aFrom = (DateTime)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFFDRFrom, typeof(DateTime), DateTime.Now);
 			DateTime aTo = (DateTime)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFFDRTo, typeof(DateTime), DateTime.Now.AddMonths(-12));
 			LoggerPeriod aPeriod = (LoggerPeriod)(ushort)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFFDRPeriod, typeof(ushort), (ushort)0);
-			_LATTimeout = ((int)ReadingManager.rdtConfig.GetValue((aRoute ? DataManager.rdtRoute : DataManager.rdtOffRoute) + "\\" + DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, typeof(int), 60) + 3) * 1000;
+			_LATTimeout = ((int)ReadingManager.rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, typeof(int), 60) + 3) * 1000;
 			ReadStoredValues(aAddress, aFrom, aTo, aContent, aPeriod, false, aRoute);
 		}
 

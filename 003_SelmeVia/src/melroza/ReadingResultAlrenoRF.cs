@@ -791,6 +791,8 @@ namespace melroza
             aResult._Address = _Address;
             aResult._TimeStamp = _TimeStamp;
             aResult._Index = _Index;
+            aResult._PulseWeight = _PulseWeight;
+            aResult._PulseUnit = _PulseUnit;
             aResult._PAMStatus = _PAMStatus;
             aResult._RSSILevel = _RSSILevel;
             aResult._MeterID = _MeterID;
