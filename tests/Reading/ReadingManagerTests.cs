@@ -14,6 +14,7 @@ using SelmeVia.Protocols.Flag;
 using SelmeVia.Protocols.Ramar;
 using SelmeVia.Protocols.Scout;
 using Tests.Common;
+using Tests.Forms;
 using Xunit;
 
 namespace Tests.Reading
@@ -211,6 +212,24 @@ namespace Tests.Reading
 			Assert.Equal(0, DoneCount());
 			Assert.Equal(0, shown[DataManager.i_rdtID]);
 			Assert.Null(shown[DataManager.i_rdtVALUE]);
+		}
+
+		// the Manual channel as a channel whose new-meter dialog the user cancels
+		private class CancelledNewMeter : ReadingManagerManual
+		{
+			protected override bool getNewMeterConfig(ReadingResult rdt)
+			{
+				return false;
+			}
+		}
+
+		[Fact]
+		public void OffRouteReadingLeavesOutANewMeterWhoseDialogIsCancelled()
+		{
+			int stored = 0;
+			using (new FormDriver().Then<DiOffrouteResults>(d => FormDriver.Find<Button>(d, "buOK").PerformClick()))
+				Assert.True(new CancelledNewMeter().ReadOffRoute(null, delegate { stored++; }));
+			Assert.Equal(0, stored);
 		}
 
 		[Fact]
@@ -413,6 +432,19 @@ namespace Tests.Reading
 					Assert.Equal(12.345, first.Value, 9);
 					Assert.Equal("87654321", second.MeterID);
 					Assert.Equal(4.711, second.Value, 9);
+					// off route the first is a new meter: its readout, then the configuration of its dialog
+					first.FillReadout(first.Record);
+					using (new FormDriver().Then<DiNewConfigMBus>(d =>
+					{
+						FormDriver.Find<ComboBox>(d, "cbType").SelectedIndex = 1;
+						FormDriver.Find<NumericUpDown>(d, "nudAddress").Value = 5;
+						FormDriver.Find<ComboBox>(d, "cbBaud").Text = "2400";
+						FormDriver.Find<TextBox>(d, "tbMeterID").Text = "MB-HEAT-5";
+						FormDriver.Find<Button>(d, "buOK").PerformClick();
+					}))
+						Assert.True((bool)typeof(ReadingManager).GetMethod("getNewMeterConfig", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager, new object[] { first }));
+					Assert.Equal(ReadingResultMBus.GetConfigStr(5, 2400, MeterType.AccuPuls), first.Record[(int)Column.ConfigStr]);
+					Assert.Equal("MB-HEAT-5", first.Record[(int)Column.MeterID]);
 				}
 				finally
 				{

@@ -72,6 +72,108 @@ namespace Tests.Shell
 			Assert.Equal(AccessLevel.Administrator, lLevel);
 		}
 
+		[Fact]
+		public void EscClosesTheMainWindowAfterALogonBelowExpert()
+		{
+			bool lOpen = false;
+			using (ShellApp lApp = new ShellApp(true, 0, null))
+			{
+				lApp.Run(new FormDriver()
+					.Then<FoMain>(ShellApp.Activate)
+					.Then<DiLogon>(f => FormDriver.Find<Button>(f, "buCancel").PerformClick())
+					.Then<FoMain>(f =>
+					{
+						// the window manager gives the window back the keyboard (WM_ACTIVATE); then Esc
+						typeof(Form).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { Message.Create(f.Handle, 0x0006, (IntPtr)1, IntPtr.Zero) });
+						Process.Start(new ProcessStartInfo("xdotool", "key --window " + f.Handle + " Escape") { UseShellExecute = false }).WaitForExit();
+						Timer lTimeout = new Timer();
+						lTimeout.Interval = 10000;
+						lTimeout.Tick += delegate
+						{
+							lTimeout.Stop();
+							lOpen = true;
+							f.Close();
+						};
+						f.Closed += delegate { lTimeout.Dispose(); };
+						lTimeout.Start();
+					}));
+			}
+			Assert.False(lOpen);
+		}
+
+		[Fact]
+		public void NewLevelPasswordWorksAtTheNextLogonAndAMismatchStoresNothing()
+		{
+			string lError = null, lStored = "";
+			AccessLevel lLevel = AccessLevel.Reader;
+			using (ShellApp lApp = new ShellApp(false, (int)AccessLevel.Administrator, null))
+			{
+				lApp.Run(new FormDriver()
+					.Then<FoMain>(f => FormDriver.Field<MenuItem>(f, "miLogonOptions").PerformClick())
+					.Then<DiLogonOptions>(d =>
+					{
+						FormDriver.Find<TextBox>(d, "tbTechnicianPassword").Text = "tech1";
+						FormDriver.Find<TextBox>(d, "tbTechnicianConfirm").Text = "tech1";
+						FormDriver.Find<TextBox>(d, "tbInstallerPassword").Text = "inst1";
+						FormDriver.Find<TextBox>(d, "tbInstallerConfirm").Text = "inst2";
+						FormDriver.Find<Button>(d, "buOK").PerformClick();
+					})
+					.ThenMessageBox((c, t) => lError = t)
+					.Then<DiLogonOptions>(d =>
+					{
+						ConfigurationFileXml lRdt = DataManager.Instance.RdtConfig;
+						lStored = (string)lRdt.GetValue(null, DataManager.rdtPasswordTechnician, typeof(string), null)
+							+ (string)lRdt.GetValue(null, DataManager.rdtPasswordInstaller, typeof(string), null);
+						FormDriver.Find<TextBox>(d, "tbInstallerConfirm").Text = "inst1";
+						FormDriver.Find<Button>(d, "buOK").PerformClick();
+					})
+					.Then<FoMain>(f => f.Close()));
+				lApp.Run(new FormDriver()
+					.Then<FoMain>(f => FormDriver.Field<MenuItem>(f, "miLogon").PerformClick())
+					.Then<DiLogon>(f =>
+					{
+						FormDriver.Find<TextBox>(f, "tbReaderID").Text = "7";
+						FormDriver.Find<ComboBox>(f, "cbAccessLevel").SelectedIndex = (int)AccessLevel.Technician;
+						FormDriver.Find<TextBox>(f, "tbPassword").Text = "tech1";
+						FormDriver.Find<Button>(f, "buOK").PerformClick();
+					})
+					.Then<FoMain>(f =>
+					{
+						lLevel = DataManager.Instance.AccessLevel;
+						f.Close();
+					}));
+			}
+			Assert.Equal(Resources.DiLogonOptions_InstallerPasswordDiffers, lError);
+			Assert.Equal("", lStored);
+			Assert.Equal(AccessLevel.Technician, lLevel);
+		}
+
+		[Fact]
+		public void GeneralOptionIsStoredAndReadBackAtTheNextStart()
+		{
+			bool lAfter = true;
+			using (ShellApp lApp = new ShellApp(true, (int)AccessLevel.Administrator, null))
+			{
+				lApp.Run(new FormDriver()
+					.Then<FoMain>(f => FormDriver.Field<MenuItem>(f, "miGeneralOptions").PerformClick())
+					.Then<DiGeneralOptions>(d =>
+					{
+						FormDriver.Find<CheckBox>(d, "chbLogonOnStart").Checked = false;
+						FormDriver.Find<Button>(d, "buOK").PerformClick();
+					})
+					.Then<FoMain>(f => f.Close()));
+				lApp.Run(new FormDriver()
+					.Then<FoMain>(f => FormDriver.Field<MenuItem>(f, "miGeneralOptions").PerformClick())
+					.Then<DiGeneralOptions>(d =>
+					{
+						lAfter = FormDriver.Find<CheckBox>(d, "chbLogonOnStart").Checked;
+						FormDriver.Find<Button>(d, "buCancel").PerformClick();
+					})
+					.Then<FoMain>(f => f.Close()));
+			}
+			Assert.False(lAfter);
+		}
+
 		private static void Logon(DiLogon aForm, string aReaderID, string aPassword)
 		{
 			FormDriver.Find<TextBox>(aForm, "tbReaderID").Text = aReaderID;
@@ -227,6 +329,19 @@ namespace Tests.Shell
 			// a new process has no main form yet
 			Program.MainForm = null;
 			UIUtils.CurrentForm = null;
+			// a driver that failed leaves the main window open: it is closed, so the test fails
+			// instead of waiting for ever
+			Timer lWatch = new Timer();
+			lWatch.Interval = 500;
+			lWatch.Tick += delegate
+			{
+				if (aDriver.Failure != null && Program.MainForm != null)
+				{
+					lWatch.Stop();
+					Program.MainForm.Close();
+				}
+			};
+			lWatch.Start();
 			using (aDriver)
 			{
 				MethodInfo lMain = typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
@@ -236,6 +351,7 @@ namespace Tests.Shell
 				}
 				finally
 				{
+					lWatch.Dispose();
 					Program.MainForm = null;
 					UIUtils.CurrentForm = null;
 				}

@@ -730,9 +730,9 @@ namespace melroza
 			{
 				if (rdt.IsNew)
 				{
-					// a new meter needs its configuration: from the channel's dialog, or from the
-					// readout itself where the channel has none (AlrenoRF: the radio address)
-					if (!getNewMeterConfig(rdt) && String.IsNullOrEmpty(rdt.Record[(int)Column.ConfigStr] as string))
+					// a new meter needs its configuration: from the channel's dialog (Cancel leaves the
+					// meter out), or from the readout itself where the channel has none (AlrenoRF)
+					if (!getNewMeterConfig(rdt))
 						continue;
 				}
 				else if (!update)

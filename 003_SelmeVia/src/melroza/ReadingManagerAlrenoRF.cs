@@ -2653,7 +2653,7 @@ namespace melroza
 
 		protected override bool getNewMeterConfig(ReadingResult rdt)
 		{
-			return false;
+			return true;
 		}
 
 		protected override void SetupMeterList(int[] aRowIDList)

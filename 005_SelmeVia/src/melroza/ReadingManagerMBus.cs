@@ -488,7 +488,7 @@ namespace melroza
 			bool success = DiNewConfigMBus.Execute(out fabNo, out type, out id);
 			if (success)
       {
-        rdt.Record[(int)Column.FabricNo]/*[7]*/ = fabNo;
+        rdt.Record[(int)Column.ConfigStr]/*[7]*/ = fabNo;
         rdt.Record[(int)Column.MeterID]/*[4]*/ = id;
         rdt.Type = type;
       }
