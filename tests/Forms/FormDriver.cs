@@ -143,9 +143,20 @@ namespace Tests.Forms
 		{
 			if (DataManager.Instance == null)
 				new DataManager();
+			DropAlrenoRFManager();
 			Directory.CreateDirectory(aDir);
 			DataManager.Instance.DataDirPath = aDir.EndsWith(Path.DirectorySeparatorChar.ToString()) ? aDir : aDir + Path.DirectorySeparatorChar;
 			return DataManager.Instance;
+		}
+
+		/// <summary>
+		/// The program makes one DataManager a run and the AlrenoRF classes keep its manager in
+		/// static fields: a test's DataManager drops the one an earlier test left there.
+		/// </summary>
+		public static void DropAlrenoRFManager()
+		{
+			typeof(VelleriaProtocolAlrenoRF).GetField("_ReadingManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			typeof(ReadingResultAlrenoRF).GetField("_ReadingManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		public static string NewDir(string aName)

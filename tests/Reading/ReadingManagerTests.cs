@@ -36,10 +36,7 @@ namespace Tests.Reading
 			_DataManager = new DataManager();
 			_DataManager.DataDirPath = _Dir + Path.DirectorySeparatorChar;
 			ReadingManager.GetConfigByAddress = delegate { return null; };
-			// the program makes one DataManager a run and the AlrenoRF classes keep its manager in
-			// static fields: a test's new DataManager drops the one an earlier test left there
-			typeof(VelleriaProtocolAlrenoRF).GetField("_ReadingManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			typeof(ReadingResultAlrenoRF).GetField("_ReadingManager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			RouteData.DropAlrenoRFManager();
 		}
 
 		public void Dispose()
