@@ -11,8 +11,14 @@
 // the exchange status asks for error frames (else nothing); broadcast (0x28) answers with one 0x34
 // frame a module in direct range (index counting down to 1, total 0 when none answers).
 // Applicative commands of the modules: get type (0x20), read global indexes (0x05), read/write
-// internal parameters (0x10/0x11), send M-Bus frame (0x0C, ScoutMB: SND_NKE gets E5, REQ_UD2 the
-// meter's RSP_UD); other commands are answered with their code and status 0.
+// internal parameters (0x10/0x11; operation mode (1) and application status (32) are those the
+// indexes carry), write new indexes (0x02), read/write module date and time (0x12/0x13, the
+// module's clock runs on from what was written), read/write meter ID and fabrication number
+// (0x18/0x19, 0x1A/0x1B; FF bytes while not written), read datalogger (0x03/0x07: the module's time
+// and logging period, no values logged), leak and backflow event tables (0x04/0x08: no events),
+// send M-Bus frame (0x0C, ScoutMB: SND_NKE gets E5, REQ_UD2 the meter's RSP_UD), M-Bus meter
+// detection (0x0D, ScoutMB: the meters behind it) and clear M-Bus datalogger (0x04 on a ScoutMB:
+// status 0 for a meter behind it); other commands are answered with their code and status 0.
 // Data file, one item a line ('#' starts a comment; addresses as 12 hex digits or PPPPP-MM-SSSSSSSS):
 //   wavecard <address> [firmware <HI.LO>]
 //   module <address> <type> [rssi <0..47>] [wakeup <seconds>] [opmode <hex>] [status <hex>]
@@ -44,6 +50,8 @@ namespace Devices
 			public Dictionary<byte, byte[]> Params = new Dictionary<byte, byte[]>();
 			public bool RelayOnly;
 			public List<MBusMeter> Meters = new List<MBusMeter>();
+			public int Clock;
+			public Dictionary<byte, byte[]> IDs = new Dictionary<byte, byte[]>();
 		}
 
 		class MBusMeter
@@ -60,6 +68,7 @@ namespace Devices
 		static Dictionary<byte, byte[]> _Radio = new Dictionary<byte, byte[]>();
 
 		const byte RADIO_ADDRESS = 5, RELAY_ROUTE_STATUS = 6, RELAY_ROUTE = 7, EXCHANGE_STATUS = 14;
+		const byte OPERATION_MODE = 1, APPLICATION_STATUS = 32, LOGGER_MEASUREMENT_PERIOD = 128;
 
 		public static void Run(FileStream aPort, string aDataFile)
 		{
@@ -225,6 +234,10 @@ namespace Devices
 					{
 						byte id = aCommand[2 + i * 2], size = aCommand[3 + i * 2];
 						byte[] value = aModule.Params.ContainsKey(id) ? aModule.Params[id] : new byte[size];
+						if (id == OPERATION_MODE)
+							value = new byte[] { aModule.OpMode };
+						else if (id == APPLICATION_STATUS)
+							value = new byte[] { aModule.Status };
 						a.Add(id);
 						a.Add((byte)value.Length);
 						a.AddRange(value);
@@ -236,10 +249,55 @@ namespace Devices
 					{
 						byte id = aCommand[o], size = aCommand[o + 1];
 						aModule.Params[id] = Sub(aCommand, o + 2, size);
+						if (id == OPERATION_MODE)
+							aModule.OpMode = aCommand[o + 2];
+						else if (id == APPLICATION_STATUS)
+							aModule.Status = aCommand[o + 2];
 						o += 2 + size;
 						a.Add(id);
 						a.Add(0x00);
 					}
+					break;
+				case 0x02: // write new indexes: the inputs written (bits 0-3), their values
+					for (int i = 0; i < 4; i++)
+						if ((aCommand[1] & (1 << i)) != 0)
+							aModule.Index[i] = (uint)(aCommand[2 + i * 4] << 24 | aCommand[3 + i * 4] << 16 | aCommand[4 + i * 4] << 8 | aCommand[5 + i * 4]);
+					a.Add(0x00);
+					break;
+				case 0x12: // read module date and time
+					a.AddRange(DateTimeBytes(DateTime.Now.AddSeconds(aModule.Clock)));
+					break;
+				case 0x13: // write module date and time
+					aModule.Clock = (int)(new DateTime(2000 + aCommand[3], aCommand[2], aCommand[1], aCommand[5], aCommand[6], 0) - DateTime.Now).TotalSeconds;
+					a.Add(0x00);
+					break;
+				case 0x18: // read meter ID / fabrication number
+				case 0x1A:
+					a.Add(0x00);
+					a.AddRange(aModule.IDs.ContainsKey(aCommand[1]) ? aModule.IDs[aCommand[1]] : new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF });
+					break;
+				case 0x19: // write meter ID / fabrication number
+				case 0x1B:
+					aModule.IDs[aCommand[1]] = Sub(aCommand, 2, 16);
+					a.Add(0x00);
+					break;
+				case 0x03: // read datalogger A/B, C/D
+				case 0x07:
+					a.Add(aModule.OpMode);
+					a.Add(aModule.Status);
+					a.AddRange(DateTimeBytes(DateTime.Now.AddSeconds(aModule.Clock)));
+					a.Add(aModule.Params.ContainsKey(LOGGER_MEASUREMENT_PERIOD) ? aModule.Params[LOGGER_MEASUREMENT_PERIOD][0] : (byte)0);
+					break;
+				case 0x04: // leak event table, on a ScoutMB clear M-Bus datalogger
+					if (aModule.Type == 0x48)
+						a.Add(FindMeter(aModule, aCommand[1]) != null ? (byte)0x00 : (byte)0x01);
+					break;
+				case 0x08: // backflow event table
+					break;
+				case 0x0D: // M-Bus meter detection: address, baud rate (2400), manufacturer, version, medium
+					a.Add((byte)aModule.Meters.Count);
+					foreach (MBusMeter meter in aModule.Meters)
+						a.AddRange(new byte[] { meter.Address, 0x00, 0x00, meter.Header[4], meter.Header[5], meter.Header[6], meter.Header[7] });
 					break;
 				case 0x0C: // send M-Bus frame
 					byte[] reply = MBus(aModule, Sub(aCommand, 1, aCommand.Length - 1));
@@ -280,6 +338,20 @@ namespace Devices
 					return RspUd(meter);
 			}
 			return null;
+		}
+
+		static MBusMeter FindMeter(Module aModule, byte aAddress)
+		{
+			foreach (MBusMeter meter in aModule.Meters)
+				if (meter.Address == aAddress)
+					return meter;
+			return null;
+		}
+
+		// day, month, year - 2000, day of week, hour, minute
+		static byte[] DateTimeBytes(DateTime aTime)
+		{
+			return new byte[] { (byte)aTime.Day, (byte)aTime.Month, (byte)(aTime.Year - 2000), (byte)aTime.DayOfWeek, (byte)aTime.Hour, (byte)aTime.Minute };
 		}
 
 		static byte[] RspUd(MBusMeter aMeter)

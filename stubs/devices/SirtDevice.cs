@@ -13,6 +13,12 @@
 //   interval <ms>                                         BUP period (default 1000)
 // e.g. meter 12345678 000102030405060708090A0B0C0D0E0F 1234567 13 00 150
 // "badcrc" sends that meter's telegrams with a damaged CRC.
+// Each meter holds its settings (the iPerl radio data of its SEMI: LAT windows, BUP interval, unit,
+// wM-Bus mode and interval, alarms on, leakage and broken pipe limits, data logger and fixed-date
+// content and interval, error limit, customer text; its clock runs from the start), starting with
+// 1 LAT window, 30 s, the unit of the data file, 15 min, logger every 60 min, fixed date on day 1.
+// The remote commands of a write to PAM the meter hears change them (unknown ones: PAM status
+// "command not supported"), so the SEMI it answers with shows what was written.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -33,6 +39,9 @@ namespace Devices
 			public byte RSSI;
 			public bool BadCRC;
 			public byte Counter;
+			public byte[] Settings;
+			public int Clock;
+			public byte PAMStatus;
 		}
 
 		const byte TelegramFromAir = 0x11, CommandResponse = 0x12;
@@ -98,6 +107,7 @@ namespace Devices
 						m.Alarm = byte.Parse(f[5], NumberStyles.HexNumber);
 						m.RSSI = byte.Parse(f[6]);
 						m.BadCRC = f.Length > 7 && f[7] == "badcrc";
+						m.Settings = Settings(m.Unit);
 						_Meters.Add(m);
 						break;
 					case "reg":
@@ -207,10 +217,12 @@ namespace Devices
 			answer[7] = (byte)payload.Length;
 			Array.Copy(payload, 0, answer, 8, payload.Length);
 			Send(answer);
-			// the meter hears its PAM entry with the radio on and answers
+			// the meter hears its PAM entry with the radio on and answers in its LAT window, after the
+			// host has taken the command response (a host that clears its stack then keeps the answer)
 			if (answering != null && RadioOn())
 			{
-				Thread.Sleep(50);
+				Thread.Sleep(500);
+				answering.PAMStatus = Configure(answering, aRequest);
 				Send(FromAir(answering, SEMI(answering)));
 				if (logger)
 					Send(FromAir(answering, DataLogger(answering)));
@@ -260,15 +272,94 @@ namespace Devices
 			List<byte> p = Head(aMeter, 8);
 			AddDWord(p, aMeter.Index);
 			p.Add(aMeter.Alarm);
-			p.Add(0);              // PAM status: no error
+			p.Add(aMeter.PAMStatus);
 			p.Add(aMeter.RSSI);    // RSSI of the PAM at the meter
 			p.Add(0x08);           // meter type iPerl
-			byte[] radio = new byte[71];
-			radio[0] = 1;          // LAT windows
-			radio[2] = 30;         // BUP transmission interval [s]
-			radio[9] = aMeter.Unit;
+			byte[] radio = (byte[])aMeter.Settings.Clone();
+			PutDWord(radio, ClockAt, (uint)(Seconds() + aMeter.Clock));
 			p.AddRange(radio);
 			return p;
+		}
+
+		// offsets in the iPerl radio data of a SEMI
+		const int LATWindows = 0, BUPInterval = 1, Unit = 9, WMBusMode = 10, WMBusInterval = 11, AlarmsOn = 13,
+			Leakage = 14, BrokenPipe = 15, LogContent = 46, LogInterval = 48, FixedDateContent = 50, FixedDateDay = 52,
+			ClockAt = 53, ErrorLimit = 57, CustomerText = 58, SettingsSize = 71;
+
+		static byte[] Settings(byte aUnit)
+		{
+			byte[] s = new byte[SettingsSize];
+			s[LATWindows] = 1;
+			s[BUPInterval + 1] = 30;
+			s[Unit] = aUnit;
+			s[WMBusInterval] = 900 >> 8;
+			s[WMBusInterval + 1] = 900 & 0xFF;
+			s[LogContent + 1] = 0x03;
+			s[LogInterval + 1] = 60;
+			s[FixedDateContent + 1] = 0x03;
+			s[FixedDateDay] = 1;
+			return s;
+		}
+
+		static int Seconds()
+		{
+			return (int)(DateTime.Now - new DateTime(2000, 1, 1)).TotalSeconds;
+		}
+
+		// applies the remote commands of a write to PAM (before their authorization and CRC) to the
+		// meter's settings; returns the PAM status
+		static byte Configure(Meter aMeter, byte[] aRequest)
+		{
+			byte[] s = aMeter.Settings;
+			int end = 8 + aRequest[7] - 2;
+			for (int i = 8; i < end; )
+			{
+				byte id = aRequest[i];
+				int length = CommandLength(id);
+				if (length == 0)
+					return 0x01;
+				switch (id)
+				{
+					case 0x03: aMeter.Alarm &= (byte)~aRequest[i + 1]; break;
+					case 0x05: s[WMBusMode] = aRequest[i + 1]; break;
+					case 0x06: s[AlarmsOn] = aRequest[i + 1]; break;
+					case 0x0A: s[Leakage] = aRequest[i + 1]; break;
+					case 0x0B: s[BrokenPipe] = aRequest[i + 1]; break;
+					case 0x0C: s[ErrorLimit] = aRequest[i + 1]; break;
+					case 0x11: Array.Copy(aRequest, i + 1, s, WMBusInterval, 2); break;
+					case 0x20:
+						s[FixedDateDay] = aRequest[i + 1];
+						Array.Copy(aRequest, i + 2, s, FixedDateContent, 2);
+						break;
+					case 0x32: aMeter.Clock = (int)DWord(aRequest, i + 1) - Seconds(); break;
+					case 0x33:
+						Array.Copy(aRequest, i + 1, s, LogInterval, 2);
+						Array.Copy(aRequest, i + 3, s, LogContent, 2);
+						break;
+					case 0x50: Array.Copy(aRequest, i + 1, s, CustomerText, 9); break;
+				}
+				i += length;
+			}
+			return 0;
+		}
+
+		// length of a remote command with its code (67 = 0x43 is the authorization too), 0 when unknown
+		static int CommandLength(byte aID)
+		{
+			if (aID <= 12)
+				return 2;
+			switch (aID)
+			{
+				case 16: case 17: case 19: case 20: case 21: case 31: return 3;
+				case 32: return 4;
+				case 48: case 49: case 50: case 51: case 53: return 5;
+				case 64: case 65: case 66: case 67: return 6;
+				case 68: return 7;
+				case 72: case 73: return 8;
+				case 80: return 10;
+				case 108: return 17;
+			}
+			return 0;
 		}
 
 		// logger: content (counter), interval 60 min, start index 0; the index now (4-byte absolute value

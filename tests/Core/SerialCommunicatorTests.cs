@@ -95,6 +95,60 @@ namespace Tests.Core
 		}
 
 		[Fact]
+		public void AReadThatFindsNoDataWaitsForTheAnswer()
+		{
+			// the device sends byte by byte while a second reader of the port takes some of them:
+			// the reads that find nothing after all (EAGAIN) must not end the waiting
+			_Com.Timeout = 10000;
+			_Com.StartReceiveTimeout = 10000;
+			_Com.Connect();
+			bool stealing = true;
+			Thread stealer = new Thread(() =>
+			{
+				byte[] buf = new byte[16];
+				while (stealing)
+				{
+					try { _Com.comPort.Read(buf, 0, buf.Length); }
+					catch (TimeoutException) { }
+					catch (IOException) { }
+				}
+			});
+			stealer.IsBackground = true;
+			stealer.Start();
+			Thread device = new Thread(() =>
+			{
+				using (FileStream dev = new FileStream(Path.Combine(_Dir, "COM5.dev"), FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
+				{
+					for (int i = 0; i < 300; i++)
+					{
+						dev.WriteByte((byte)'x');
+						dev.Flush();
+						Thread.Sleep(5);
+					}
+					stealing = false;
+					Thread.Sleep(200);
+					dev.WriteByte((byte)'\r');
+					dev.Flush();
+					Thread.Sleep(300);
+				}
+			});
+			device.IsBackground = true;
+			device.Start();
+			ByteBuffer data = new ByteBuffer();
+			try
+			{
+				_Com.WaitForChar(data, '\r');
+			}
+			finally
+			{
+				device.Join();
+				stealing = false;
+				stealer.Join();
+			}
+			Assert.EndsWith("\r", data.ToString());
+		}
+
+		[Fact]
 		public void NoAnswerEndsInATimeoutWithoutData()
 		{
 			_Com.Connect();

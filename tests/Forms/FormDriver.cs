@@ -29,15 +29,15 @@ namespace Tests.Forms
 		}
 
 		/// <summary>
-		/// Waits for a message box and closes it; aCheck gets its caption and text.
+		/// Waits for a message box and closes it with aAnswer; aCheck gets its caption and text.
 		/// </summary>
-		public FormDriver ThenMessageBox(Action<string, string> aCheck)
+		public FormDriver ThenMessageBox(Action<string, string> aCheck, DialogResult aAnswer = DialogResult.OK)
 		{
 			_Steps.Enqueue(new KeyValuePair<Func<Form, bool>, Action<Form>>(f => f.GetType().Name == "MessageBoxForm", f =>
 			{
 				FieldInfo lField = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 				aCheck(f.Text, lField == null ? null : (string)lField.GetValue(f));
-				f.DialogResult = DialogResult.OK;
+				f.DialogResult = aAnswer;
 			}));
 			if (_Steps.Count == 1)
 				Start();

@@ -91,6 +91,68 @@ namespace Tests.Forms
 			Assert.Equal(1, lRows);
 		}
 
+		// a planned meter of aChannel with the configuration aConfig
+		private static void PlanMeter(DataManager aDM, short aChannel, string aConfig)
+		{
+			aDM.ChannelID = aChannel;
+			object[] lReading = DataManager.Create_rdt_values();
+			lReading[DataManager.i_rdtID] = 0;
+			lReading[DataManager.i_rdtMTRID] = "M-1";
+			lReading[DataManager.i_rdtMTRCNF] = aConfig;
+			object[] lPlan = DataManager.Create_pln_values();
+			lPlan[DataManager.i_plnID] = 0;
+			aDM.StoreOffRoute(lReading, lPlan, -1);
+		}
+
+		[Fact]
+		public void ConfigureMeterShowsTheAlrenoRFSettingsAndRefusesWithoutALicence()
+		{
+			const string Key = "000102030405060708090A0B0C0D0E0F";
+			DataManager lDM = RouteData.Use(RouteData.NewDir("planning-config"));
+			LicenseInfo.Load();
+			PlanMeter(lDM, Channel.AlrenoRF, "Type=960,SRFAdd=" + (AlrenoRFAddress)12345678u + ",EncKey=" + Key);
+			PlanMeter(lDM, Channel.Scout, "Type=915,ScAdd=001A2B000001");
+			decimal lShown = 0, lRead = 0;
+			string lRefusal = null;
+			using (new DeviceLine("sirt", "meter 12345678 " + Key + " 1234567 13 00 150\nreg 200000B2 64\n", "COM1"))
+			using (FormDriver lDriver = new FormDriver()
+				.Then<FoPlanningTable>(f => FormDriver.Field<MenuItem>(f, "miConfigMeter").PerformClick())
+				.Then<DiConfigAlrenoRF>(d =>
+				{
+					Tests.Shell.ShellApp.Activate(d);
+					NumericUpDown lInterval = FormDriver.Find<NumericUpDown>(d, "nudLoggingInterval");
+					lShown = lInterval.Value;
+					lInterval.Value = 120;
+					FormDriver.Find<Button>(d, "buWrite").PerformClick();
+				})
+				.ThenMessageBox((c, t) => { }, DialogResult.Yes)
+				.ThenMessageBox((c, t) => { })
+				.Then<DiConfigAlrenoRF>(d =>
+				{
+					FormDriver.Find<NumericUpDown>(d, "nudLoggingInterval").Value = 1;
+					FormDriver.Find<Button>(d, "buRead").PerformClick();
+					lRead = FormDriver.Find<NumericUpDown>(d, "nudLoggingInterval").Value;
+					d.Close();
+				})
+				.Then<FoPlanningTable>(f => f.Close()))
+			{
+				FoPlanningTable.Execute(Channel.AlrenoRF);
+				Assert.True(lDriver.Finished && lDriver.Failure == null, lDriver.Failure);
+			}
+			using (new DeviceLine("scout", "wavecard 001A18000001\nmodule 001A2B000001 waveflow\n"))
+			using (FormDriver lDriver = new FormDriver()
+				.Then<FoPlanningTable>(f => FormDriver.Field<MenuItem>(f, "miConfigMeter").PerformClick())
+				.ThenMessageBox((c, t) => lRefusal = t)
+				.Then<FoPlanningTable>(f => f.Close()))
+			{
+				FoPlanningTable.Execute(Channel.Scout);
+				Assert.True(lDriver.Finished && lDriver.Failure == null, lDriver.Failure);
+			}
+			Assert.Equal(60, lShown);
+			Assert.Equal(120, lRead);
+			Assert.Equal(Resources.FoMain_LicenseRequired, lRefusal);
+		}
+
 		[Fact]
 		public void AlrenoRFOffRouteReadingAddsTheMetersFound()
 		{

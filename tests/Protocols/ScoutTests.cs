@@ -153,7 +153,7 @@ namespace Tests.Protocols
 			using (new DeviceLine("scout", Modules))
 			{
 				VelleriaProtocolScout p = Connect();
-				string before = null, status = null, after = null;
+				string before = null, status = null, after = null, weight = null;
 				try
 				{
 					using (FormDriver driver = new FormDriver().Then<DiExpertModeScout>(f =>
@@ -167,6 +167,12 @@ namespace Tests.Protocols
 						FormDriver.Find<TextBox>(f, "tbValue").Text = "";
 						FormDriver.Find<Button>(f, "buRead").PerformClick();
 						after = FormDriver.Find<TextBox>(f, "tbValue").Text;
+						// pulse weight A: read as the number written
+						FormDriver.Find<NumericUpDown>(f, "nudParameter").Value = 163;
+						FormDriver.Find<TextBox>(f, "tbValue").Text = "49";
+						FormDriver.Find<Button>(f, "buWrite").PerformClick();
+						FormDriver.Find<Button>(f, "buRead").PerformClick();
+						weight = FormDriver.Find<TextBox>(f, "tbValue").Text;
 						f.Close();
 					}))
 					{
@@ -176,11 +182,66 @@ namespace Tests.Protocols
 					Assert.Equal("10", before);
 					Assert.Equal("DEFAULT_WAKEUP_PERIOD: OK", status);
 					Assert.Equal("20", after);
+					Assert.Equal("49", weight);
 				}
 				finally
 				{
 					p.Com.Disconnect();
 				}
+			}
+		}
+
+		// address, manufacturer and version of each row of the M-Bus meter list
+		private static string Meters(C1.Win.C1FlexGrid.C1FlexGrid aGrid)
+		{
+			string rows = "";
+			for (int r = aGrid.Rows.Fixed; r < aGrid.Rows.Count; r++)
+				rows += aGrid[r, 0] + " " + aGrid[r, 2] + " " + aGrid[r, 3] + "; ";
+			return rows;
+		}
+
+		[Fact]
+		public void ScoutMBConfigurationListsTheMBusMetersBehindTheModule()
+		{
+			using (new DeviceLine("scout", "wavecard 001A18000001\nmodule 001A48000004 scoutmb\n" +
+				"mbus 001A48000004 5 12345678 SEN 4A 07 0C13=12345\nmbus 001A48000004 7 87654321 ABB 02 04 0C06=5\n"))
+			{
+				VelleriaProtocolScout p = Connect();
+				string detected = null, read = null, box = null;
+				try
+				{
+					// one step: a step of its own would start while the one before still waits for the
+					// modem; a message box in place of the list fails the test
+					using (FormDriver driver = new FormDriver().Then<DiConfigScoutMB>(f =>
+					{
+						C1.Win.C1FlexGrid.C1FlexGrid grid = FormDriver.Find<C1.Win.C1FlexGrid.C1FlexGrid>(f, "fgMeters");
+						FormDriver.Find<Button>(f, "buDetect").PerformClick();
+						detected = Meters(grid);
+						FormDriver.Find<Button>(f, "buRead").PerformClick();
+						read = Meters(grid);
+						f.Close();
+					}).ThenMessageBox((c, t) => box = t))
+					{
+						string config = "Type=916,ScAdd=001A48000004";
+						FoProgress.Create(true); // as the planning table, from which the dialog comes
+						try
+						{
+							DiConfigScoutMB.Execute(ref config);
+						}
+						finally
+						{
+							FoProgress.Destroy();
+						}
+						Assert.True(driver.Failure == null, driver.Failure);
+					}
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+				Assert.Null(box);
+				Assert.Equal("5 SEN 74; 7 ABB 2; ", detected);
+				Assert.Equal(detected, read);
 			}
 		}
 

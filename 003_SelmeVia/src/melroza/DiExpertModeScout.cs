@@ -45,7 +45,10 @@ namespace melroza
                 laStatus.Text = _Protocol.ErrorMessage;
                 return;
             }
-            tbValue.Text = parameter.Value == null ? "" : parameter.Value.ToString();
+            object value = parameter.Value;
+            if (value is ScoutPulseWeightAndUnit)
+                value = (byte)(ScoutPulseWeightAndUnit)value; // the raw byte Write takes
+            tbValue.Text = value == null ? "" : value.ToString();
             laStatus.Text = ParameterID.ToString();
         }
 

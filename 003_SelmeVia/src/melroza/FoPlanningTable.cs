@@ -390,7 +390,21 @@ namespace melroza
 			rdt_values[DataManager.i_rdtID] = r[0];
 			dataManager.LoadOffRoute(rdt_values,pln_values,out row);
 			string configStr = (string)rdt_values[DataManager.i_rdtMTRCNF];
-			if(row == -1 || !readingManager.ConfigMeter(ref configStr)) return;
+			if(row == -1) return;
+			ReadingManager rm = readingManager;
+			if(!rm.Connect()) {
+				if(rm.LicenseRequired) UIUtils.ErrorBox(this,rsLicenseRequired);
+				rm.Disconnect();
+				return;
+			}
+			bool configured;
+			try {
+				configured = rm.ConfigMeter(ref configStr);
+			} finally {
+				rm.Disconnect();
+				_Log.Append(rm.Log);
+			}
+			if(!configured) return;
 			rdt_values[DataManager.i_rdtMTRCNF] = configStr;
 			pln_values[DataManager.i_plnID] = rdt_values[DataManager.i_rdtID];
 			dataManager.StoreOffRoute(rdt_values,pln_values,row);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.IO.Ports;
 using System.Threading;
 
@@ -103,6 +104,12 @@ namespace SelmeVia.Communication
 				}
 				catch (TimeoutException)
 				{
+					continue;
+				}
+				catch (IOException)
+				{
+					// Mono cte linku neblokujici: kdyz po ohlaseni dat nic neprecte (EAGAIN, data vzal
+					// jiny ctenar portu), ceka se dal jako na seriovem portu
 					continue;
 				}
 				catch (Exception ex)
