@@ -373,7 +373,7 @@ namespace Devices
 			p.Add(0x00); p.Add(0x00);
 			List<bool> bits = new List<bool>();
 			Action<uint, int> put = (v, n) => { for (int i = n - 1; i >= 0; i--) bits.Add(((v >> i) & 1) != 0); };
-			uint now = (uint)(DateTime.Now - new DateTime(2000, 1, 1)).TotalSeconds;
+			uint now = (uint)Seconds();
 			put(0x3E, 6); put(3, 2); put(2, 2); put(aMeter.Index, 32); put(now, 32);
 			put(0xE, 4); put(10, 8);
 			while (bits.Count % 8 != 0)

@@ -10,6 +10,16 @@ namespace Tests.Forms
 {
 	public class FoRoutesTests
 	{
+		// selects the row of the site aSiteID in the route table's sites grid
+		private static void SelectSite(FoRouteTable aForm, string aSiteID)
+		{
+			C1.Win.C1FlexGrid.C1FlexGrid lGrid = FormDriver.Field<C1.Win.C1FlexGrid.C1FlexGrid>(aForm, "fgSites");
+			SimpleTable lSites = FormDriver.Field<SimpleTable>(aForm, "_DataSource");
+			for (int i = 0; i < lSites.RowCount; i++)
+				if ((string)lSites[i, 10] == aSiteID)
+					lGrid.Row = i + lGrid.Rows.Fixed;
+		}
+
 		// the unread meter is then read by hand, its readout shown in the Readout tab, and the
 		// route opened a second time
 		[Fact]
@@ -37,10 +47,7 @@ namespace Tests.Forms
 					C1.Win.C1FlexGrid.C1FlexGrid lGrid = FormDriver.Field<C1.Win.C1FlexGrid.C1FlexGrid>(f, "fgSites");
 					lRows = lGrid.Rows.Count - lGrid.Rows.Fixed;
 					lTitle = f.Text;
-					SimpleTable lSites = FormDriver.Field<SimpleTable>(f, "_DataSource");
-					for (int i = 0; i < lSites.RowCount; i++)
-						if ((string)lSites[i, 10] == "A2")
-							lGrid.Row = i + lGrid.Rows.Fixed;
+					SelectSite(f, "A2");
 					FormDriver.Find<Button>(f, "buStart").PerformClick();
 				})
 				.Then<DiRouteReadManual>(d =>
@@ -126,11 +133,7 @@ namespace Tests.Forms
 			string lStatistics = null, lError = null;
 			Action<FoRouteTable, string> lRead = (f, aSite) =>
 			{
-				C1.Win.C1FlexGrid.C1FlexGrid lGrid = FormDriver.Field<C1.Win.C1FlexGrid.C1FlexGrid>(f, "fgSites");
-				SimpleTable lSites = FormDriver.Field<SimpleTable>(f, "_DataSource");
-				for (int i = 0; i < lSites.RowCount; i++)
-					if ((string)lSites[i, 10] == aSite)
-						lGrid.Row = i + lGrid.Rows.Fixed;
+				SelectSite(f, aSite);
 				FormDriver.Field<MenuItem>(f, "miReadMonthlyValues").PerformClick();
 			};
 			try
