@@ -133,10 +133,13 @@ namespace C1.Util.Styles.Borders
                     value = 1;
                 if (value != m_Thickness)
                 {
-                    m_Insets.Left = intDiv(m_Insets.Left * value, m_Thickness);
-                    m_Insets.Right = intDiv(m_Insets.Right * value, m_Thickness);
-                    m_Insets.Top = intDiv(m_Insets.Top * value, m_Thickness);
-                    m_Insets.Bottom = intDiv(m_Insets.Bottom * value, m_Thickness);
+                    if (m_Thickness > 0)
+                    {
+                        m_Insets.Left = intDiv(m_Insets.Left * value, m_Thickness);
+                        m_Insets.Right = intDiv(m_Insets.Right * value, m_Thickness);
+                        m_Insets.Top = intDiv(m_Insets.Top * value, m_Thickness);
+                        m_Insets.Bottom = intDiv(m_Insets.Bottom * value, m_Thickness);
+                    }
                     m_Thickness = value;
                 }
             }
@@ -530,6 +533,8 @@ namespace C1.Util.Styles.Borders
                 m_BorderStyle = Borders.BorderStyleEnum.Inset;
             }
 
+            m_Outer.m_beveled = false;
+            m_Inner.m_beveled = false;
             base.Thickness = thickness;
             my_thickness = thickness;
         }
