@@ -348,6 +348,8 @@ namespace C1.Util.Styles
 				cntSize.Width += sz.Width;
 				cntSize.Height += sz.Height;
 			}
+			else
+				sz = SizeF.Empty;
 
 			if (img != null)
 			{
