@@ -319,7 +319,7 @@ namespace C1.Win.C1Chart
 			Rectangle plotRect = m_plotarea._rect;
 			plotRect.Inflate(1,1);
 			Region oldClip = g.Clip;
-			g.Clip = new Region(plotRect);
+			g.SetClip(plotRect);
 			ChartData data = m_group.ChartData;
 
 			ChartAxis xaxis = _chartarea.AxisX;
