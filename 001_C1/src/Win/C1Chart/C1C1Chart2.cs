@@ -157,7 +157,7 @@ namespace C1.Win.C1Chart
 				else if (double.IsNaN(d))
 				{
 					if (except) throw(new System.ArgumentException(C1Localizer.GetString("Undefined value encountered")));
-					else i = 0;
+					else return(0);
 				}
 				double r = Math.Round(d);
 				if (r > Int32.MaxValue) 
@@ -196,7 +196,7 @@ namespace C1.Win.C1Chart
 				else if (double.IsNaN(d))
 				{
 					if (except) throw(new System.ArgumentException(C1Localizer.GetString("Undefined value encountered")));
-					else l = 0;
+					else return(0);
 				}
 				double r = Math.Round(d);
 				if (r > Int64.MaxValue) 
@@ -1280,8 +1280,14 @@ namespace C1.Win.C1Chart
 		public override void LoadChartFromString(string str)
 		{
 			StartBatchUpdate();
-			m_bag.Load(str, true);
-			EndBatchUpdate();
+			try 
+			{
+				m_bag.Load(str, true);
+			}
+			finally 
+			{
+				EndBatchUpdate();
+			}
 		}
 		internal void LoadChartGroups(string str)
 		{
