@@ -72,6 +72,7 @@ namespace C1.Win.C1Chart
 					case "X": case "x": age = 0; break;
 					case "Y": case "y": age = 1; break;
 					case "Y2": case "y2": age = 2; break;
+					default: throw new System.ArgumentOutOfRangeException("AxisName");
 				}
 				return this[age];
 			}
