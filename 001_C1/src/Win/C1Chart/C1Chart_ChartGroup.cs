@@ -121,7 +121,7 @@ namespace C1.Win.C1Chart{
 				return m_start;
 			}
 			set{
-				if(clampInteger(ref m_start, value, 0, value % 360)){
+				if(clampInteger(ref m_start, ((value % 360) + 360) % 360, 0, 360)){
 					NotifyChanges();
 				}
 			}
@@ -255,7 +255,7 @@ namespace C1.Win.C1Chart{
 		internal HiLoData(ChartGroup group):base(group){
 		}
 		internal override bool isChartType(Chart2DTypeEnum ct){
-			return ct == Chart2DTypeEnum.HiLoOpenClose || ct == Chart2DTypeEnum.Candle;
+			return ct == Chart2DTypeEnum.HiLo || ct == Chart2DTypeEnum.HiLoOpenClose || ct == Chart2DTypeEnum.Candle;
 		}
 		/// <summary>
 		/// Gets or sets whether the open values are drawn or not.
@@ -511,11 +511,11 @@ namespace C1.Win.C1Chart{
 			if(m_degrees){
 				return val;
 			}
-			return _toRadians(val);
+			return _radiansFromDegrees(val);
 		}
 		internal double _fromRadians(double val){
 			if(m_degrees){
-				return _toDegrees(val);
+				return _degreesFromRadians(val);
 			}
 			return val;
 		}
@@ -562,7 +562,7 @@ namespace C1.Win.C1Chart{
 				return m_start;
 			}
 			set{
-				if(value != m_start && clampDouble(ref m_start, value, 0, value % _circularMax))
+				if(value != m_start && clampDouble(ref m_start, ((value % _circularMax) + _circularMax) % _circularMax, 0, _circularMax))
                 {
 					NotifyChanges();
 				}
