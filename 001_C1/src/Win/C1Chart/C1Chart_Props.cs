@@ -91,7 +91,8 @@ namespace C1.Win.C1Chart
                     p = new Pen(Color.Transparent);
                 }
             } else {
-                p = new Pen(m_color);
+                p = new Pen(m_color, m_thickness);
+                p.DashStyle = (System.Drawing.Drawing2D.DashStyle)m_pattern;
             }
             return p;
         }
