@@ -388,17 +388,17 @@ namespace C1.Win.C1Chart
 				plotrect.Y += diff;
 				plotrect.Height -= diff;
 			}
-			// widen the rect if the right edge is too close
+			// narrow the rect if the right edge is too close
 			if (plotrect.Right >= _right - 1) 
 			{
 				int diff = 2 + plotrect.Right - _right;
-				plotrect.Width += diff;
+				plotrect.Width -= diff;
 			}
-			// heighten the rect if the bottom edge is too close
+			// shorten the rect if the bottom edge is too close
 			if (plotrect.Bottom >= _bottom - 1) 
 			{
 				int diff = 2 + plotrect.Bottom - _bottom;
-				plotrect.Height += diff;
+				plotrect.Height -= diff;
 			}
 
 			if (m_text.Length > 0)
