@@ -267,7 +267,7 @@ namespace C1.Win.C1Chart
         /// <returns></returns>
         public bool IsHole(double x)
         {
-            return double.IsNaN(x) || double.IsInfinity(x) || x == m_dataParent.Hole;
+            return double.IsNaN(x) || double.IsInfinity(x) || x == _hole;
         }
 
 		internal double _maxVal(double[] xa, object hole)
@@ -541,23 +541,25 @@ namespace C1.Win.C1Chart
 			{
 				Color bkMainColor = _parent._chart._chartarea._plotarea.Style.BackColor;
 				Color bkLegendColor = _parent._chart.m_legend.Style.BackColor;
+				bool bLineAuto = !s.LineStyle.m_colorModified;
+				bool bSymbolAuto = !s.SymbolStyle.m_colorModified;
 				while(!bColorModified)
 				{
-					if(!s.LineStyle.m_colorModified)
+					if(bLineAuto)
 					{
 						s.LineStyle.m_color = getColorByIndex(iunq+7);
                         s.LineStyle.m_colorModified = true;
 					}
-					if(!s.SymbolStyle.m_colorModified)
+					if(bSymbolAuto)
 					{
 						s.SymbolStyle.m_color = getColorByIndex(iunq);
                         s.SymbolStyle.m_colorModified = true;
 					}
-					if((!s.LineStyle.m_colorModified &&
+					if((bLineAuto &&
                         (((Color)s.LineStyle.Color).Equals(bkMainColor) ||
                     ((Color)s.LineStyle.Color).Equals(bkLegendColor)))
 						||
-						(!s.SymbolStyle.m_colorModified &&
+						(bSymbolAuto &&
                         (((Color)s.SymbolStyle.Color).Equals(bkMainColor) ||
                     ((Color)s.SymbolStyle.Color).Equals(bkLegendColor)))
 						)
@@ -1272,8 +1274,15 @@ namespace C1.Win.C1Chart
 			Serializer s = new Serializer();
 			fs = System.IO.File.Open(Filename, System.IO.FileMode.Open);
 
-			ChartDataSerializer cds = (ChartDataSerializer)s.Deserialize(fs, typeof(ChartDataSerializer));
-			fs.Close();
+			ChartDataSerializer cds;
+			try
+			{
+				cds = (ChartDataSerializer)s.Deserialize(fs, typeof(ChartDataSerializer));
+			}
+			finally
+			{
+				fs.Close();
+			}
 			
 			this.SeriesList.Clear();
 			cds.SetChartData(this);
