@@ -258,7 +258,7 @@ namespace C1.Win.C1Chart
                         return m_baseVal[m_lo].Y;
 
                     int i = m_lo;
-                    if (i >= n - 1)
+                    if (i >= n - 2 && x > m_baseVal[n - 1].X)
                     {
                         if (!m_extrapolate)
                             return 0;
@@ -324,7 +324,7 @@ namespace C1.Win.C1Chart
                 loc = m_baseVal.Length;
                 while (m_lo < loc - 1 && m_baseVal[m_lo + 1].X <= x)
                     m_lo += 1;
-                if (m_lo >= loc - 2)
+                if (m_lo >= loc - 1)
                     return getLinearYofX(x);
           
                 // otherwise we have x >= p[lo][0], with both lo and hi well-defined and set reasonably.
