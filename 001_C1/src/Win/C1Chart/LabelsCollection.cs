@@ -296,7 +296,8 @@ namespace C1.Win.C1Chart
 		}
 		internal void NotifyChanges()
 		{
-			m_chart.Invalidate();
+			if (m_chart!=null)
+				m_chart.Invalidate();
 		}
 		private void onDefStyleChanged(System.Object sender, C1.Win.C1ChartBase.baseChartStyleEventArgs e)
 		{
