@@ -81,7 +81,7 @@ namespace C1.Win.C1Chart
                     st1.SetParent(st2, false);
                 }
             }
-            return m_styleContext;
+            return StyleContext;
         }
     }
 }
