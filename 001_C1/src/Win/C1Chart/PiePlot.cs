@@ -102,7 +102,7 @@ namespace C1.Win.C1Chart
 
 			// save clipping region
 			System.Drawing.Region oldClip = g.Clip;
-			g.Clip = new Region(plotRect);
+			g.SetClip(plotRect);
 			ChartData data = m_group.ChartData;
 
 			int nSeries = data.SeriesList.Count;
