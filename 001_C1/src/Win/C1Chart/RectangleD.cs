@@ -248,12 +248,12 @@ namespace C1.Win.C1Chart
 		public bool		Contains(RectangleD r){ return	Contains(r.xd ,r.yd) && Contains(r.Right ,r.Top)
 													 && Contains(r.Left ,r.Bottom) && Contains(r.Right ,r.Bottom); }
 		/// <summary>
-		/// Determines whether any corner of rectangle specified by r lies within this rectangle.
+		/// Determines whether rectangle specified by r overlaps or touches this rectangle.
 		/// </summary>
 		/// <param name="r">RectangleD structure for test.</param>
 		/// <returns>Type bool. True - if intersects, false - if not.</returns>
-		public bool IntersectsWith(RectangleD r){ return Contains(r.xd ,r.yd) || Contains(r.Right ,r.Top)
-														||  Contains(r.Left ,r.Bottom) || Contains(r.Right ,r.Bottom); }
+		public bool IntersectsWith(RectangleD r){ return r.Left <= Right && r.Right >= Left
+														&&  r.Top <= Bottom && r.Bottom >= Top; }
 		/// <summary>
 		/// Returns the intersection of this rectangle with rectangle specified by r.
 		/// </summary>
