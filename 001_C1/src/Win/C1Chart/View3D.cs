@@ -380,7 +380,7 @@ namespace C1.Win.C1Chart
 		{
 			// Each channel is scaled and clamped to 0..255. For example, a red of 200 times 1.3
 			// gives 260, which becomes 255.
-			return Color.FromArgb(AdjustToLimits((int)(clr.R * val), 0, 255), 
+			return Color.FromArgb(clr.A, AdjustToLimits((int)(clr.R * val), 0, 255), 
 								  AdjustToLimits((int)(clr.G * val), 0, 255), 
 								  AdjustToLimits((int)(clr.B * val), 0, 255)); 
 		}
