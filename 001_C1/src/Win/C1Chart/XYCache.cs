@@ -128,8 +128,8 @@ namespace C1.Win.C1Chart
 		{
 			double wx = (x - m_xtrans) / m_xscale;
 			double wy = (y - m_ytrans) / m_yscale;
-			if (m_xlog) wx = Math.Pow(10, wx);
-			if (m_ylog) wy = Math.Pow(10, wy);
+			if (m_xlog) { if (m_inverted) wy = Math.Pow(10, wy); else wx = Math.Pow(10, wx); }
+			if (m_ylog) { if (m_inverted) wx = Math.Pow(10, wx); else wy = Math.Pow(10, wy); }
 			PointD result;
 			if (m_inverted) result = new PointD(wy, wx);
 			else result = new PointD(wx, wy);
@@ -376,7 +376,7 @@ namespace C1.Win.C1Chart
 				{
 					// The points here are at the top of the stack.
 					// The point values can be either the X or Y value of the PointD
-					if (pArr[minIndex].X == sp.X && inPlotRange(sp.X, sp.Y))
+					if ((m_xlog ? Math.Log10(pArr[minIndex].X) : pArr[minIndex].X) == sp.X && inPlotRangeLog(sp.X, sp.Y))
 					{	// Data here are not transformed -- could be log()
 						pointIndex = minIndex; break;
 					}
