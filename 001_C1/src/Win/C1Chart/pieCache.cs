@@ -175,7 +175,7 @@ namespace C1.Win.C1Chart
 				distance = (int)Math.Round(d);
 				pointIndex = getPoint(postion, out seriesIndex);
 			}
-			return true;
+			return postion >= 0;
 		}
 
 		//----------------------------------------------------------
