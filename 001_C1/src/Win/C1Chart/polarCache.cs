@@ -281,7 +281,7 @@ namespace C1.Win.C1Chart
 			// compensate for raditions and flip
 			x = m_circ._circularMax;
 			x = 0.25 * x + xx * x / ss + m_circStart;
-			double deg = m_circ._toRadians(x + m_circStart);
+			double deg = m_circ._toRadians(x);
 
 			// find value
 			double v;
@@ -302,8 +302,14 @@ namespace C1.Win.C1Chart
 			double dy = y - m_center.Y;
 			double dist = Math.Sqrt(dx*dx+dy*dy);
 
-			dx /= -dist * m_xfactor;
-			dy /= -dist;
+			if (dist != 0.0) {
+				dx /= -dist * m_xfactor;
+				dy /= -dist;
+			}
+			else {
+				dx = 0.0;
+				dy = 0.0;
+			}
 
 			// calc angle
 			double radians = Math.Atan2(dy, dx);
