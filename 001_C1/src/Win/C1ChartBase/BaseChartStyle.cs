@@ -896,8 +896,6 @@ namespace C1.Win.C1ChartBase
 			}
 
 			baseChartStyle cs = new baseChartStyle(s, inherits);
-			cs.m_style.StyleChanged +=
-				new StyleEventHandler(cs.OnC1StyleChanged);
 
 			return cs;
 		}
