@@ -173,6 +173,20 @@ namespace C1.Win.C1ChartBase
 			throw new Exception("GetCallingAssembly() must be overriden by the derived class");
 		}
 
+		protected override void Dispose(bool disposing)
+			{
+			if (disposing)
+				{
+				if (m_osGraph!=null)
+					m_osGraph.Dispose();
+				m_osGraph=null;
+				if (m_osBmp!=null)
+					m_osBmp.Dispose();
+				m_osBmp=null;
+				}
+			base.Dispose(disposing);
+			}
+
 		public new void Dispose()
 			{
 			base.Dispose();
@@ -716,7 +730,8 @@ public class baseChartTitle:baseChartRect
 			return;
 			}
 
-		g.Clip = new System.Drawing.Region(this._rect);
+		System.Drawing.Region clipRegion = new System.Drawing.Region(this._rect);
+		g.Clip = clipRegion;
 		if (m_visible && m_ChartStyle != null)
 			{
 			Rectangle drawRect = new Rectangle(m_location.X, m_location.Y, m_size.Width, m_size.Height);
@@ -727,6 +742,7 @@ public class baseChartTitle:baseChartRect
 				}
 			}
 		g.ResetClip();
+		clipRegion.Dispose();
 	}
 }
 
