@@ -104,8 +104,9 @@ namespace C1.Win.C1ChartBase
 
 		public virtual void SaveToFile(string filename)
 		{
+			string s = this.Save(true);
 			StreamWriter stringWriter = File.CreateText(filename);
-			((TextWriter)stringWriter).Write(this.Save(true));
+			((TextWriter)stringWriter).Write(s);
 			((TextWriter)stringWriter).Close();
 		}
     }
