@@ -83,6 +83,8 @@ namespace C1.Win.C1ChartBase
 			double fract  = range / Math.Pow(10, result);
 			if(fract < 3) 
 				result = -result + 1;
+			else
+				result = -result;
 			return result;
 		}
 		public static float PrecCeil(int prec, float value)
