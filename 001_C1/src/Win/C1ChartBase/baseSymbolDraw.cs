@@ -132,6 +132,7 @@ namespace C1.Win.C1ChartBase
             get { return m_transform; }
             set
             {
+                Matrix old = m_transform;
                 if (value == null)
                 {
                     m_transform = null;
@@ -144,6 +145,10 @@ namespace C1.Win.C1ChartBase
                     m_transform = value.Clone();
 #endif
                 }
+#if !(DESIGN || WPF)
+                if (old != null)
+                    old.Dispose();
+#endif
                 m_points = null;
             }
         }
@@ -322,7 +327,7 @@ namespace C1.Win.C1ChartBase
                 if (inverted)
                     lineHeight = -lineHeight;
                 m_points = new Point[] { new Point(0, -(lineHeight + lineHeight)), new Point(halfWidth, lineHeight), new Point(-halfWidth, lineHeight) };
-                m_actualSize = 3 * lineHeight + 1;
+                m_actualSize = 3 * Math.Abs(lineHeight) + 1;
             }
             Point[] adjPoints = getAdjustedPoints(p);
             g.DrawPolygon(m_pen, adjPoints);
