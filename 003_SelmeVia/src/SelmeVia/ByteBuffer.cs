@@ -302,6 +302,7 @@ namespace SelmeVia
 			int m = this.Count % length;
 			if (m != 0) n++;
 			ByteBuffer[] rslt = new ByteBuffer[n];
+			if (n == 0) return rslt;
 			for (int i = 0; i < n - 1; i++)
 			{
 				rslt[i] = GetRange(i * length, length);
