@@ -274,7 +274,8 @@ namespace SelmeVia.Communication {
 			bool stackWasEmpty= false;
 			//Clear SIRT stack
 			try {
-				_SIRT.GetRecord( SIRTGetRecRequest.ClearStack, null );
+				lock(_SIRT)
+					_SIRT.GetRecord( SIRTGetRecRequest.ClearStack, null );
 			} catch(Exception e) {
 				ShowProgress( rsBUPStackClearFailed + ": " + e.Message );
 			}
@@ -440,7 +441,7 @@ namespace SelmeVia.Communication {
 							if(address!=_LogBUPAddress)
 								return; //Address do not match BUP address => BUP is not to be logged
 						}
-						_SIRT_DecryptMessage= friendlyMessage + rsKey + ": " + KeyToString(aEventArgs.Arguments[1]);
+						_SIRT_DecryptMessage= friendlyMessage + rsKey + ": " + (aEventArgs.Arguments[1] is byte[] ? GetKeyDescr((byte[])aEventArgs.Arguments[1]) : (aEventArgs.Arguments[1] == null ? "NULL" : "NOT NULL"));
 					}
 					return;
 				default:
