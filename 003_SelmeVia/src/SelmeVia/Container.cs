@@ -78,6 +78,9 @@ namespace SelmeVia
 			if (_ColumnTypes == null)
 				_ColumnTypes = new ArrayList();
 
+			while (_ColumnTypes.Count < ColumnNames.Count)
+				_ColumnTypes.Add( null );
+
 			_ColumnTypes.Add( aType );
 
 			return ColumnNames.Add( aColName );
@@ -240,7 +243,7 @@ namespace SelmeVia
 			ArrayList	ds = _Filtered != null ? _Filtered : _Data;
 
 			for (int ix = aStartRow; ix < ds.Count; ix++)
-				if (((SimpleRow)ds[ix])[aColIndex].ToString().StartsWith( aRefValue, StringComparison.CurrentCultureIgnoreCase ))
+				if (((SimpleRow)ds[ix])[aColIndex] != null && ((SimpleRow)ds[ix])[aColIndex].ToString().StartsWith( aRefValue, StringComparison.CurrentCultureIgnoreCase ))
 					return ix;
 
 			return -1;
@@ -327,10 +330,17 @@ namespace SelmeVia
 
 			Type type;
 
-			if (_ColumnTypes != null && aColIndex < _ColumnTypes.Count)
+			if (_ColumnTypes != null && aColIndex < _ColumnTypes.Count && _ColumnTypes[aColIndex] != null)
 				type = (Type)_ColumnTypes[aColIndex];
 			else
-				type = ((SimpleRow)aData[0])[aColIndex].GetType();
+			{
+				object val = null;
+				for (int ix = 0; ix < aData.Count && val == null; ix++)
+					val = ((SimpleRow)aData[ix])[aColIndex];
+				if (val == null)
+					return;
+				type = val.GetType();
+			}
 
 			System.Collections.IComparer comp;
 
@@ -525,7 +535,7 @@ namespace SelmeVia
 				else if (b == null)
 					result = 1;
 				else
-					result = (int)a - (int)b;
+					result = ((int)a).CompareTo( (int)b );
 
 				if (_Desc)
 					return -result;
