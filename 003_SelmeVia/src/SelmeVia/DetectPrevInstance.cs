@@ -38,7 +38,7 @@ namespace SelmeVia
     public static bool IsRunning()
     {
       IntPtr handle = CreateMutex(IntPtr.Zero, false, Assembly.GetExecutingAssembly().GetName().Name);
-      if (GetLastError() == ERROR_ALREADY_EXISTS)
+      if (System.Runtime.InteropServices.Marshal.GetLastWin32Error() == ERROR_ALREADY_EXISTS)
       {           
         CloseHandle(handle);        
         handle = FindWindow(null, getAppName().ToCharArray());
