@@ -5,7 +5,7 @@
  * GetHintInfo supplies the text and a screen point, and the text is measured and wrapped. The box
  * is then kept inside the working area, shown, and the hide timer is started. Key presses, new
  * mouse presses, grid scrolling or selection change, and closing the owner's form hide it; closing
- * the form also drops the owner and every GetHintInfo handler.
+ * the form also drops the owner, which the form sets again when it is shown again.
  */
 using System;
 using System.Drawing;
@@ -49,7 +49,7 @@ namespace SelmeVia
       get {
         if (_ShowTimer == null) {
           _ShowTimer = new Timer();
-          // The interval is copied from _InitialDelay only when the timer is first built.
+          // The interval starts from _InitialDelay; the InitialDelay setter keeps it current.
           _ShowTimer.Interval = _InitialDelay;
           _ShowTimer.Tick += new EventHandler(ShowTimer_Tick);
         }
@@ -60,7 +60,7 @@ namespace SelmeVia
       get {
         if (_HideTimer == null) {
           _HideTimer = new Timer();
-          // Likewise, _PopupDelay is read only once, at creation.
+          // Likewise, the interval starts from _PopupDelay and the PopupDelay setter keeps it current.
           _HideTimer.Interval = _PopupDelay;
           _HideTimer.Tick += new EventHandler(HideTimer_Tick);
         }
@@ -136,6 +136,8 @@ namespace SelmeVia
       }
       set {
         _InitialDelay = value;
+        if (_ShowTimer != null)
+          _ShowTimer.Interval = value;
       }
     } // end InitialDelay
 
@@ -148,6 +150,8 @@ namespace SelmeVia
       }
       set {
         _PopupDelay = value;
+        if (_HideTimer != null)
+          _HideTimer.Interval = value;
       }
     } // end PopupDelay
     #endregion
@@ -205,17 +209,19 @@ namespace SelmeVia
 
     /// <summary>
     /// If the form of the owner is closed then there should be no hint showing. The owner
-    /// and the GetHintInfo handlers are released.
+    /// is released; the GetHintInfo handlers stay, their form removes them when it is disposed.
     /// </summary>
     /// <param name="sender">Owner</param>
     /// <param name="e">Parameters</param>
     private static void Owner_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
-      // Clears _Owner and the GetHintInfo handlers, so the next form must set Owner and subscribe
-      // again to get hints.
-      _Owner = null;
+      if (e.Cancel)
+        return;
+      // Clears _Owner, so the next form must set Owner to get hints; a form kept for the next
+      // show keeps its GetHintInfo handler.
+      Owner = null;
+      (sender as Form).Closing -= new System.ComponentModel.CancelEventHandler(Owner_Closing);
       if (_Instance != null)
         _Instance.Hide();
-      GetHintInfo = null;
     } // end Owner_Closing
     #endregion
 
@@ -250,6 +256,7 @@ namespace SelmeVia
     /// <param name="e">Parameters</param>
     private static void HideTimer_Tick(object sender, EventArgs e) {
       // The hide timer is only ever built inside Show, which has already created _Instance.
+      _HideTimer.Enabled = false;
       _Instance.Hide();
     } // end HideTimer_Tick
 
@@ -305,6 +312,7 @@ namespace SelmeVia
       _Instance.Bounds = new Rectangle(aLocation.X, aLocation.Y, S.Width, S.Height);
       ((Control)_Instance).Show();
       // Starts the countdown of PopupDelay ms after which HideTimer_Tick hides the box.
+      HideTimer.Enabled = false;
       HideTimer.Enabled = true;
     } // end Show
 
@@ -316,8 +324,8 @@ namespace SelmeVia
     private void FoHint_Paint(object sender, PaintEventArgs e) {
       // The border sits on the outermost client pixels, and the text starts 2 pixels in; GetExt
       // adds 4 to the width to leave room for both.
-      e.Graphics.DrawRectangle(new Pen(Color.Black), 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
-      e.Graphics.DrawString(_Text, Font, new SolidBrush(SystemColors.WindowText), new Rectangle(2, 0, ClientSize.Width - 2, ClientSize.Height));
+      e.Graphics.DrawRectangle(Pens.Black, 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
+      e.Graphics.DrawString(_Text, Font, SystemBrushes.WindowText, new Rectangle(2, 0, ClientSize.Width - 2, ClientSize.Height));
     } // end FoHint_Paint
 
     /// <summary>
@@ -366,6 +374,7 @@ namespace SelmeVia
       // are 13 pixels high each give a box 26 pixels high.
       Ext.Height = Ext.Height * NrOfLines;
       Ext.Width += 4;
+      G.Dispose();
       return Ext;
     } // end GetExt
     #endregion
