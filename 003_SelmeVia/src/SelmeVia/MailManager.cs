@@ -44,24 +44,26 @@ namespace SelmeVia
             {
                 if (_Pop3 == null)
                 {
-                    _Pop3 = new Pop3();
+                    Pop3 lPop3 = new Pop3();
                     
                     DoProgress(0, 100);
-                    _Pop3.Connect(_POP3Server);
+                    lPop3.Connect(_POP3Server);
                     DoProgress(1, 100);
                     if (_UserName != null && _UserName != "")
                     {
                         try
                         {
-                            _Pop3.Login(_UserName, _Password, AuthenticationMethods.Regular);
+                            lPop3.Login(_UserName, _Password, AuthenticationMethods.Regular);
                         }
                         // try the plain login first; on a negative reply reconnect and let the library choose the method
                         catch (MailBeePop3NegativeResponseException)
                         {
-                            _Pop3.Connect(_POP3Server);
-                            _Pop3.Login(_UserName, _Password);
+                            if (lPop3.IsConnected) lPop3.Disconnect();
+                            lPop3.Connect(_POP3Server);
+                            lPop3.Login(_UserName, _Password);
                         }
                     }
+                    _Pop3 = lPop3;
                     DoProgress(2, 100);
                 }
                 return _Pop3;
