@@ -333,9 +333,19 @@ namespace SelmeVia
                     return rsFM2DK;
                 case ZPAelmer1phase:
                     return rsZPAelmer1phase;
+                case ZPAelmer1phaseStat:
+                    return rsZPAelmer1phaseStat;
+                case ZPAelmer1phaseStatRel:
+                    return rsZPAelmer1phaseStatRel;
 
                 case ZPAelmer3phase:
                     return rsZPAelmer3phase;
+                case ZPAelmer3phaseStat:
+                    return rsZPAelmer3phaseStat;
+                case ZPAelmer3phaseStatRel2:
+                    return rsZPAelmer3phaseStatRel2;
+                case ZPAelmer3phaseStatRel3:
+                    return rsZPAelmer3phaseStatRel3;
 
                 case RamarImpulseTransponder:
                     return rsRamarImpulseTransponder;
