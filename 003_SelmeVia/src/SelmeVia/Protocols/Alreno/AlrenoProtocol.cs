@@ -112,6 +112,7 @@ namespace SelmeVia.Protocols.Alreno
                     _ErrorMessage = rsReadoutFailed + ". " + e.Message;
                 }
                 com.ShowProgress(_ErrorMessage);
+                return null;
             }
             if (buffer.Count == 0) return null;
             DoDataReceived(buffer);
@@ -184,6 +185,7 @@ namespace SelmeVia.Protocols.Alreno
                 catch (Exception e)
                 {
                     com.ShowProgress(e.Message);
+                    System.Windows.Forms.Application.DoEvents();
                 }
             }
         }
