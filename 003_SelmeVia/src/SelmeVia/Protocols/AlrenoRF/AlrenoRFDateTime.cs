@@ -22,7 +22,7 @@ namespace SelmeVia.Protocols.AlrenoRF
     //
     public AlrenoRFDateTime( byte[] aData, int aOffset )
     {
-      _Value = _AlrenoRFEra.AddSeconds( aData[ aOffset ] << 24 | aData[ aOffset + 1 ] << 16 | aData[ aOffset + 2 ] << 8 | aData[ aOffset + 3 ] );
+      _Value = _AlrenoRFEra.AddSeconds( (uint) aData[ aOffset ] << 24 | (uint) aData[ aOffset + 1 ] << 16 | (uint) aData[ aOffset + 2 ] << 8 | (uint) aData[ aOffset + 3 ] );
     }
 
     //
