@@ -387,6 +387,11 @@ namespace SelmeVia.Protocols.AlrenoRF
         _Text += rsForwardCounter + ", ";
       }
 
+      if ( _Text.Length == 0 )
+      {
+        return "0x" + _Value.ToString( "X4" );
+      }
+
       return _Text.Substring( 0, _Text.Length - 2 );
     }
   }
