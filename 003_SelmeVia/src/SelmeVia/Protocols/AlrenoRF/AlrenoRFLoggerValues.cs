@@ -275,7 +275,7 @@ namespace SelmeVia.Protocols.AlrenoRF
 					lLastValue = lValue;
 					lLoopCount++;
 				}
-				return (lFirstValue.TimeStamp - lLastValue.TimeStamp).Days == lLoopCount - 1;
+				return (lFirstValue.TimeStamp - lLastValue.TimeStamp).Days == lLoopCount;
 			}
 			catch { }
 			return false;
