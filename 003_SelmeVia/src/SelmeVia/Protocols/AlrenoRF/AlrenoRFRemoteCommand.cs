@@ -657,7 +657,20 @@ namespace SelmeVia.Protocols.AlrenoRF
             _Data = new byte[2];
 
             _Data[0] = 0x09;
-            _Data[1] = (byte)(AlrenoRFPulseWeight)(byte)aPulseWeight;
+            _Data[1] = EncodePulseWeight(aPulseWeight);
+        }
+
+
+        private static byte EncodePulseWeight(double aPulseWeight)
+        {
+            int exponent = 0;
+
+            while ((aPulseWeight / Math.Pow(10.0, exponent) > 16.0) && (exponent < 15))
+                exponent++;
+
+            int mantisa = (int)Math.Round(aPulseWeight / Math.Pow(10.0, exponent)) - 1;
+
+            return (byte)((mantisa << 4) | exponent);
         }
 
 
