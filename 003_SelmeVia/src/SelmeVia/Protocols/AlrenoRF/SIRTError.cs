@@ -12,9 +12,9 @@ namespace SelmeVia.Protocols.AlrenoRF
 		card_in_use				= -6,	
 		buffer_overflow			= -8,
 
-		modem_connection_failed,
-		modem_network_congested,
-		modem_system_busy,
+		modem_connection_failed	= -9,
+		modem_network_congested	= -10,
+		modem_system_busy		= -11,
 	}
 	
 
