@@ -139,7 +139,7 @@ namespace SelmeVia.Protocols.AlrenoRF
     NoError = 0x00,
     rSTW4102Init = 0x01,
     ADConverter = 0x02,
-    Write = 0x03,
+    Write = 0x04,
     Read = 0x08,
   }
 
