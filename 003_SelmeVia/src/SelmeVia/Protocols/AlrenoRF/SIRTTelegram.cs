@@ -129,6 +129,7 @@ namespace SelmeVia.Protocols.AlrenoRF
             }
             set
             {
+                Unpack();
                 _Command = value;
                 _Data = null;
             }
@@ -142,6 +143,7 @@ namespace SelmeVia.Protocols.AlrenoRF
             }
             set
             {
+                Unpack();
                 _Param1 = value;
                 _Data = null;
             }
@@ -155,6 +157,7 @@ namespace SelmeVia.Protocols.AlrenoRF
             }
             set
             {
+                Unpack();
                 _Param2 = value;
                 _Data = null;
             }
@@ -193,6 +196,7 @@ namespace SelmeVia.Protocols.AlrenoRF
             }
             set
             {
+                Unpack();
                 _Address = value;
                 _Data = null;
             }
@@ -211,8 +215,21 @@ namespace SelmeVia.Protocols.AlrenoRF
             }
             set
             {
+                Unpack();
                 _Payload = value;
                 _Data = null;
+            }
+        }
+
+        void Unpack()
+        {
+            if (_Data != null)
+            {
+                _Command = _Data[0];
+                _Param1 = _Data[1];
+                _Param2 = _Data[2];
+                _Address = Address;
+                _Payload = Payload;
             }
         }
 
