@@ -436,7 +436,7 @@ namespace SelmeVia.Protocols.AlrenoRF
 				case 536871100u:
 					if (this.Length == 1)
 					{
-						return SIRT.GetDWord(this._Data, 8);
+						return (int)this._Data[8];
 					}
 					break;
 				case 536871136u:
@@ -448,7 +448,7 @@ namespace SelmeVia.Protocols.AlrenoRF
 				case 536871150u:
 					if (this.Length == 2)
 					{
-						return SIRT.GetDWord(this._Data, 8);
+						return SIRT.GetWord(this._Data, 8);
 					}
 					break;
 				case 536871149u:
@@ -511,7 +511,7 @@ namespace SelmeVia.Protocols.AlrenoRF
 							this.Payload[num + 1].ToString("X2"),
 							this.Payload[num].ToString("X2")
 						});
-						num++;
+						num += 4;
 						break;
 					case 536871090u:
 						text = text + this.Payload[num].ToString() + " %";
@@ -519,7 +519,7 @@ namespace SelmeVia.Protocols.AlrenoRF
 						break;
 					case 302013440u:
 					case 302013442u:
-						text = text + this.Payload[num + 2].ToString("X2") + this.Payload[num].ToString("X2") + " | ";
+						text = text + this.Payload[num + 1].ToString("X2") + this.Payload[num].ToString("X2") + " | ";
 						num += 2;
 						break;
 					case 285218836u:
