@@ -24,7 +24,7 @@ namespace SelmeVia.Protocols.AlrenoRF
         {
             _Command = SIRTCommand.WriteToCtrl;
             _Param1 = 0x00;
-            _Param2 = 0x01;
+            _Param2 = 0x02;
             _Address = aAddress;
             _Payload = new byte[2];
             _Payload[0] = aValue1;
