@@ -605,6 +605,11 @@ namespace SelmeVia.Protocols.MBus
 			int day = data[3] & 0x1F;
 			int month = data[4] & 0x0F;
 			int year = ((data[3] >> 5) | ((data[4] >> 4) << 3));
+			if (year < 100)
+				if (year > 60)
+					year += 1900;
+				else
+					year += 2000;
 			bool error = (data[0] & 0x40) == 0x40;
 
 			if (error) {
@@ -614,7 +619,7 @@ namespace SelmeVia.Protocols.MBus
 				else
 					hour -= bias;
 			}
-			return new DateTime(year, month, day, hour, minute, second, 0);
+			return new DateTime(year, month, day, 0, minute, second, 0).AddHours(hour);
 		}
 
 		/// <summary>
@@ -682,7 +687,7 @@ namespace SelmeVia.Protocols.MBus
 			ulong programmedCustomerNumber = 0;
 			int i;
 			for (i = 0; i < 4; i++)
-				programmedCustomerNumber = programmedCustomerNumber * 255 + data[3 - i];
+				programmedCustomerNumber = programmedCustomerNumber * 256 + data[3 - i];
 			byte eventBits = (byte) ((data[6] >> 5) | (data[7] & 0x0F));
 			uint gateName = (uint) (data[7] >> 4) | (uint) data[8] * 16 | (uint) data[9] * 4096 | (uint) (data[10] & 0x07) * 1048576;
 			return new ListeningWindowInfo(programmedCustomerNumber, eventBits, gateName);
@@ -984,7 +989,7 @@ namespace SelmeVia.Protocols.MBus
 				case MBusDataType.Int48		:
 				case MBusDataType.BCD12		: len =  6; break;
 				case MBusDataType.Int64		: len =  8; break;
-				case MBusDataType.Variable	  : len =  data[0] + 1; break;
+				case MBusDataType.Variable	  : len =  (data[0] >= 0xC0 && data[0] <= 0xEF ? data[0] & 0x0F : data[0]) + 1; break;
 				case MBusDataType.Selection  : throw new MBusException(MBusExceptionKind.FeatureNotSupported, string.Format(rsNotSupported, rsSelection));
 				default : len = 0; break;
 			}
@@ -1016,7 +1021,7 @@ namespace SelmeVia.Protocols.MBus
 				case MBusDataType.NoData	  : return rsNoData;				
 				case MBusDataType.Variable  :
 					byte code = data[0];
-					data = data.GetRange(1, code);
+					data = data.GetRange(1, code <= 0xBF ? code : code & 0x0F);
 					if (code <= 0xBF)
 						return data.ToString();
 					if (code <= 0xCF)
@@ -1158,7 +1163,7 @@ namespace SelmeVia.Protocols.MBus
 				result.CorrectionFactor *= Math.Pow(10, FirstBits(vife, 3) - 6);
 			else if (vife >= 0x78 && vife <= 0x7B) {
 				try {
-					result.ReturnedValue = (double) result.ReturnedValue + Math.Pow(10, FirstBits(vife, 2) - 3);
+					result.ReturnedValue = (result.ReturnedValue is float ? (float) result.ReturnedValue : (double) result.ReturnedValue) + Math.Pow(10, FirstBits(vife, 2) - 3);
 				} catch {
 					// Hier Exception unterdrücken
 				}
@@ -1189,7 +1194,7 @@ namespace SelmeVia.Protocols.MBus
 				throw new MBusException(MBusExceptionKind.FeatureNotSupported, string.Format(rsNotSupported, (rsUnknownVIFE + " (7D) - " + vife.ToString("X2"))));
 			else if (vife <= 0x27) {
 				result.ExtendedNo = 0x0000001C;
-				byte dim = FirstBits(vife, 3);
+				byte dim = FirstBits(vife, 2);
 				switch (dim) {
 					case 0x00 : result.Unit = "s"; break;
 					case 0x01 : result.Unit = "min"; break;
@@ -1240,7 +1245,7 @@ namespace SelmeVia.Protocols.MBus
 				}
 			} else if (vife <= 0x37) {
 				result.ExtendedNo = 0x00000021;
-				byte dim = FirstBits(vife, 3);
+				byte dim = FirstBits(vife, 2);
 				switch (dim) {
 					case 0x00 : result.Unit = "s"; break;
 					case 0x01 : result.Unit = "min"; break;
