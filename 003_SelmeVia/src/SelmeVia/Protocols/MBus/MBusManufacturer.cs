@@ -73,6 +73,7 @@ namespace SelmeVia.Protocols.MBus
 		public MBusManufacturer(string aValue)
 		{
 			_Value = 0;
+			aValue = aValue.ToUpperInvariant();
 			if (aValue.Length >= 1) _Value |= (ushort)((aValue[0] - 64) << 10);
 			if (aValue.Length >= 2) _Value |= (ushort)((aValue[1] - 64) << 5);
 			if (aValue.Length >= 3) _Value |= (ushort)((aValue[2] - 64));
