@@ -215,8 +215,10 @@ namespace SelmeVia.Protocols.MBus
 			case 0x25: return rsRemark25;
 			case 0x26: return rsRemark26;
 			case 0x27: return rsRemark27;
-			case 0x28: return string.Format(rsRemark28, MBusFrame.FirstBits(vifeo, 1));
-			case 0x2A: return string.Format(rsRemark2A, MBusFrame.FirstBits(vifeo, 1));
+			case 0x28:
+			case 0x29: return string.Format(rsRemark28, MBusFrame.FirstBits(vifeo, 1));
+			case 0x2A:
+			case 0x2B: return string.Format(rsRemark2A, MBusFrame.FirstBits(vifeo, 1));
 			case 0x2C: return rsRemark2C;
 			case 0x2D: return rsRemark2D;
 			case 0x2E: return rsRemark2E;
