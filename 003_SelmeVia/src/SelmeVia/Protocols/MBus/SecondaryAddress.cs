@@ -55,7 +55,9 @@ namespace SelmeVia.Protocols.MBus
 				ushort man = 0;
 				for (int i = 1; i <= 3; i++)
 				{
-					man |= (ushort)(((byte)value[i - 1] - 64) << ((3 - i) * 5));
+					char c = char.ToUpperInvariant(value[i - 1]);
+					if (c < '@' || c > '_') throw new MBusException(MBusExceptionKind.InvalidManufacturer, rsInvalidManufacturer);
+					man |= (ushort)((c - 64) << ((3 - i) * 5));
 				}
 				this.Manufacturer = man;
 			}
