@@ -630,7 +630,7 @@ namespace SelmeVia.Protocols.Scout
 			get
 			{
 				ulong result = 0;
-				int shift = 8;
+				int shift = 0;
 				for (int i = _Offset; i < _Offset + ScoutAnswerGetMBusMeterDetection.DESCR_LENGTH; i++)
 				{
 					result += ((ulong)_ByteBuffer[i] << shift);
