@@ -178,7 +178,7 @@ namespace SelmeVia.Protocols.Scout
 						ResultBuffer = new byte[6];
 						ResultBuffer[0] = _ParameterNO;
 						ResultBuffer[1] = 4;
-						tmpLong = System.Convert.ToUInt32(_Value);
+						tmpLong = unchecked((uint)System.Convert.ToInt64(_Value));
 						ResultBuffer[2] = (byte)((tmpLong >> 24) & 0xFF);
 						ResultBuffer[3] = (byte)((tmpLong >> 16) & 0xFF);
 						ResultBuffer[4] = (byte)((tmpLong >> 8) & 0xFF);
@@ -407,6 +407,7 @@ namespace SelmeVia.Protocols.Scout
 				case 232:
 				case 233:
 				case 235:
+				case 237:
 						return 2;
 
 				default:
