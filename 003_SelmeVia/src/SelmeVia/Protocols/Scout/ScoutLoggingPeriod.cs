@@ -64,7 +64,7 @@ namespace SelmeVia.Protocols.Scout
 				else
 				{
 					this.Unit = ScoutLoggingPeriodUnit.Minutes30;
-					Count = Minutes / 30;
+					Count = Math.Min(Minutes / 30, 0x3F);
 				}
 			}
 		}
