@@ -32,11 +32,11 @@ namespace SelmeVia.Protocols.Scout
 				else if (Unit < ScoutUnit.Millilitre + 8)
 					tmp = (decimal)System.Math.Pow(10, (byte)Unit - 6);
 				else if (Unit < ScoutUnit.KiloWattHour + 3)
-					tmp = (decimal)System.Math.Pow(10, (byte)Unit - ScoutUnit.KiloWattHour);
+					tmp = (decimal)System.Math.Pow(10, (byte)Unit - (byte)ScoutUnit.KiloWattHour);
 				else if (Unit < ScoutUnit.MegaWattHour + 1)
-					tmp = (decimal)System.Math.Pow(10, (byte)Unit - ScoutUnit.MegaWattHour);
+					tmp = (decimal)System.Math.Pow(10, (byte)Unit - (byte)ScoutUnit.MegaWattHour);
 				else if (Unit < ScoutUnit.MegaJoule + 3)
-					tmp = (decimal)System.Math.Pow(10, (byte)Unit - ScoutUnit.MegaJoule);
+					tmp = (decimal)System.Math.Pow(10, (byte)Unit - (byte)ScoutUnit.MegaJoule);
 				else if (Unit == ScoutUnit.GigaJoule)
 					tmp = 1;
 				return tmp / PulseWeightFraction;
@@ -46,7 +46,7 @@ namespace SelmeVia.Protocols.Scout
 		{
 			get
 			{
-				ScoutUnit Unit = PulseUnit;
+				byte Unit = (byte)PulseUnit;
 				if (Unit < 3)
 					return "ml";
 				if (Unit < 6)
