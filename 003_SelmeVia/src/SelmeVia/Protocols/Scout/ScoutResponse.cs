@@ -87,6 +87,8 @@ namespace SelmeVia.Protocols.Scout
 						return "RES_CHANGE_UART_BDRATE";
 					case RES_CHANGE_TX_POWER:
 						return "RES_CHANGE_TX_POWER";
+					case RES_WRITE_AUTOCORR_STATE:
+						return "RES_WRITE_AUTOCORR_STATE";
 					case RES_READ_RADIO_PARAM:
 						return "RES_READ_RADIO_PARAM";
 					case RES_READ_TX_POWER:
