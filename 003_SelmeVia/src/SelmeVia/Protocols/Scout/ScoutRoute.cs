@@ -25,7 +25,7 @@ private byte[] _Value;
 
 public int Count {
     get { return _Address.Length; }
-    set { _Address = new ScoutAddress[value]; }
+    set { Array.Resize(ref _Address, value); _Value = null; }
 }
 
 public ScoutAddress this[int aIndex] {
@@ -112,6 +112,7 @@ public void Add(ScoutAddress aAddress) {
         _Address.CopyTo(cAddress, 0);
     cAddress[cCount] = aAddress;
     _Address = cAddress;
+    _Value = null;
 }
 
 public static implicit operator byte[](ScoutRoute aRoute) {
