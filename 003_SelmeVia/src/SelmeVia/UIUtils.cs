@@ -116,6 +116,8 @@ namespace SelmeVia
 				progress.Top = 52;
 				progress.Height = 8;
 			}
+			_PleaseWait.Tag = aParent;
+			if (_PleaseWait.Created) CenterParent(_PleaseWait, aParent);
 			label = (Label)_PleaseWait.Controls[0];
 			progress = (ProgressBar)_PleaseWait.Controls[1];
 			if (aWithProgress)
@@ -156,7 +158,7 @@ namespace SelmeVia
         {
             Rectangle rect = _PleaseWait.ClientRectangle;
             rect.Height = (int)(24 * _PleaseWait.CurrentAutoScaleDimensions.Height / 96);
-            e.Graphics.FillRectangle(new SolidBrush(SystemColors.ActiveCaption), rect);
+            using (SolidBrush brush = new SolidBrush(SystemColors.ActiveCaption)) e.Graphics.FillRectangle(brush, rect);
             int w = (int)(_PleaseWait.CurrentAutoScaleDimensions.Width / 96);
             Pen pen = new Pen(SystemColors.WindowFrame, w);
             e.Graphics.DrawLine(pen, 0, rect.Height, rect.Right, rect.Height);
@@ -164,6 +166,7 @@ namespace SelmeVia
             e.Graphics.DrawLine(pen, rect.Left, rect.Height, rect.Left, rect.Top);
             e.Graphics.DrawLine(pen, rect.Left, rect.Top, rect.Width, rect.Top);
             e.Graphics.DrawLine(pen, rect.Width, rect.Top, rect.Width, rect.Height);
+            pen.Dispose();
         }
 
         /// <summary>
