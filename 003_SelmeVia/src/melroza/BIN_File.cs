@@ -111,7 +111,7 @@ namespace melroza
 						for (int o = 0; o < _Points.Count; o++)
 						{
 							PointSeqPair otherPoint = (PointSeqPair)_Points[o];
-							if ( otherPoint.Seq > seq || otherPoint.Seq == seq && o == _Points.Count-1 )
+							if ( otherPoint.Seq >= seq )
 							{
 								otherPoint.Seq += 1;
 							}
@@ -1039,9 +1039,16 @@ namespace melroza
 				long skip = stream.Seek(2, SeekOrigin.Begin);
 				if ( skip != 0 )
 				{
-					string line = reader.ReadLine();
-					if ( line != null )
+					byte[] buffer = new byte[lineSize*charSize];
+					int count = stream.Read(buffer, 0, buffer.Length);
+					if ( count > 0 )
 					{
+						string line = encoding.GetString(buffer, 0, count - count % charSize);
+						int end = line.IndexOfAny(new char[] { '\r', '\n' });
+						if ( end != -1 )
+						{
+							line = line.Substring(0, end);
+						}
 						sizeChange = (line.Length+2) == lineSize;
 					}
 				}
