@@ -163,7 +163,7 @@ namespace melroza
 				if(iBackupFiles.Length >= iBackupMaxCount)
         {
 					Array.Sort(iBackupFiles,new FileCreationTimeComparer());
-					for(int i = (iBackupMaxCount - 1); i < iBackupFiles.Length; i++)
+					for(int i = Math.Max(iBackupMaxCount - 1, 0); i < iBackupFiles.Length; i++)
 						File.Delete(iBackupFiles[i].FullName);
 				}
 				string iFileName = iBackupDir + DateTime.Now.ToString("yyyyMMddHHmmss.") + ext_backup;
