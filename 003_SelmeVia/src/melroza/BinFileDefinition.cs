@@ -252,6 +252,7 @@ namespace melroza
                 case RamarRawData: return "RamarRawData";
 
                 case AlrenoRawData: return "AlrenoRawData";
+				case ItronRFMIUVersion: return "ItronRFMIUVersion";
 				case ItronRFType: return "ItronRFType";
 				case ItronRFSerialNo: return "ItronRFSerialNo";
 				case ItronRFPollingGroup: return "ItronRFPollingGroup";
@@ -269,7 +270,7 @@ namespace melroza
 				case ItronRFWakeUp: return "ItronRFWakeUp";
                 case ItronRFBatteryCounter: return "ItronRFBatteryCounter";
 				case ItronRFFDRIndex: return "ItronRFFDRIndex";
-				case ItronRFLeakageThreshold: return "ItronRFLeakageThreshold ";
+				case ItronRFLeakageThreshold: return "ItronRFLeakageThreshold";
 				case ItronRFLeakage: return "ItronRFLeakage";
 				case ItronRFBackflow: return "ItronRFBackflow";
 				case ItronRFBackflowFlags: return "ItronRFBackflowFlags";
