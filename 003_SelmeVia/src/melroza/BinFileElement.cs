@@ -215,6 +215,8 @@ namespace melroza
               foreach (bool v in arr)
                 aWriter.Write(v);
             }
+            else
+              throw new ArgumentException(BinFile.rsUnsupportedElementType);
           }
           else
             if (aValue is byte[])
@@ -229,6 +231,8 @@ namespace melroza
               }
               else
               {
+                if (len > UInt16.MaxValue)
+                  throw new ArgumentException(BinFile.rsUnsupportedElementType);
                 aWriter.Write((byte)BinFileValueType.ArrayOfByte16l);
                 aWriter.Write((UInt16)len);
               }
@@ -258,14 +262,16 @@ namespace melroza
                     {
                       uint[] arr = (uint[])aValue;
 
-                      int len = arr.Length * sizeof(UInt32);
+                      // the short length holds no more than 255 bytes
+                      int cnt = Math.Min(arr.Length, byte.MaxValue / sizeof(UInt32));
+                      int len = cnt * sizeof(UInt32);
 
                       // pouze parovane 
                       aWriter.Write((byte)BinFileValueType.ArrayOfUInt32l);
                       aWriter.Write((byte)len);
 
-                      foreach (uint v in arr)
-                        aWriter.Write(v);
+                      for (int i = 0; i < cnt; i++)
+                        aWriter.Write(arr[i]);
                     }
                     else
                       if (aValue is UInt64)
@@ -278,14 +284,16 @@ namespace melroza
                         {
                           ulong[] arr = (ulong[])aValue;
 
-                          int len = arr.Length * sizeof(UInt64);
+                          // the short length holds no more than 255 bytes
+                          int cnt = Math.Min(arr.Length, byte.MaxValue / sizeof(UInt64));
+                          int len = cnt * sizeof(UInt64);
 
                           // pouze parovane 
                           aWriter.Write((byte)BinFileValueType.ArrayOfUInt64l);
                           aWriter.Write((byte)len);
 
-                          foreach (UInt64 v in arr)
-                            aWriter.Write(v);
+                          for (int i = 0; i < cnt; i++)
+                            aWriter.Write(arr[i]);
                         }
                         else
                           if (aValue is double)
@@ -298,14 +306,16 @@ namespace melroza
                             {
                               double[] arr = (double[])aValue;
 
-                              int len = arr.Length * sizeof(double);
+                              // the short length holds no more than 255 bytes
+                              int cnt = Math.Min(arr.Length, byte.MaxValue / sizeof(double));
+                              int len = cnt * sizeof(double);
 
                               // pouze parovane 
                               aWriter.Write((byte)BinFileValueType.ArrayOfDouble8l);
                               aWriter.Write((byte)len);
 
-                              foreach (double v in arr)
-                                aWriter.Write(v);
+                              for (int i = 0; i < cnt; i++)
+                                aWriter.Write(arr[i]);
                             }
                             else
                               if (aValue is DateTime)
@@ -334,6 +344,8 @@ namespace melroza
                                     }
                                     else
                                     {
+                                      if (len > UInt16.MaxValue)
+                                        throw new ArgumentException(BinFile.rsUnsupportedElementType);
                                       aWriter.Write((byte)BinFileValueType.UnicodeString16l);
                                       aWriter.Write((UInt16)len);
                                     }
