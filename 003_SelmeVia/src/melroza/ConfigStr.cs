@@ -200,7 +200,8 @@ namespace melroza
       {
         string name = list.Keys[i];
         string rawvalue = list[i];
-        if (rawvalue.IndexOf(',') != -1)
+        if (rawvalue.IndexOf(',') != -1 ||
+          (rawvalue.Length > 0 && rawvalue[0] == '"'))
         {
           rawvalue = rawvalue.Replace("\"", "\"\"");
           rawvalue = "\"" + rawvalue + "\"";
