@@ -44,8 +44,13 @@ namespace melroza {
         public static void Execute() {
             DiBackupOptions diBackupOptions = new DiBackupOptions();
             diBackupOptions.LoadValues();
-            if ((UIUtils.ShowDialog(diBackupOptions) == DialogResult.OK)) {
-                diBackupOptions.StoreValues();
+            try {
+                if ((UIUtils.ShowDialog(diBackupOptions) == DialogResult.OK)) {
+                    diBackupOptions.StoreValues();
+                }
+            }
+            finally {
+                diBackupOptions.Dispose();
             }
         }
         private void LoadValues() {
@@ -167,11 +172,15 @@ namespace melroza {
                     new Point((num7 + ((int)(sizeF.Width))), (this.pnBackupScope.Top - num5))};
             array = points;
             if (this.rbNoAutoBackup.Checked) {
+                pen.Dispose();
+                brush.Dispose();
                 pen = new Pen(SystemColors.GrayText, ((float)(UIUtils.ScaleSize(1, this.CurrentAutoScaleDimensions.Width))));
                 brush = new SolidBrush(SystemColors.GrayText);
             }
             e.Graphics.DrawLines(pen, array);
             e.Graphics.DrawString(rsBackupScope, this.Font, brush, ((float)(num6)), ((float)((this.pnBackupScope.Top - num7))));
+            pen.Dispose();
+            brush.Dispose();
         }
         private void rbNoAutoBackup_CheckedChanged(object sender, EventArgs e) {
             bool flag = (this.rbNoAutoBackup.Checked == false);
