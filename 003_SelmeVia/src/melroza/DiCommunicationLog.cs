@@ -109,7 +109,7 @@ namespace melroza {
 			// saveFileDialog
 			// 
 			resources.ApplyResources(this.saveFileDialog, "saveFileDialog");
-			this.saveFileDialog.InitialDirectory = "MyDocuments";
+			this.saveFileDialog.InitialDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
 			// 
 			// DiCommunicationLog
 			// 
