@@ -564,13 +564,13 @@ namespace melroza
 
         private string getValues()
         {
-            if (_CurrentiPerl != null)
+            if (CurrentiPerl != null)
             {
-                _ConfigStr["ID"] = _CurrentiPerl.CustomerSpecificText;
+                _ConfigStr["ID"] = CurrentiPerl.CustomerSpecificText;
             }
-            else if (_CurrenteRegister != null)
+            else if (CurrenteRegister != null)
             {
-                _ConfigStr["ID"] = _CurrenteRegister.MeterIDAsString;
+                _ConfigStr["ID"] = CurrenteRegister.MeterIDAsString;
             }
 
             return _ConfigStr.ToString();
@@ -1055,7 +1055,8 @@ namespace melroza
                 var result = CurrentSEMIData.LATFrequency;
                 if (result < 1)
                     return "1";
-                var maxValue = 3600 / CurrentSEMIData.TransmissionInterval;
+                var interval = CurrentSEMIData.TransmissionInterval;
+                var maxValue = 3600 / (interval < 1 ? 1 : interval);
                 if (result > maxValue)
                     return maxValue.ToString();
                 return result.ToString();
@@ -1501,6 +1502,10 @@ namespace melroza
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && _Protocol != null)
+            {
+                _Protocol.ShowProtocolAction = null;
             }
             base.Dispose(disposing);
         }
