@@ -407,16 +407,17 @@ namespace melroza
 		/// </summary>
 		public static bool Execute(ref string aConfigStr)
 		{
-			DiConfigRamar dialog = new DiConfigRamar();
-			
-			// Vyplneni hodnot dialogu
-			dialog.fillValues(aConfigStr);
-			// For any result other than OK, the caller's string is left unchanged.
-			if(dialog.ShowDialog() != DialogResult.OK)
+			using(DiConfigRamar dialog = new DiConfigRamar())
 			{
-				return false;
+				// Vyplneni hodnot dialogu
+				dialog.fillValues(aConfigStr);
+				// For any result other than OK, the caller's string is left unchanged.
+				if(dialog.ShowDialog() != DialogResult.OK)
+				{
+					return false;
+				}
+				aConfigStr = dialog.getValues();
 			}
-			aConfigStr = dialog.getValues();
 
 			return true;
 		}
@@ -667,6 +668,7 @@ namespace melroza
 			// box, so Recalculate runs only on valid integers.
 			if(!SelmeVia.Utils.TryParse(((TextBox)sender).Text, out intVal))
 			{
+				buSave.Enabled = false;
 				UIUtils.ErrorBox(this, rsInvalidOffsetValue);
 				((TextBox)sender).Focus();
 			}
@@ -683,6 +685,7 @@ namespace melroza
 			// multiplier.
 			if(!SelmeVia.Utils.TryParse(((TextBox)sender).Text, out doubleVal))
 			{
+				buSave.Enabled = false;
 				UIUtils.ErrorBox(this, rsInvalidMultiplierValue);
 				((TextBox)sender).Focus();
 			}
