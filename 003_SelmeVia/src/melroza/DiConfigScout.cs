@@ -1452,7 +1452,7 @@ namespace melroza
             {
                 if (_MeterType == 917 || _MeterType == 921)
                 {
-                    if (CheckMeterIDFabNo() || !_GeneralRead)
+                    if (CheckMeterIDFabNo() || (!_GeneralRead && tbMeterID.Text.Trim() != "" && tbFabNo.Text.Trim() != ""))
                         RemoteProc(new ExecuteProc(this.WriteMeterIDFabNo));
                 }
                 else if (CheckMeterIDFabNo())
@@ -1783,7 +1783,7 @@ namespace melroza
                 paramID = ScoutInternalParameterID.PULSE_WEIGHT_A;
                 paramID = (ScoutInternalParameterID) ((int) paramID + (int) _Input);
                 request = new ScoutCommandWriteInternalParameters(paramID, (byte)PulseWeightAndUnit);
-                answerParams = (ScoutAnswerWriteInternalParameters)SendRequest(request, rsWritingUnit, progess, progressMax);
+                answerParams = (ScoutAnswerWriteInternalParameters)SendRequest(request, rsWritingUnit, progess++, progressMax);
                 if (answerParams == null)
                     return;
                 if (answerParams.ParameterStatus[0].Status != ScoutResponseStatus.OK)
@@ -2136,6 +2136,14 @@ namespace melroza
             answer = (ScoutAnswerWriteInternalParameters)SendRequest(new ScoutCommandWriteInternalParameters(paramList), rsWritingLoggerSts, progressMax, progressMax);
             if (answer == null)
                 return;
+            for (int i = 0; i < answer.ParameterStatus.Length; i++)
+            {
+                if (answer.ParameterStatus[i].Status != ScoutResponseStatus.OK)
+                {
+                    SelmeVia.UIUtils.ErrorBox(this, rsWriteFailed);
+                    return;
+                }
+            }
 
             _OperationMode = opMode;
             _LoggingMode = (ScoutDatalogging)cbLoggingMode.SelectedIndex;
@@ -2574,6 +2582,8 @@ namespace melroza
                 _BackFlowEnabled = true;
             else if (paramList[6].Value != null && ((byte)paramList[6].Value != 0) || paramList[7].Value != null && ((byte)paramList[7].Value != 0))
                 _BackFlowEnabled = true;
+            else
+                _BackFlowEnabled = false;
 
             chbBackFlowEnabled.Checked = _BackFlowEnabled;
             chbBackFlowEnabled.Enabled = _BackFlowSimple || _BackFlowAdvanced;
@@ -2586,6 +2596,7 @@ namespace melroza
                     if (_BackFlowSimple)
                     {
                         fgBackFlow.Cols.Count = 2;
+                        fgBackFlow.Rows.Count = 1;
                         fgBackFlow.Cols.Fixed = 0;
                         fgBackFlow.Cols[0].Style = fgBackFlow.Styles.Normal;
                         fgBackFlow.Cols[0].Caption = rsInput;
@@ -2717,7 +2728,7 @@ namespace melroza
             {
                 chbBackFlowDetected.Checked = false;
                 chbBackFlowReset.Checked = false;
-                fgBackFlow.Rows.Count = 0;
+                fgBackFlow.Rows.Count = 1;
                 _BackFlowEnabled = chbBackFlowEnabled.Checked;
             }
         }
