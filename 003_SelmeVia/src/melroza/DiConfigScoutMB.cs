@@ -179,34 +179,41 @@ namespace melroza
 
         _Protocol.RadioUserTimeout = 100;
 
-        cbMBusAddress.Items.Clear();
-        fgMeters.Rows.Count = fgMeters.Rows.Fixed + nmeters;
-        for (int i = 0; i < nmeters; i++)
+        try
         {
-          ReadingResultMBus rr = _Protocol.ScoutMBReadMeter(_Address, aanswer.MBusAddresses[i], 0, false);
-          string smbaddr = aanswer.MBusAddresses[i].ToString();
-          UpdateActionState(smbaddr, rsMBusAddr + ": " + smbaddr + ", " + MeterType.GetName(rr.Type));
-          string manu;
-          byte medium, version;
-
-          rr.GetMeterInfo(out manu, out medium, out version);
-
-          fgMeters[i + 1, 0] = smbaddr;
-          fgMeters[i + 1, 1] = "2400";
-          fgMeters[i + 1, 2] = manu;
-          if (version != 0xff)
+          cbMBusAddress.Items.Clear();
+          fgMeters.Rows.Count = fgMeters.Rows.Fixed + nmeters;
+          for (int i = 0; i < nmeters; i++)
           {
-            fgMeters[i + 1, 3] = version.ToString();
-          }
-          else
-          {
-            fgMeters[i + 1, 3] = "";
-          }
+            ReadingResultMBus rr = _Protocol.ScoutMBReadMeter(_Address, aanswer.MBusAddresses[i], 0, false);
+            string smbaddr = aanswer.MBusAddresses[i].ToString();
+            UpdateActionState(smbaddr, rsMBusAddr + ": " + smbaddr + ", " + MeterType.GetName(rr.Type));
+            string manu;
+            byte medium, version;
 
-          fgMeters[i + 1, 4] = MBusStrings.GetPhysicalMediumStr(medium);
-          cbMBusAddress.Items.Add(smbaddr);
+            rr.GetMeterInfo(out manu, out medium, out version);
 
-          UpdateProgress(i + 2, nmeters + 1);
+            fgMeters[i + 1, 0] = smbaddr;
+            fgMeters[i + 1, 1] = "2400";
+            fgMeters[i + 1, 2] = manu;
+            if (version != 0xff)
+            {
+              fgMeters[i + 1, 3] = version.ToString();
+            }
+            else
+            {
+              fgMeters[i + 1, 3] = "";
+            }
+
+            fgMeters[i + 1, 4] = MBusStrings.GetPhysicalMediumStr(medium);
+            cbMBusAddress.Items.Add(smbaddr);
+
+            UpdateProgress(i + 2, nmeters + 1);
+          }
+        }
+        finally
+        {
+          _Protocol.RadioUserTimeout = 20;
         }
       }
       _Protocol.RadioUserTimeout = 20;
@@ -227,8 +234,15 @@ namespace melroza
       UpdateProgress(0, 1);
 
       _Protocol.RadioUserTimeout = 255;
-      ScoutAnswerGetMBusMeterDetection aanswer = (ScoutAnswerGetMBusMeterDetection)SendRequest(new ScoutCommandGetMBusMeterDetection(), rsDetectingMeters, 1, 1);
-      _Protocol.RadioUserTimeout = 20;
+      ScoutAnswerGetMBusMeterDetection aanswer;
+      try
+      {
+        aanswer = (ScoutAnswerGetMBusMeterDetection)SendRequest(new ScoutCommandGetMBusMeterDetection(), rsDetectingMeters, 1, 1);
+      }
+      finally
+      {
+        _Protocol.RadioUserTimeout = 20;
+      }
       
       if (aanswer == null)
       {
@@ -321,6 +335,10 @@ namespace melroza
         }
       }
       catch (MBusException e)
+      {
+        UIUtils.ErrorBox(this, e.Message);
+      }
+      catch (FormatException e)
       {
         UIUtils.ErrorBox(this, e.Message);
       }
