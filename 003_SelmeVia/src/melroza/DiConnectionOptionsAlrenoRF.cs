@@ -479,7 +479,7 @@ namespace melroza
 		private void storeValues()
 		{
 			int oldAutoPamTimeOut = (int)rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFAutoPAMTimeout, typeof(int), 3);
-			int oldAutoSwitchOff = (int)rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFautoOffTimeout, typeof(int), 10);
+			int oldAutoSwitchOff = (int)rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFautoOffTimeout, typeof(int), 0);
 			int oldUseExtAnt = (int)rdtConfig.GetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFuseExternalAntena, typeof(int), 0);
 			int newAutoPamTimeOut = (int)nudAutoPAMTimeOut.Value;
 			int newAutoSwitchOff = (int)nudAutoSwitchOff.Value;
