@@ -119,8 +119,10 @@ namespace melroza
                 }
                 else
                 {
-                    // With no ports listed there is no port number to store, so OK is disabled.
+                    // With no ports listed there is no port number to store or test, so OK and
+                    // Test are disabled.
                     buOK.Enabled = false;
+                    buTest.Enabled = false;
                 }
             }
         }
@@ -228,7 +230,7 @@ namespace melroza
         {
             // KeyPreview is on, so the form sees keys before the controls: Return confirms and
             // Escape cancels, as the buttons do.
-            if (e.KeyCode == Keys.Return) //"Return"
+            if (e.KeyCode == Keys.Return && buOK.Enabled) //"Return"
             {
                 this.DialogResult = DialogResult.OK;
             }
