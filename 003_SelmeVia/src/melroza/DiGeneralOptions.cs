@@ -35,11 +35,13 @@ namespace melroza
 
     internal static void Execute()
     {
-      DiGeneralOptions dlg = new DiGeneralOptions();
-      dlg.FillValues();
-      if (UIUtils.ShowDialog(dlg) == DialogResult.OK)
+      using (DiGeneralOptions dlg = new DiGeneralOptions())
       {
-        dlg.StoreValues();
+        dlg.FillValues();
+        if (UIUtils.ShowDialog(dlg) == DialogResult.OK)
+        {
+          dlg.StoreValues();
+        }
       }
     }
 
