@@ -180,9 +180,10 @@ namespace melroza {
         #region Execute
 
         internal static bool Execute(bool aRoute) {
-            DiLocateOptions form = new DiLocateOptions();
-            form._Route = aRoute;
-            return SelmeVia.UIUtils.ShowDialog(form) == DialogResult.OK;
+            using (DiLocateOptions form = new DiLocateOptions()) {
+                form._Route = aRoute;
+                return SelmeVia.UIUtils.ShowDialog(form) == DialogResult.OK;
+            }
         }
 
         #endregion
@@ -284,6 +285,7 @@ namespace melroza {
 
         private void DiLocateOptions_KeyPress(object sender, KeyPressEventArgs e) {
             if (e.KeyChar == '\r') {
+                buOK_Click(buOK, EventArgs.Empty);
                 DialogResult = DialogResult.OK;
             } else if (e.KeyChar == (char)Keys.Escape) {
                 DialogResult = DialogResult.Cancel;
