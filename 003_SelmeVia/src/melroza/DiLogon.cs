@@ -58,11 +58,13 @@ namespace melroza
 
     public static bool Execute()
     {
-      DiLogon dlg = new DiLogon();
-      dlg.FillValues();
-      if (UIUtils.ShowDialog(dlg) != DialogResult.OK) return false;
-      dlg.StoreValues();
-      return true;
+      using (DiLogon dlg = new DiLogon())
+      {
+        dlg.FillValues();
+        if (UIUtils.ShowDialog(dlg) != DialogResult.OK) return false;
+        dlg.StoreValues();
+        return true;
+      }
     }
 
     private void FillValues()
