@@ -129,6 +129,8 @@ namespace melroza
 			};
             e.Graphics.DrawLines(blackPen, expertPoints);
             e.Graphics.DrawString(rsExpert, this.Font, textBrush, iBorderRightLabelShiftWidthPx, tbExpertPassword.Top - iBorderVerticalLabelShiftHeightPx);
+            blackPen.Dispose();
+            textBrush.Dispose();
 
 		}
 
