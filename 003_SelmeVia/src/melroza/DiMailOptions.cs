@@ -200,14 +200,16 @@ namespace melroza
 		/// </summary>
 		public static bool Execute() 
 		{
-			DiMailOptions dlg = new DiMailOptions();
+			using (DiMailOptions dlg = new DiMailOptions())
+			{
 		
-			dlg.FillValues();
-			if (UIUtils.ShowDialog(dlg) != DialogResult.OK)
-				return false;
+				dlg.FillValues();
+				if (UIUtils.ShowDialog(dlg) != DialogResult.OK)
+					return false;
 
-			dlg.StoreValues();
-			return true;
+				dlg.StoreValues();
+				return true;
+			}
 		}
 		
 		private void DiMailOptions_Load(object sender, EventArgs e)
