@@ -190,9 +190,16 @@ namespace melroza
 		static public void Execute( Form aParent, string aRouteName )
 		{
 			DiNetworkFileCreate dlg = new DiNetworkFileCreate();
-			dlg.LoadValues( aRouteName );
-			if ( UIUtils.ShowDialog( dlg ) == DialogResult.OK )
-				dlg.CreateNetworkFile();
+			try
+			{
+				dlg.LoadValues( aRouteName );
+				if ( UIUtils.ShowDialog( dlg ) == DialogResult.OK )
+					dlg.CreateNetworkFile();
+			}
+			finally
+			{
+				dlg.Dispose();
+			}
 		}
 		#endregion Execution
 
@@ -393,6 +400,10 @@ namespace melroza
 				{
 					errorMessage = exception.Message;
 				}
+				catch ( Exception exception )
+				{
+					errorMessage = exception.Message;
+				}
 				UIUtils.PleaseWaitHide();
 				if ( errorMessage != null )
 					UIUtils.ErrorBox( errorMessage );
@@ -476,7 +487,7 @@ namespace melroza
 
 		private void SendMailProgress( int aPosition, int aMax )
 		{
-			UIUtils.PleaseWaitProgress( (500 * aPosition + aMax / 2 + 500) / aMax, 1000 );
+			UIUtils.PleaseWaitProgress( (500 * aPosition + aMax / 2) / aMax + 500, 1000 );
 		}
 
 		#endregion Create the Network File
