@@ -109,6 +109,7 @@ namespace melroza {
 			}
 			this.chbShowOptionDialog.Checked = (bool) this.rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtFlag, DataManager.rdtFlagShowOptionDialog, typeof(bool), true);
 			this.cbRouteName.Text = (string) this.rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtFlag, DataManager.rdtRouteName, typeof(string), ReadingManager.rsDefaultRoute);
+			this.cbReadPoint.Text = (string) this.rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtFlag, DataManager.rdtPointName, typeof(string), ReadingManager.rsDefaultPoint);
 		}
 		private void storeValues() {
 			this.rdtConfig.SetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtFlag, DataManager.rdtFlagAddress, this.tbAddress.Text);
