@@ -568,7 +568,7 @@ namespace melroza {
 					tbValue.Focus();
 					return false;
 				}
-				if(cbUnit.Text.Trim() == "" && meterType != 919 && meterType != 920) {
+				if(cbUnit.Text.Trim() == "" && (short)meterTypes[cbType.SelectedIndex] != 919 && (short)meterTypes[cbType.SelectedIndex] != 920) {
 					UIUtils.ErrorBox(this, rsNoValue + ' ' + laUnit.Text);
 					cbUnit.Focus();
 					return false;
@@ -637,6 +637,7 @@ namespace melroza {
 		}
 
 		private void buSave_Click(object sender, System.EventArgs e) {
+			saveAll = false;
 			if(validate())
 				DialogResult = DialogResult.OK;
 		}
