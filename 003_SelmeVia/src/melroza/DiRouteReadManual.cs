@@ -484,7 +484,7 @@ namespace melroza
 				{
 					if (par.PlausCheck.LastMeterID != null
 						&& par.PlausCheck.LastMeterID != "" 
-						&& tbMeterID.Text != par.PlausCheck.LastMeterID
+						&& tbMeterID.Text.Trim() != par.PlausCheck.LastMeterID
 						&& UIUtils.YesNoBox(this, rsMeterIdDifferent, DialogResult.No) != DialogResult.Yes)
 					{
 						tbMeterID.Focus();
@@ -512,7 +512,7 @@ namespace melroza
 			// range exists. A failed check can still be accepted by answering Yes.
 			if (tbValue.Text != "")
 			{
-				if (tbMeterID.Text == "" || tbMeterID.Text == par.PlausCheck.LastMeterID)
+				if (tbMeterID.Text == "" || tbMeterID.Text.Trim() == par.PlausCheck.LastMeterID)
 				{
 					if (par.IsLastReadout && par.IsExpected)
 					{
