@@ -34,13 +34,15 @@ namespace melroza {
 	public static void Execute() {
 		DiRouteReadOptionsMBus dlg = new DiRouteReadOptionsMBus();
 
-	    // A missing key yields false through the default argument.
-	    dlg.loadValues();
-	    if (UIUtils.ShowDialog(dlg) == DialogResult.OK) {
-		dlg.storeValues();
+	    try {
+		// A missing key yields false through the default argument.
+		dlg.loadValues();
+		if (UIUtils.ShowDialog(dlg) == DialogResult.OK) {
+		    dlg.storeValues();
+		}
+	    } finally {
+		dlg.Dispose();
 	    }
-
-	    dlg.Dispose();
 	}
 
 	private void loadValues() {
