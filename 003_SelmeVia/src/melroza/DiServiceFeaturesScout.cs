@@ -493,6 +493,7 @@ namespace melroza
 
             e.Graphics.DrawRectangle(
                 p, new Rectangle(0, 0, paEventSender.Width - 1, paEventSender.Height - 1));
+            p.Dispose();
         }
 
 
