@@ -150,6 +150,7 @@ namespace melroza
 
         SetLocalTime(st);
       }
+      dlg.Dispose();
     }
     #endregion
     #region API access
