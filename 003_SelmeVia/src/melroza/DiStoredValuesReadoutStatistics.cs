@@ -72,6 +72,7 @@ namespace melroza
 			// owner.
 			dlg.Owner = UIUtils.CurrentForm;
 			dlg.ShowDialog();
+			dlg.Dispose();
 		}
 
 		public DiStoredValuesReadoutStatistics()
