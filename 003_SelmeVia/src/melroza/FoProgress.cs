@@ -217,16 +217,17 @@ namespace melroza
             get { return (_Instance != null) ? _Instance._ProgressValue : 0; }
             set
             {
-                if (_Instance != null)
+                FoProgress instance = _Instance;
+                if (instance != null)
                 {
-                    if (value != _Instance._ProgressValue)
+                    if (value != instance._ProgressValue)
                     {
-                        if (value > _Instance._ProgressMax)
-                            value = _Instance._ProgressMax;
-                        lock (_Instance._SyncLock)
+                        if (value > instance._ProgressMax)
+                            value = instance._ProgressMax;
+                        lock (instance._SyncLock)
                         {
-                            _Instance._ProgressValue = value;
-                            _Instance._ProgressChaged = true;
+                            instance._ProgressValue = value;
+                            instance._ProgressChaged = true;
                         }
                     }
                 }
@@ -702,7 +703,7 @@ namespace melroza
             }
             if (vCountChanged)
             {
-                tbProgress.Text = vDoneCount.ToString() + '/' + ((vTotalCount > 0) ? vTotalCount.ToString() : "?");
+                tbProgress.Text = ((vDoneCount != int.MinValue) ? vDoneCount.ToString() : "?") + '/' + ((vTotalCount > 0) ? vTotalCount.ToString() : "?");
             }
             if (vPointProgressChanged)
             {
@@ -804,11 +805,15 @@ namespace melroza
             Rectangle rect = ClientRectangle;
 
             rect.Height = UIUtils.ScaleSize(18, CurrentAutoScaleDimensions.Height);
-            e.Graphics.FillRectangle(new SolidBrush(SystemColors.ActiveCaption), rect);
+            using (SolidBrush captionBrush = new SolidBrush(SystemColors.ActiveCaption))
+            {
+                e.Graphics.FillRectangle(captionBrush, rect);
+            }
             using (Font bigFont = new Font(Font.Name, Font.Size, FontStyle.Bold))
+            using (SolidBrush captionTextBrush = new SolidBrush(SystemColors.ActiveCaptionText))
             {
                 int textTop = 1;
-                e.Graphics.DrawString(Text, bigFont, new SolidBrush(SystemColors.ActiveCaptionText), 3.0F * CurrentAutoScaleDimensions.Width / 96.0F, (float)textTop * CurrentAutoScaleDimensions.Width / 96.0F);
+                e.Graphics.DrawString(Text, bigFont, captionTextBrush, 3.0F * CurrentAutoScaleDimensions.Width / 96.0F, (float)textTop * CurrentAutoScaleDimensions.Width / 96.0F);
             }
 
             Pen pen = new Pen(SystemColors.WindowFrame, UIUtils.ScaleSize(1, CurrentAutoScaleDimensions.Width));
@@ -822,13 +827,17 @@ namespace melroza
             e.Graphics.DrawLine(pen, rect.Left, rect.Top, rect.Width, rect.Top);
             e.Graphics.DrawLine(pen, rect.Width, rect.Top, rect.Width, rect.Height);
             e.Graphics.DrawLine(pen, rect.Left, rect.Height, rect.Width, rect.Height);
+            pen.Dispose();
         }
 
         private void ProgressBar_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
             Panel panel = (Panel)sender;
 
-            e.Graphics.DrawRectangle(new Pen(Color.Black, 1), 0, 0, panel.ClientSize.Width - 1, panel.ClientSize.Height - 1);
+            using (Pen borderPen = new Pen(Color.Black, 1))
+            {
+                e.Graphics.DrawRectangle(borderPen, 0, 0, panel.ClientSize.Width - 1, panel.ClientSize.Height - 1);
+            }
 
             int value, max;
 
@@ -848,16 +857,31 @@ namespace melroza
 
             int filled = ((panel.ClientSize.Width - 4) * value + max/2)/max;
             Rectangle rect = new Rectangle(2, 2, filled, panel.ClientSize.Height - 4);
-            e.Graphics.Clip = new Region(rect);
+            using (Region fillRegion = new Region(rect))
+            {
+                e.Graphics.Clip = fillRegion;
+            }
 
-            e.Graphics.FillRectangle(new SolidBrush(SystemColors.Highlight), rect);
+            using (SolidBrush fillBrush = new SolidBrush(SystemColors.Highlight))
+            {
+                e.Graphics.FillRectangle(fillBrush, rect);
+            }
             int textTop = 2;
             if (panel.Text != "")
-                e.Graphics.DrawString(panel.Text, Font, new SolidBrush(SystemColors.HighlightText), 3, textTop);
+                using (SolidBrush highlightTextBrush = new SolidBrush(SystemColors.HighlightText))
+                {
+                    e.Graphics.DrawString(panel.Text, Font, highlightTextBrush, 3, textTop);
+                }
 
-            e.Graphics.Clip = new Region(new Rectangle(filled, 2, panel.ClientSize.Width - 2, panel.ClientSize.Height - 4));
+            using (Region restRegion = new Region(new Rectangle(filled, 2, panel.ClientSize.Width - 2, panel.ClientSize.Height - 4)))
+            {
+                e.Graphics.Clip = restRegion;
+            }
             if (panel.Text != "")
-                e.Graphics.DrawString(panel.Text, Font, new SolidBrush(SystemColors.ControlText), 3, textTop);
+                using (SolidBrush controlTextBrush = new SolidBrush(SystemColors.ControlText))
+                {
+                    e.Graphics.DrawString(panel.Text, Font, controlTextBrush, 3, textTop);
+                }
         }
         public enum DragState
         {
