@@ -202,8 +202,9 @@ namespace melroza
       if ( (val is double) && (((double)val) == coChartHole) ) // double hole
         val = crt.ChartGroups.Group0.ChartData.SeriesList[0].Y[8];
       if ((val is double) && (((double)val) != coChartHole)) // not double hole
-        e.Graphics.DrawString(val.ToString()+" %", crt.Font, new SolidBrush(crt.ForeColor), 
-          (float)(crt.ClientSize.Width / 2 - 12), 4);
+        using (SolidBrush brush = new SolidBrush(crt.ForeColor))
+          e.Graphics.DrawString(val.ToString()+" %", crt.Font, brush,
+            (float)(crt.ClientSize.Width / 2 - 12), 4);
     }
 
     private void FoRSSILevelCheck_Closing(object sender, System.ComponentModel.CancelEventArgs e)
