@@ -140,16 +140,19 @@ namespace melroza
             if (this.crtRepeater1 != null)
             {
                 this.tpChart.Controls.Remove(this.crtRepeater1);
+                this.crtRepeater1.Dispose();
                 this.crtRepeater1 = null;
             }
             if (this.crtRepeater2 != null)
             {
                 this.tpChart.Controls.Remove(this.crtRepeater2);
+                this.crtRepeater2.Dispose();
                 this.crtRepeater2 = null;
             }
             if (this.crtRepeater3 != null)
             {
                 this.tpChart.Controls.Remove(this.crtRepeater3);
+                this.crtRepeater3.Dispose();
                 this.crtRepeater3 = null;
             }
 
@@ -481,7 +484,8 @@ namespace melroza
             if (value is int && (int)value == ChartHole)
                 value = chart.ChartGroups.Group0.ChartData.SeriesList[0].Y[8];
             if (!(value is Double) && (int)value != ChartHole)
-                e.Graphics.DrawString(value.ToString() + " %", chart.Font, new SolidBrush(chart.ForeColor), chart.ClientSize.Width / 2 - 12, 4);
+                using (SolidBrush brush = new SolidBrush(chart.ForeColor))
+                    e.Graphics.DrawString(value.ToString() + " %", chart.Font, brush, chart.ClientSize.Width / 2 - 12, 4);
         }
 
         private void ShowComStatus(string aMessage)
