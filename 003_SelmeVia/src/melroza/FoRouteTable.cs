@@ -367,6 +367,7 @@ namespace melroza
 			fgDetails[1,0] = rsSEQ;
 			fgDetails[2,0] = rsSTREET;
 			fgDetails[3,0] = rsCSTNAME;
+			fgDetails[4,0] = rsCSTNO;
 			fgDetails[5,0] = rsSITEID;
 			fgDetails[6,0] = rsSITENO;
 			fgDetails[7,0] = rsSITERMK;
@@ -530,7 +531,7 @@ namespace melroza
 				}
 				if(fgEvents != null) {
 					GridUtils.SaveGridColWidths(config,this.Name,fgEvents);
-					GridUtils.SaveGridColOrder(config,this.Name,fgEvents);
+					GridUtils.SaveGridRowHeights(config,this.Name,fgEvents);
 				}
 				config.SetValue(Name+"\\"+fgSites.Name,ckSort,_SortColumn);
 				config.SetValue(Name+"\\"+fgSites.Name,ckSortDesc,_SortDesc);
@@ -1024,7 +1025,7 @@ namespace melroza
 
 		private void enableActionsRow() {
 			bool enabled = fgSites.Row >= fgSites.Rows.Fixed && fgSites.Row < fgSites.Rows.Count;
-			short channel = enabled ?  (short)_DataSource[fgSites.Row-fgSites.Rows.Fixed,5] : (short)-1;
+			short channel = enabled && _DataSource[fgSites.Row-fgSites.Rows.Fixed,5] != null ?  (short)_DataSource[fgSites.Row-fgSites.Rows.Fixed,5] : (short)-1;
 			miRead.Enabled = enabled;
 			buStart.Enabled = enabled;
 			miEdit.Enabled = enabled;
@@ -2003,6 +2004,9 @@ namespace melroza
 		}
 
 		protected override void Dispose(bool disposing) {
+			if(disposing) {
+				FoHint.GetHintInfo -= new GetHintInfoHandler(FoHint_GetHintInfo);
+			}
 			if(disposing && components != null) {
 				components.Dispose();
 			}
