@@ -852,6 +852,7 @@ namespace melroza
 			}
 			else
 			{
+				uint previousIndex = readingResult.Index;
 				if (readingResult.IsSEMI && !_StoredValuesReadout && _AllMeters)
 				{
 					flag = false;
@@ -877,7 +878,7 @@ namespace melroza
 				AlrenoRFEncryption alrenoRFEncryption = AlrenoRFEncryption.OK;
 				if (!aReadingResult.IsDataLogger)
 				{
-					if (IsModuleEncrypted(readingResult.Index, aReadingResult.Index))
+					if (previousIndex != ReadingResultAlrenoRF.NoIndex && IsModuleEncrypted(previousIndex, aReadingResult.Index))
 					{
 						if (_EncryptionKey == null)
 						{
