@@ -251,11 +251,17 @@ namespace melroza
             // The target folder is created first.
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             BinFile bin = new BinFile(path);
-            // The file is closed only when encoding succeeded.
-            if ( encodeReadout(bin) )
+            // The file is closed whether or not encoding succeeded.
+            try
+            {
+                if ( encodeReadout(bin) )
+                {
+                    return true;
+                }
+            }
+            finally
             {
                 bin.Close();
-                return true;
             }
             return false;
         }
