@@ -475,6 +475,12 @@ namespace melroza
             _Encryption = AlrenoRFEncryption.OK;
             _EncryptionKey = null;
             _Decrypted = false;
+            _DecryptFailed = false;
+            _SEMI = null;
+            _LoggerTelegrams = null;
+            _LoggerData = null;
+            _MonthlyVolumes = null;
+            _BackwardVolume = double.NaN;
             _Events = null;
             _PulseWeight = double.NaN;
             _PulseUnit = null;
