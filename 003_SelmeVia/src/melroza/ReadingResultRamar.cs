@@ -112,7 +112,7 @@ namespace melroza
 			{
 				SelmeVia.Protocols.Ramar.RamarReadoutValue v = new SelmeVia.Protocols.Ramar.RamarReadoutValue(_RawData);
 				s=rsTransponderID+": "+v.TransponderID+"\r\n"+
-				  rsFlags+": "+v.Flags.ToString("###")+"\r\n"+
+				  rsFlags+": "+v.Flags.ToString("##0")+"\r\n"+
 				  rsPulseCount+": "+v.Value.ToString()+"\r\n";
 			}
 			return s;
