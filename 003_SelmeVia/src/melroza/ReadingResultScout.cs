@@ -141,7 +141,7 @@ namespace melroza
 			}
 			else
 			{
-				if (PulseWeight == 0 || PulseUnit == null || PulseUnit == "")
+				if (aIndex == NoIndex || PulseWeight == 0 || PulseUnit == null || PulseUnit == "")
 					return Double.NaN;
 				double val = aIndex * PulseWeight;
 				if (PulseUnit != ValueUnit)
