@@ -154,6 +154,12 @@ namespace melroza{
 			string crlf = "\r\n";
 			writer.Write(encoding.GetBytes(crlf));
 		}
+		private static int indexOfLF(byte[] buff, int start, int readCount) {
+			int idx = Array.IndexOf(buff, (byte)10, start);
+			while (idx >= 0 && idx < readCount && (idx % 2 != 0 || (idx + 1 < readCount && buff[idx + 1] != 0)))
+				idx = Array.IndexOf(buff, (byte)10, idx + 1);
+			return idx;
+		}
 		#endregion
 		#region First interface
 		/// <summary>
@@ -280,6 +286,10 @@ namespace melroza{
 					if (linearr.Length > valueTypes.Length) {
 						throw new FormatException(rsInvalidLine);
 					}
+					if (linearr.Length <= keyColumn) {
+						curRow++;
+						continue;
+					}
 					object keyVal = decodeValue(linearr[keyColumn], valueTypes[keyColumn]);
 					if (keyVal != null && keyVal.Equals(key)) {
 						rowIndex = curRow;
@@ -309,6 +319,8 @@ namespace melroza{
 				System.IO.File.Delete(fileName);
 				System.IO.File.Move(outStreamName, fileName);
 			} catch (Exception e) {
+				if (inStream != null) inStream.Close();
+				if (outStream != null) outStream.Close();
 				System.IO.File.Delete(outStreamName);
 				throw e;
 			}
@@ -417,7 +429,7 @@ namespace melroza{
 		/// returns without changing the file.
 		/// </summary>
 		public void DeleteLine(int row) {
-			stream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
+			FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
 			try {
 				long fro = 0;
 				long to = 0;
@@ -427,22 +439,22 @@ namespace melroza{
 				int idx = 0;
 				int readCount = stream.Read(buff, 0, count);
 				for (int i = 0; i < row; i++) {
-					// Line ends are found by searching for byte 10, the low byte of the UTF-16
-					// line feed; adding 2 moves past that 2-byte character.
-					idx = Array.IndexOf(buff, (byte)10, idx + 2);
+					// Line ends are found by searching for bytes 10 and 0 at an even offset, the
+					// UTF-16 line feed; adding 2 moves past that 2-byte character.
+					idx = indexOfLF(buff, idx + 2, readCount);
 					while (idx < 0 || idx >= readCount) {
 						if (stream.Position >= stream.Length) return;
 						fro = stream.Position;
 						to = stream.Position;
 						readCount = stream.Read(buff, 0, count);
-						idx = Array.IndexOf(buff, (byte)10, idx + 2);
+						idx = indexOfLF(buff, 0, readCount);
 					}
 				}
 				// For row 0 idx is still 0, so fro becomes 2 and the byte order mark is kept in
 				// front of the deleted line.
 				fro += idx + 2;
 				while (true) {
-					idx = Array.IndexOf(buff, (byte)10, idx + 2);
+					idx = indexOfLF(buff, idx + 2, readCount);
 					if (idx >= 0 && idx < readCount) break;
 					// If no line end follows, the row runs to the end of the file and the file is
 					// cut at its start.
@@ -452,6 +464,7 @@ namespace melroza{
 					}
 					to = stream.Position;
 					readCount = stream.Read(buff, 0, count);
+					idx = -2;
 				}
 				// to now points just past the deleted line's line feed; everything from there to
 				// the end moves down to fro.
