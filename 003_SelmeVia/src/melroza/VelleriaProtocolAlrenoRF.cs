@@ -259,6 +259,7 @@ namespace melroza
                 throw new Exception(rsWriteConfigFailed);
 
               RequestSEMI(aAddress, null, Authorization.None, null, (SIRTP81_1) 0, false);
+              lStartTime = Environment.TickCount;
               lEndTime = lStartTime + lWaitingTime;
               lReceivedSemi = null;
             }
