@@ -43,7 +43,7 @@ namespace SelmeVia
         {
             // 多重起動防止
             IntPtr mutex = CreateMutex(IntPtr.Zero, false, Assembly.GetExecutingAssembly().GetName().Name);
-            if (GetLastError() == ERROR_ALREADY_EXISTS)
+            if (Marshal.GetLastWin32Error() == ERROR_ALREADY_EXISTS)
             {
                 CloseHandle(mutex);
 
