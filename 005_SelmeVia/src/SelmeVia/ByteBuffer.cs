@@ -173,8 +173,8 @@ namespace SelmeVia
 		public void Add(string aString, int offset, int count)
 		{
 			int max = aString.Length;
-			for (int i=offset; i < max && i < count; i++) data.Add((byte)(char)aString[i]);
-			for (int i=max; i < count; i++) data.Add((byte)0x00);
+			for (int i=offset; i < max && i < offset + count; i++) data.Add((byte)(char)aString[i]);
+			for (int i=Math.Max(max, offset); i < offset + count; i++) data.Add((byte)0x00);
 		}
 
 		/// <summary>
@@ -365,6 +365,7 @@ namespace SelmeVia
 			if (rest != 0) count++;
 
 			ByteBuffer[] result = new ByteBuffer[count];
+			if (count == 0) return result;
 			for (int i=0; i < count-1; i++)
 				result[i] = GetRange(i*length, length);
 			if (rest != 0)
