@@ -414,7 +414,7 @@ namespace SelmeVia.Communication
       showState(rsWaitingForAnswer);
       int displayCount = 0;
       int remainingTimeout = Timeout;
-      int receiveTimeout = StartReceiveTimeout;
+      int receiveTimeout = StartReceiveTimeout != 0 ? StartReceiveTimeout : int.MaxValue;
       int lastTime = Environment.TickCount;
       while (!waitingDone && remainingTimeout > 0)
       {
@@ -450,7 +450,7 @@ namespace SelmeVia.Communication
 
         if (dataWaitingDone)
         {
-          receiveTimeout = NextReceiveTimeout;
+          receiveTimeout = NextReceiveTimeout != 0 ? NextReceiveTimeout : int.MaxValue;
           dataWaitingDone = false;
         }
       }
@@ -821,6 +821,8 @@ namespace SelmeVia.Communication
     /// </summary>
     public void WaitForTime(ByteBuffer data, int t)
     {
+      int safeTimeout = Timeout;
+      bool safeCheckTimeout = CheckTimeout;
       Timeout = t;
       CheckTimeout = false;
       try
@@ -829,7 +831,8 @@ namespace SelmeVia.Communication
       }
       finally
       {
-        CheckTimeout = true;
+        Timeout = safeTimeout;
+        CheckTimeout = safeCheckTimeout;
       }
     }
 
