@@ -206,7 +206,7 @@ namespace SelmeVia
       foreach (XmlNode vKey in vCurrent.ChildNodes)
         if (vKey.Name.ToLower() == "add")
         {
-          string vStr = vKey.Attributes["key"].Value;
+          string vStr = (vKey.Attributes["key"] != null) ? vKey.Attributes["key"].Value : null;
           if (vStr != null)
             result.Add(vStr);
         }
