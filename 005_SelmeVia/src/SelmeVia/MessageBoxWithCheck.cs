@@ -34,6 +34,8 @@ namespace SelmeVia
 		private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
 		[DllImport(coGdiDLL)]
 		private static extern IntPtr SelectObject(IntPtr hdc, IntPtr hgdiobj);
+		[DllImport(coGdiDLL)]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		private const int GWL_STYLE = -16;
 		private const int BS_MULTILINE = 0x00002000;
@@ -184,8 +186,9 @@ namespace SelmeVia
 		public static DialogResult Show(Form aOwner, string aText, string aCaption, MessageBoxButtons aButtons,
 			string aCheckCaption, ref bool aCheckResult)
 		{
-			MessageBoxWithCheck f = new MessageBoxWithCheck();
-			return f.DoShow(aOwner, aText, aCaption, aButtons, aCheckCaption, ref aCheckResult);
+			using (MessageBoxWithCheck f = new MessageBoxWithCheck()) {
+				return f.DoShow(aOwner, aText, aCaption, aButtons, aCheckCaption, ref aCheckResult);
+			}
 		}
 
 		private DialogResult DoShow(Form aOwner, string aText, string aCaption, MessageBoxButtons aButtons,
@@ -296,7 +299,8 @@ namespace SelmeVia
 			Size dlu = GetDialogUnit(dc);
 			// The dialog unit above was measured before this select, with whatever font the DC
 			// held; the text measurements below use the form's font.
-			IntPtr oldFont = SelectObject(dc, Font.ToHfont());
+			IntPtr hFont = Font.ToHfont();
+			IntPtr oldFont = SelectObject(dc, hFont);
 			aTextHeight = GetTextHeight(dc, aText, labelMessage.Width);
 			// Converts 12 horizontal dialog units to pixels with rounding: for a unit width of 7,
 			// (84 + 2) / 4 = 21 pixels come off the caption width.
@@ -308,6 +312,7 @@ namespace SelmeVia
 			}
 			// The previous font is restored before the DC is released.
 			SelectObject(dc, oldFont);
+			DeleteObject(hFont);
 			ReleaseDC(Handle, dc);
 		}
 
@@ -335,10 +340,10 @@ namespace SelmeVia
 				// example, "Hello world" with 7 characters fitting breaks at the space at index 5,
 				// leaving "world" for a second pass, so 2 lines result.
 				int idxChars = aText.LastIndexOfAny(coSeparators, charactersFit - 1, charactersFit);
-				if (idxChars < 0) {
+				if (idxChars <= 0) {
 					// A single word wider than the line breaks at its first separator, so it takes
 					// one overflowing line; text with no separator at all ends the count.
-					idxChars = aText.IndexOfAny(coSeparators);
+					idxChars = aText.IndexOfAny(coSeparators, 1);
 					if (idxChars < 0) {
 						break;
 					}
@@ -378,11 +383,11 @@ namespace SelmeVia
 		{
 			Rectangle rcCaption = ClientRectangle;
 			rcCaption.Height = UIUtils.ScaleSize(18, CurrentAutoScaleDimensions.Height);
-			e.Graphics.FillRectangle(new SolidBrush(SystemColors.ActiveCaption), rcCaption);
+			e.Graphics.FillRectangle(SystemBrushes.ActiveCaption, rcCaption);
 			Font bf = new Font(Font.Name, Font.Size, FontStyle.Bold);
 			// The form has no border style, so this strip, filled across the top, acts as its
 			// title bar, and the caption text is offset by DPI-scaled amounts.
-			e.Graphics.DrawString(Text, bf, new SolidBrush(SystemColors.ActiveCaptionText), 3f * CurrentAutoScaleDimensions.Width / 96, CurrentAutoScaleDimensions.Width / 96);
+			e.Graphics.DrawString(Text, bf, SystemBrushes.ActiveCaptionText, 3f * CurrentAutoScaleDimensions.Width / 96, CurrentAutoScaleDimensions.Width / 96);
 			int borderSize = UIUtils.ScaleSize(1, CurrentAutoScaleDimensions.Width);
 			Pen border = new Pen(SystemColors.WindowFrame, borderSize);
 			e.Graphics.DrawLine(border, 0, rcCaption.Height, rcCaption.Right, rcCaption.Height);
@@ -396,6 +401,8 @@ namespace SelmeVia
 			e.Graphics.DrawLine(border, rcCaption.Left, rcCaption.Top, rcCaption.Width, rcCaption.Top);
 			e.Graphics.DrawLine(border, rcCaption.Width, rcCaption.Top, rcCaption.Width, rcCaption.Height);
 			e.Graphics.DrawLine(border, rcCaption.Left, rcCaption.Height, rcCaption.Width, rcCaption.Height);
+			border.Dispose();
+			bf.Dispose();
 		}
 
 		private int Spacing

@@ -1,5 +1,6 @@
 /* Stand-in for Gdi32.dll, the text measuring of MessageBoxWithCheck: a fixed-pitch font of
-   CHAR_W x CHAR_H pixels (about the 8 pt dialog font at 96 dpi); SelectObject keeps the object. */
+   CHAR_W x CHAR_H pixels (about the 8 pt dialog font at 96 dpi); SelectObject keeps the object,
+   DeleteObject frees nothing (the objects it gets are not made here). */
 #include <stddef.h>
 
 #define CHAR_W 7
@@ -13,6 +14,11 @@ void *SelectObject(void *aDC, void *aObject)
 	void *old = selected;
 	selected = aObject;
 	return old;
+}
+
+int DeleteObject(void *aObject)
+{
+	return aObject != NULL;
 }
 
 /* BOOL GetTextExtentExPoint(HDC, LPCSTR, int cch, int nMaxExtent, LPINT lpnFit, LPINT alpDx, LPSIZE):
