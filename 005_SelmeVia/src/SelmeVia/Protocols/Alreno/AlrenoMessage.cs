@@ -75,6 +75,11 @@ namespace SelmeVia.Protocols.Alreno
 
                 i += wSize;
 
+                if (i >= aData.Length)
+                {
+                  return 0;
+                }
+
                 if (aData[i] == (byte)ETX)
                 {
                   i++;
@@ -95,7 +100,7 @@ namespace SelmeVia.Protocols.Alreno
           }
           case (byte)'R': // Fixed size message from ECR
           {
-            if (aData[i + 14 - 1] == (byte)'\r')
+            if (i + 14 - 1 < aData.Length && aData[i + 14 - 1] == (byte)'\r')
             {
               return i - aOffset + 14;
             }
