@@ -71,7 +71,7 @@ namespace SelmeVia.Protocols.Alreno
         {
           case (byte)'R':
           {
-            if (aData[aOffset + 14 - 1] == (byte)'\r')
+            if (aOffset + 14 - 1 < aData.Length && aData[aOffset + 14 - 1] == (byte)'\r')
             {
               return 14;
             }
