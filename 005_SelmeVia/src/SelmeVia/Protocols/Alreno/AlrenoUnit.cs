@@ -93,7 +93,7 @@ namespace SelmeVia.Protocols.Alreno
           wValue = "(Imperial) gal";
           break;
         case AcreFeet:
-          wValue = "ft2";
+          wValue = "acre-ft";
           break;
         case KiloLiter:
           wValue = "kl";
