@@ -151,6 +151,7 @@ namespace SelmeVia.Protocols.Ramar
     public bool CheckHandtrackPresence()
     {
       // send simple CR (newline) character
+      InitRequest();
       ByteBuffer vReplyBuffer;
       try
       {
