@@ -90,6 +90,7 @@ namespace SelmeVia.Protocols.Scout
 			}
 			lNew[lCount] = aAddress;
 			_Address = lNew;
+			_Value = null;
 		}
 
 		public static implicit operator byte[](ScoutRoute aRoute) {
