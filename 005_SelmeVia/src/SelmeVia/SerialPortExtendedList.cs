@@ -122,12 +122,8 @@ namespace SelmeVia
                 System.Management.ManagementScope wmiScope;
                 wmiScope = new System.Management.ManagementScope(@"root\CIMV2");
 
-                System.Management.ManagementObjectSearcher wmiSearcher;
-                wmiSearcher = new System.Management.ManagementObjectSearcher(wmiScope, wmiQuery);
-
-                System.Management.ManagementObjectCollection moc;
-                moc = wmiSearcher.Get();
-
+                using (System.Management.ManagementObjectSearcher wmiSearcher = new System.Management.ManagementObjectSearcher(wmiScope, wmiQuery))
+                using (System.Management.ManagementObjectCollection moc = wmiSearcher.Get())
                 foreach (System.Management.ManagementObject item in moc)
                 {
                     try
