@@ -585,11 +585,11 @@ namespace melroza
 						// TIMESTAMP.
 						if (timeTo > recentTimeTo || (timeTo == recentTimeTo && timeStamp > recentTimeStamp))
 						{
-							recentTimeTo = timeTo;
-							recentTimeStamp = timeStamp;
 							string aStoredValuesFileName = GetStoredValuesBinFileName((int)values[i_strID], aDataLogger);
 							if (File.Exists(aStoredValuesFileName))
 							{
+								recentTimeTo = timeTo;
+								recentTimeStamp = timeStamp;
 								aRecentTime = recentTimeTo;
 								result = aStoredValuesFileName;
 							}
@@ -2154,7 +2154,7 @@ namespace melroza
 						{
 							while (site.ReadNextLine(ste_values))
 							{
-								if ((short)ste_values[i_steSEQ] > maxSeq)
+								if (ste_values[i_steSEQ] != null && (short)ste_values[i_steSEQ] > maxSeq)
 									maxSeq = (short)ste_values[i_steSEQ];
 							}
 						}
