@@ -64,7 +64,8 @@ namespace melroza
 					aFileName = lFileNameDialog.FileName;
 				}
 
-				DiNetworkFileOpen lDialog = new DiNetworkFileOpen();
+				using (DiNetworkFileOpen lDialog = new DiNetworkFileOpen())
+				{
 				lDialog.Owner = aParent;
 				lDialog.LoadValues(aFileName);
 
@@ -72,6 +73,7 @@ namespace melroza
 				// confirmation it asks for.
 				if (UIUtils.ShowDialog(lDialog) == DialogResult.OK)
 					lDialog.LoadNetworkFile();
+				}
 			}
 			catch (System.IO.IOException e)
 			{
@@ -382,6 +384,7 @@ namespace melroza
 		{
 			paRoutes.Controls.Clear();
 			TextFile2 lRouteTable = null;
+			C1.C1Zip.C1ZipFile lR2FFile = null;
 			string lTempFileName = null;
 
 			if (!File.Exists(_FileName))
@@ -397,7 +400,7 @@ namespace melroza
 			else
 				try
 				{
-					C1.C1Zip.C1ZipFile lR2FFile = new C1.C1Zip.C1ZipFile(_FileName, false);
+					lR2FFile = new C1.C1Zip.C1ZipFile(_FileName, false);
 
 					string knRoutesEntry = "routes" + '/' + "route.tx2";
 					// IndexOf returns -1 when the package has no routes entry, which marks the
@@ -439,6 +442,7 @@ namespace melroza
 
 					// Close Zip file
 					lR2FFile.Close();
+					lR2FFile = null;
 				}
 				catch (C1.C1Zip.ZipFileException e)
 				{
@@ -455,6 +459,10 @@ namespace melroza
 					UIUtils.ErrorBox(ex.Message);
 					buOK.Enabled = false;		
 				}
+
+			// Close Zip file left open by an exception.
+			if (lR2FFile != null)
+				lR2FFile.Close();
 
 			// Clean-up Route table we were reading.
 			if (lRouteTable != null)		
