@@ -58,6 +58,7 @@ namespace melroza
 			// enabled again.
 			bool modalLoop = aOwner != null && aOwner.Enabled;
 			DialogResult result = UIUtils.ShowDialog(form);
+			form.Dispose();
 			if (aOwner != null)
 				aOwner.Enabled = modalLoop;
 			return result;
@@ -75,12 +76,17 @@ namespace melroza
 			// nor a control box.
 			rect.Height = UIUtils.ScaleSize(18, this.CurrentAutoScaleDimensions.Height);
 
-			e.Graphics.FillRectangle(new SolidBrush(SystemColors.ActiveCaption), rect);
+			SolidBrush captionBrush = new SolidBrush(SystemColors.ActiveCaption);
+			e.Graphics.FillRectangle(captionBrush, rect);
+			captionBrush.Dispose();
 
 			Font font = new Font(this.Font.Name, this.Font.Size, FontStyle.Bold);
+			SolidBrush textBrush = new SolidBrush(SystemColors.ActiveCaptionText);
 			// The title offsets scale with the width DPI; at 96 DPI the text starts at (3, 1).
-			e.Graphics.DrawString(this.Text, font, new SolidBrush(SystemColors.ActiveCaptionText), 
+			e.Graphics.DrawString(this.Text, font, textBrush, 
 				3.0f*this.CurrentAutoScaleDimensions.Width/96, this.CurrentAutoScaleDimensions.Width/96);
+			textBrush.Dispose();
+			font.Dispose();
 
 			int penWidth = UIUtils.ScaleSize(1, this.CurrentAutoScaleDimensions.Width);
 			Pen pen = new Pen(SystemColors.WindowFrame, penWidth);
@@ -99,6 +105,7 @@ namespace melroza
 			e.Graphics.DrawLine(pen, rect.Left, rect.Top, rect.Width, rect.Top);  
 			e.Graphics.DrawLine(pen, rect.Width, rect.Top, rect.Width, rect.Height);   
 			e.Graphics.DrawLine(pen, rect.Left, rect.Height, rect.Width, rect.Height);                         
+			pen.Dispose();
 		}
 
 		private void tbMessage_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
