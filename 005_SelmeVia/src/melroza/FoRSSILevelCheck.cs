@@ -806,7 +806,8 @@ namespace melroza
 				a = yValues[8];
 
 			if (!(a is Double) && Convert.ToInt32(a) != ChartHole)
-				e.Graphics.DrawString(a.ToString() + " %", chart.Font, new SolidBrush(chart.ForeColor), chart.ClientSize.Width / 2 - 12, 4);
+				using (SolidBrush brush = new SolidBrush(chart.ForeColor))
+					e.Graphics.DrawString(a.ToString() + " %", chart.Font, brush, chart.ClientSize.Width / 2 - 12, 4);
 		}
 
 		private void ShowComStatus(string aMessage)
