@@ -144,6 +144,7 @@ namespace melroza
 				{
 					ReadingResultAlreno rdt = new ReadingResultAlreno();
 					rdt.FillResult(item);
+					rdt.Log = Log.Substring(curLogLen);
 					rdts.Add(rdt);
 				}
 			}
