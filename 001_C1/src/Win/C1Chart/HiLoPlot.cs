@@ -34,7 +34,7 @@ namespace C1.Win.C1Chart
 			Rectangle rr = _chartarea.adjustedRect(m_plotarea._rect);
 			rr.Inflate(1, 1);
 			Region oldClip = g.Clip;
-			g.Clip = new Region(rr);
+			g.SetClip(rr);
 
 			ChartData cd = m_group.ChartData;
 			ChartAxis axx = _chartarea.AxisX;
