@@ -27,7 +27,7 @@ namespace C1.Win.C1Chart
 			Rectangle rr = _chartarea.adjustedRect(m_plotarea._rect);
 			rr.Inflate(1, 1);
 			Region oldClip = g.Clip;
-			g.Clip = new Region(rr);
+			g.SetClip(rr);
 
 			bool radar = m_group.ChartType == Chart2DTypeEnum.Radar;
 			polarCache pcache = radar ? new radarCache(m_plotarea, m_group) : new polarCache(m_plotarea, m_group);
