@@ -45,7 +45,7 @@ namespace C1.Win.C1Chart
 			ChartAxis axx = _chartarea.AxisX, axy = _chartarea.AxisY;
 			MatrixD mat = getNewMatrixD(axx.Scaling, axy.Scaling, axx.Translation, axy.Translation);
 			Region oldClip = g.Clip;
-			g.Clip = new Region(r);
+			g.SetClip(r);
 			foreach (AlarmZone az in m_plotarea.AlarmZones)
 			{
 				Brush br = az._getBrush();
