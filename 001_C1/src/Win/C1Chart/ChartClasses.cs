@@ -1261,8 +1261,15 @@ namespace C1.Win.C1Chart
 			Serializer s = new Serializer();
 			s.Formatting = System.Xml.Formatting.Indented;
 			s.Indentation = 2;
-			s.Serialize(fs, cds, null, out xtw);
-			xtw.Close();
+			try
+			{
+				s.Serialize(fs, cds, null, out xtw);
+				xtw.Close();
+			}
+			finally
+			{
+				fs.Close();
+			}
 		}
 
 		/// <summary>
