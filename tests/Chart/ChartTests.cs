@@ -205,6 +205,21 @@ namespace Tests.Chart
 		}
 
 		[Fact]
+		public void RadarWithStartAnglePixelMapsBackToItsPoint()
+		{
+			C1Chart chart = MakeChart();
+			chart.ChartGroups.Group0.ChartType = Chart2DTypeEnum.Radar;
+			chart.ChartGroups.Group0.Radar.Start = 90;
+			chart.GetImage();
+			// the point's pixel maps back to the same spoke and radius
+			Point p4 = Pixel(chart, 4, 8);
+			double x = 0, y = 0;
+			Assert.True(chart.ChartGroups.Group0.CoordToDataCoord(p4.X, p4.Y, ref x, ref y));
+			Assert.Equal(4.0, x);
+			Assert.Equal(8.0, y, 0);
+		}
+
+		[Fact]
 		public void BubbleSizeFollowsY1()
 		{
 			C1Chart chart = MakeChart();
