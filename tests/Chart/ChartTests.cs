@@ -220,6 +220,18 @@ namespace Tests.Chart
 		}
 
 		[Fact]
+		public void PolarStartGivenInDegreesIsKeptInRadians()
+		{
+			C1Chart chart = MakeChart();
+			chart.ChartGroups.Group0.ChartType = Chart2DTypeEnum.Polar;
+			Polar polar = chart.ChartGroups.Group0.Polar;
+			polar.Degrees = false;
+			polar.SetStartDegrees(90);
+			Assert.Equal(Math.PI / 2, polar.Start, 6);
+			Assert.Equal(90.0, polar.GetStartDegrees(), 6);
+		}
+
+		[Fact]
 		public void BubbleSizeFollowsY1()
 		{
 			C1Chart chart = MakeChart();
