@@ -188,6 +188,14 @@ namespace Tests.Reading
 		}
 
 		[Fact]
+		public void TheConfigurationOfAManualMeterNamesItsZPAMeterType()
+		{
+			string text = _DataManager.ReadingManagers[Channel.Manual].GetConfigDescription("Type=" + MeterType.ZPAelmer3phaseStat);
+			Assert.Contains(MeterType.rsZPAelmer3phaseStat, text);
+			Assert.Equal(MeterType.ZPAelmer3phaseStat, MeterType.Parse(MeterType.GetName(MeterType.ZPAelmer3phaseStat)));
+		}
+
+		[Fact]
 		public void DeletingARouteReadingRemovesItAndLowersTheDoneCount()
 		{
 			CreateRoute(2);
