@@ -68,7 +68,10 @@ namespace melroza
 				if (cbComPort.Items.Count > 0)
 					cbComPort.SelectedIndex = 0;
 				else
+				{
 					buOK.Enabled = false;
+					buTest.Enabled = false;
+				}
 			}
 		}
 
@@ -150,7 +153,7 @@ namespace melroza
 
 		private void DiConnectionOptionsMBus_KeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.KeyCode == Keys.Return)
+			if (e.KeyCode == Keys.Return && buOK.Enabled)
 				this.DialogResult = DialogResult.OK;
 			else if (e.KeyCode == Keys.Escape)
 				this.DialogResult = DialogResult.Cancel;
