@@ -196,5 +196,26 @@ namespace Tests.Forms
 				DataManager.Instance.RdtConfig.SetValue(null, BackupManager.rdtBackupMaxCount, null);
 			}
 		}
+
+		[Fact]
+		public void BackupWithAStoredCountOfZeroKeepsTheNewBackup()
+		{
+			string lDir = RouteData.NewDir("bk0");
+			TwoRoutes(lDir);
+			DataManager.Instance.RdtConfig.SetValue(null, BackupManager.rdtBackupDir, Path.Combine(lDir, "backup") + Path.DirectorySeparatorChar);
+			DataManager.Instance.RdtConfig.SetValue(null, BackupManager.rdtBackupMaxCount, 0);
+			try
+			{
+				BackupManager.CreateBackup();
+				string[] lBackups = Directory.GetFiles(BackupManager.BackupDir, "*." + BackupManager.BackupExt);
+				Assert.Equal(1, lBackups.Length);
+				Assert.Contains(NetworkFile.knType + "=3", ZipComment(lBackups[0]));
+			}
+			finally
+			{
+				DataManager.Instance.RdtConfig.SetValue(null, BackupManager.rdtBackupDir, null);
+				DataManager.Instance.RdtConfig.SetValue(null, BackupManager.rdtBackupMaxCount, null);
+			}
+		}
 	}
 }
