@@ -2,7 +2,8 @@
 // manager's setup then puts on the line, and their Test button reaches the device stand-in; the
 // off-route options of AlrenoRF store what the manager's loadChannelOffRouteConfig loads for
 // getOffRoute; those of Ramar and AlrenoRF refuse a missing transponder and a wrong key length; the
-// connection options of AlrenoRF open with any stored transmit interval.
+// connection options of AlrenoRF open with any stored transmit interval; those of Flag keep the stored
+// read point.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -185,6 +186,30 @@ namespace Tests.Forms
 				Assert.True(FormDriver.Field<bool>(lManager, "_WakeUpMeter"));
 				Assert.True(FormDriver.Field<bool>(lManager, "_DontStopSIRT"));
 				Assert.Equal("East", FormDriver.Field<string>(lManager, "route"));
+				Assert.Equal("Gate", FormDriver.Field<string>(lManager, "point"));
+			}
+			finally
+			{
+				_DataManager.RdtConfig.DeleteSection(lSection);
+				_DataManager.RdtConfig.Save();
+			}
+		}
+
+		// OK without touching the read point keeps the point stored before
+		[Fact]
+		public void FlagOffRouteOptionsKeepTheStoredReadPoint()
+		{
+			string lSection = DataManager.rdtOffRoute + "\\" + DataManager.rdtFlag;
+			_DataManager.RdtConfig.SetValue(lSection, DataManager.rdtPointName, "Gate");
+			try
+			{
+				using (FormDriver lDriver = new FormDriver()
+					.Then<DiOffrouteReadOptionsFlag>(d => FormDriver.Find<Button>(d, "buOK").PerformClick()))
+				{
+					Assert.True(DiOffrouteReadOptionsFlag.Execute(null));
+					Assert.True(lDriver.Finished, lDriver.Failure);
+				}
+				ReadingManager lManager = Run(Channel.Flag, "loadChannelOffRouteConfig");
 				Assert.Equal("Gate", FormDriver.Field<string>(lManager, "point"));
 			}
 			finally
