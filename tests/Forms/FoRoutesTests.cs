@@ -1,5 +1,6 @@
 // The routes screen: its list of routes and opening one in the route table; in the route table a
-// meter read by hand, its Readout and Log tabs, and the monthly values of an AlrenoRF meter.
+// meter read by hand, its Readout and Log tabs, the monthly values of an AlrenoRF meter
+// and its locate options closed by Enter.
 using System;
 using System.Windows.Forms;
 using melroza;
@@ -168,6 +169,39 @@ namespace Tests.Forms
 			Assert.StartsWith("Counter", lStatistics);
 			Assert.Contains(((SelmeVia.Protocols.AlrenoRF.AlrenoRFAddress)12345678u).ToString(), System.IO.File.ReadAllText(lDM.MonthlyValuesDirPath + DataManager.StoredValuesFileName, System.Text.Encoding.Unicode));
 			Assert.Equal("Timeout expired", lError);
+		}
+
+		// Enter in the ignored-characters box closes the route table's locate options with OK and
+		// stores what was typed
+		[Fact]
+		public void LocateOptionsClosedByEnterStoreTheIgnoredCharacters()
+		{
+			DataManager lDM = RouteData.Use(RouteData.NewDir("locate"));
+			try
+			{
+				using (FormDriver lDriver = new FormDriver()
+					.Then<DiLocateOptions>(d =>
+					{
+						TextBox lIgnored = FormDriver.Find<TextBox>(d, "tbIgnoredChars");
+						lIgnored.Focus();
+						lIgnored.Text = "-/";
+						typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+							.Invoke(d, new object[] { new KeyPressEventArgs('\r') });
+					}))
+				{
+					Assert.True(DiLocateOptions.Execute(true));
+					Assert.True(lDriver.Finished, lDriver.Failure);
+				}
+				Assert.Equal("-/", (string)lDM.RdtConfig.GetValue(DataManager.rdtRoute, DataManager.rdtLocOptIgnoredChars, typeof(string), "#"));
+			}
+			finally
+			{
+				lDM.RdtConfig.SetValue(DataManager.rdtRoute, DataManager.rdtLocOptIgnoredChars, null);
+				lDM.RdtConfig.SetValue(DataManager.rdtRoute, DataManager.rdtLocOptTargetColumn, null);
+				lDM.RdtConfig.SetValue(DataManager.rdtRoute, DataManager.rdtLocOptStartRdtScanner, null);
+				lDM.RdtConfig.SetValue(DataManager.rdtRoute, DataManager.rdtLocOptStartRdtKeyboard, null);
+				lDM.RdtConfig.Save();
+			}
 		}
 	}
 }
