@@ -54,9 +54,11 @@ namespace melroza
         }
         public static void Execute()
         {
-            DiLogonOptions diLogonOptions = new DiLogonOptions();
-            diLogonOptions.loadValues();
-            SelmeVia.UIUtils.ShowDialog(diLogonOptions);
+            using (DiLogonOptions diLogonOptions = new DiLogonOptions())
+            {
+                diLogonOptions.loadValues();
+                SelmeVia.UIUtils.ShowDialog(diLogonOptions);
+            }
         }
         #endregion construction / destruction
 
