@@ -76,6 +76,31 @@ namespace Tests.Forms
 			Assert.Contains(NetworkFile.knProcessed + "=1", ZipComment(lFile));
 		}
 
+		// a name that is taken by a folder cannot be written: the dialog reports it and returns
+		[Fact]
+		public void ExchangeFileNamedLikeAFolderIsReportedAsAnError()
+		{
+			TwoRoutes(RouteData.NewDir("nf-folder"));
+			string lFile = Path.Combine(RouteData.NewDir("nf-taken"), "taken" + NetworkFile.ExtNetworkFile);
+			Directory.CreateDirectory(lFile);
+			string lError = null;
+			using (FormDriver lDriver = new FormDriver().Then<DiNetworkFileCreate>(f =>
+				{
+					foreach (CheckBox lRoute in FormDriver.Find<Panel>(f, "paRoutes").Controls)
+						lRoute.Checked = true;
+					FormDriver.Find<ComboBox>(f, "cbNetworkFile").Text = lFile;
+					FormDriver.Find<CheckBox>(f, "chbEMail").Checked = false;
+					FormDriver.Find<CheckBox>(f, "chbDeleteAfter").Checked = false;
+					FormDriver.Find<Button>(f, "buOK").PerformClick();
+				})
+				.ThenMessageBox((c, t) => lError = t))
+			{
+				DiNetworkFileCreate.Execute(null, null);
+				Assert.True(lDriver.Finished, lDriver.Failure);
+			}
+			Assert.Contains("taken", lError);
+		}
+
 		[Fact]
 		public void FileThatIsNoExchangeFileIsRefused()
 		{
