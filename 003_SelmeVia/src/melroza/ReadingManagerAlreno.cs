@@ -125,6 +125,7 @@ namespace melroza
 				{
 					ReadingResultAlreno aRdt = new ReadingResultAlreno();
 					aRdt.FillResult(item);
+					aRdt.Log = Log.Substring(startLen);
 					rdts.Add(aRdt);
 				}
 		}
