@@ -57,6 +57,27 @@ namespace Tests.Forms
 			Assert.Contains("S1", RouteData.Sites("North"));
 		}
 
+		[Fact]
+		public void NextSequenceOfARouteWhoseMeterHasNoSequence()
+		{
+			DataManager lDM = RouteData.Use(RouteData.NewDir("planning-noseq"));
+			lDM.ChannelID = Channel.Manual;
+			object[] lReading = DataManager.Create_rdt_values();
+			lReading[DataManager.i_rdtID] = 0;
+			lReading[DataManager.i_rdtMTRID] = "M-1";
+			object[] lPlan = DataManager.Create_pln_values();
+			lPlan[DataManager.i_plnID] = 0;
+			lPlan[DataManager.i_plnREADY] = true;
+			lPlan[DataManager.i_plnSITEID] = "S1";
+			lPlan[DataManager.i_plnROUTE] = "North";
+			lDM.StoreOffRoute(lReading, lPlan, -1);
+			int lMeters, lReady, lSkipped, lCopied;
+			lDM.MakeRoutes(out lMeters, out lReady, out lSkipped, out lCopied);
+			Assert.Equal(1, lCopied);
+			// the site made from a plan without a sequence has none; the next meter of the route gets 1
+			Assert.Equal(1, lDM.GetNextSeq("North"));
+		}
+
 		// a manual reading of meter aMeterID with its plan, saved
 		private static void EnterManual(DiPlanningReadManual aDialog, string aMeterID)
 		{
