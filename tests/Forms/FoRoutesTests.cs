@@ -203,5 +203,32 @@ namespace Tests.Forms
 				lDM.RdtConfig.Save();
 			}
 		}
+
+		// the monthly values last stored for a meter are the latest ones whose file is there
+		[Fact]
+		public void RecentMonthlyValuesSkipAnIndexRowWithoutItsFile()
+		{
+			DataManager lDM = RouteData.Use(RouteData.NewDir("routes-recent"));
+			System.IO.Directory.CreateDirectory(lDM.MonthlyValuesDirPath);
+			TextFile2 lIndex = DataManager.Create_storedvalues();
+			lIndex.FileName = lDM.MonthlyValuesFilePath;
+			// row 2 is the later one, but its file is gone; row 1 has its file
+			foreach (int lID in new int[] { 2, 1 })
+			{
+				object[] lValues = DataManager.Create_str_values();
+				lValues[DataManager.i_strID] = lID;
+				lValues[DataManager.i_strTIMESTAMP] = new DateTime(2024, lID, 1);
+				lValues[DataManager.i_strCHANNELID] = Channel.AlrenoRF;
+				lValues[DataManager.i_strADDRESS] = "12345678";
+				lValues[DataManager.i_strTIMEFROM] = new DateTime(2024, lID, 1);
+				lValues[DataManager.i_strTIMETO] = new DateTime(2024, lID + 1, 1);
+				lIndex.WriteLine(lValues);
+			}
+			lIndex.Close();
+			System.IO.File.WriteAllBytes(lDM.GetStoredValuesBinFileName(1, false), new byte[0]);
+			DateTime lTime;
+			Assert.Equal(lDM.GetStoredValuesBinFileName(1, false), lDM.GetStoredValuesRecentFileName(Channel.AlrenoRF, "12345678", false, out lTime));
+			Assert.Equal(new DateTime(2024, 2, 1), lTime);
+		}
 	}
 }
