@@ -216,6 +216,8 @@ namespace SelmeVia
         progress.Top = 52;
         progress.Height = 8;
       }
+      _WaitForm.Tag = aParent;
+      if (_WaitForm.Created) CenterParent(_WaitForm, aParent);
       label = (Label)_WaitForm.Controls[0];
       progress = (ProgressBar)_WaitForm.Controls[1];
       if (aWithProgress)
@@ -256,7 +258,7 @@ namespace SelmeVia
     {
       Rectangle rect = _WaitForm.ClientRectangle;
       rect.Height = (int)(24 * _WaitForm.CurrentAutoScaleDimensions.Height / 96);
-      e.Graphics.FillRectangle(new SolidBrush(SystemColors.ActiveCaption), rect);
+      using (SolidBrush brush = new SolidBrush(SystemColors.ActiveCaption)) e.Graphics.FillRectangle(brush, rect);
       int w = (int)(_WaitForm.CurrentAutoScaleDimensions.Width / 96);
       Pen pen = new Pen(SystemColors.WindowFrame, w);
       e.Graphics.DrawLine(pen, 0, rect.Height, rect.Right, rect.Height);
@@ -264,6 +266,7 @@ namespace SelmeVia
       e.Graphics.DrawLine(pen, rect.Left, rect.Height, rect.Left, rect.Top);
       e.Graphics.DrawLine(pen, rect.Left, rect.Top, rect.Width, rect.Top);
       e.Graphics.DrawLine(pen, rect.Width, rect.Top, rect.Width, rect.Height);
+      pen.Dispose();
     }
 
     public static void PleaseWaitShow(Form aParent, bool aWithProgress)
