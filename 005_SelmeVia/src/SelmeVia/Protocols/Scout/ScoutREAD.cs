@@ -13,7 +13,7 @@ namespace SelmeVia.Protocols.Scout
 
 		public int Count {
 			get { return _Address.Length; }
-			set { _Address = new ScoutAddress[value]; }
+			set { Array.Resize(ref _Address, value); _Value = null; }
 		}
 		public ScoutAddress this[int aIndex] {
 			get { return _Address[aIndex]; }
