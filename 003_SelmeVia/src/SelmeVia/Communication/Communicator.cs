@@ -227,7 +227,7 @@ namespace SelmeVia.Communication
 			showState(rsWaitingForAnswer);
 			int displayCounter = 0;
 			int globalTimeOut = Timeout; // timeout celkovej odpovedi
-			int waitTimeOut = StartReceiveTimeout; // timeout ceckani na dalsi vstupni data
+			int waitTimeOut = StartReceiveTimeout != 0 ? StartReceiveTimeout : int.MaxValue; // timeout ceckani na dalsi vstupni data
 			int comTime1 = Environment.TickCount; // zavedu pocatecni cas
 			while (!waitingDone && globalTimeOut > 0)
 			{
@@ -265,7 +265,7 @@ namespace SelmeVia.Communication
 					displayBytes(ByteFlowDirection.Input, true);
 				if (dataWaitingDone)
 				{
-					waitTimeOut = NextReceiveTimeout;
+					waitTimeOut = NextReceiveTimeout != 0 ? NextReceiveTimeout : int.MaxValue;
 					dataWaitingDone = false; // abych mohl testovat dalsi
 				}
 			}
@@ -601,13 +601,15 @@ namespace SelmeVia.Communication
 		// cekani urciteho casu daneho timeoutem a v odezve se s necim dalsim neporovnava) - na mene nez 1 sekundu je trochu kratky
 		public void WaitForTime(ByteBuffer data, int t)
 		{
+			int safeTimeout = Timeout;
+			bool safeCheckTimeout = CheckTimeout;
 			Timeout = t;
 			CheckTimeout = false;
 			try
 			{
 				WaitFor(data, new WaitingTerminateProc(timeWaitingProc));
 			}
-			finally { CheckTimeout = true; }
+			finally { Timeout = safeTimeout; CheckTimeout = safeCheckTimeout; }
 		}
 
 		// waiting metody ------------------------------------------------------------------------
