@@ -148,13 +148,13 @@ namespace SelmeVia
 		{
 			// Add String
 			int l = aString.Length;
-			// Copies characters from offset up to the string end or index count, each cut to its
-			// low byte, then pads with zero bytes from the string length up to count. For "abc"
-			// with offset 0 and count 5 this adds a, b, c, 0 and 0.
-			for (int i = offset; i < l && i < count; ++i)
+			// Copies count characters from offset, each cut to its low byte, and pads with zero
+			// bytes where the string ends before them. For "abc" with offset 0 and count 5 this
+			// adds a, b, c, 0 and 0.
+			for (int i = offset; i < l && i < offset + count; ++i)
 				data.Add((byte)aString[i]);
 			// Pad with zero bytes
-			for (int i = l; i < count; ++i)
+			for (int i = Math.Max(l, offset); i < offset + count; ++i)
 				data.Add((byte)0);		
 		}
 
