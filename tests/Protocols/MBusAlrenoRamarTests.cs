@@ -112,6 +112,30 @@ namespace Tests.Protocols
 		}
 
 		[Fact]
+		public void MBusMeterTimeWithATwoDigitYearIsInThisCentury()
+		{
+			// a date and time of type I (DIF 06, VIF 6D), bytes 00 1E 0C 0F 36 00: 15.06.(20)24 12:30:00
+			using (new DeviceLine("mbus", "meter 5 12345678 SEN 4A 07 066D=" + 0x00360F0C1E00L + "\n"))
+			{
+				MBusProtocol p = Connect(new MBusProtocol());
+				try
+				{
+					byte address = 5;
+					DataHeader header = new DataHeader();
+					ArrayList counters = new ArrayList();
+					p.ReadMeter(ref address, ref header, counters, null, false);
+					CounterResult time = (CounterResult)counters[0];
+					Assert.Equal(CounterResultMedium.TimePoint, time.Medium);
+					Assert.Equal(new System.DateTime(2024, 6, 15, 12, 30, 0), time.Value);
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
 		public void MBusSendUserDataWithoutDataIsAnEmptyLongFrame()
 		{
 			Assert.Equal(new byte[] { 0x68, 3, 3, 0x68, 0x53, 5, 0x50, 0xA8, 0x16 }, (byte[])MBusProtocol.SND_UD(5, 0x50));
