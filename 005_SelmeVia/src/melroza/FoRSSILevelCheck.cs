@@ -446,18 +446,21 @@ namespace melroza
 			if (crtRepeater1 != null)
 			{
 				tpChart.Controls.Remove(crtRepeater1);
+				crtRepeater1.Dispose();
 				crtRepeater1 = null;
 			}
 
 			if (crtRepeater2 != null)
 			{
 				tpChart.Controls.Remove(crtRepeater2);
+				crtRepeater2.Dispose();
 				crtRepeater2 = null;
 			}
 
 			if (crtRepeater3 != null)
 			{
 				tpChart.Controls.Remove(crtRepeater3);
+				crtRepeater3.Dispose();
 				crtRepeater3 = null;
 			}
 
