@@ -89,7 +89,7 @@ namespace melroza
         SelectedMeters
     }
 
-    public enum CalleRexoutMode
+    public enum AlrenoReadoutMode
     {
         OneMeter,
         AllMeters

@@ -58,9 +58,9 @@ public static bool Execute(string selectedConfig) {
 }
 
 void loadValues(string aSelectedConfig) {
-  CalleRexoutMode cMeterMode = (CalleRexoutMode)
+  AlrenoReadoutMode cMeterMode = (AlrenoReadoutMode)
       rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMode, typeof(int),
-          (int)CalleRexoutMode.OneMeter);
+          (int)AlrenoReadoutMode.OneMeter);
 
   if (aSelectedConfig != null) {
       // from config file
@@ -72,7 +72,7 @@ void loadValues(string aSelectedConfig) {
           rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMeterID,
           typeof(string), "");
 
-  if (cMeterMode == CalleRexoutMode.OneMeter)
+  if (cMeterMode == AlrenoReadoutMode.OneMeter)
       rbOneMeter.Checked = true;
   else
       rbAllMeters.Checked = true;
@@ -86,11 +86,11 @@ void loadValues(string aSelectedConfig) {
 }
 
 void storeValues() {
-  CalleRexoutMode cMeterMode;
+  AlrenoReadoutMode cMeterMode;
   if (rbAllMeters.Checked)
-      cMeterMode = CalleRexoutMode.AllMeters;
+      cMeterMode = AlrenoReadoutMode.AllMeters;
   else
-      cMeterMode = CalleRexoutMode.OneMeter;
+      cMeterMode = AlrenoReadoutMode.OneMeter;
   rdtConfig.SetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMode, (int)cMeterMode);
   rdtConfig.SetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMeterID, cbMeterID.Text);
   rdtConfig.SetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtShowOptionDialog,

@@ -84,9 +84,9 @@ namespace melroza
 			base.loadChannelOffRouteConfig();
 			route = (string)rdtConfig.GetValue(DataManager.rdtOffRoute+"\\"+DataManager.rdtAlreno, DataManager.rdtRouteName, typeof(string), ReadingManager.rsDefaultRoute)	;
 
-			CalleRexoutMode mode = (CalleRexoutMode)int.Parse((rdtConfig.GetValue(DataManager.rdtOffRoute+"\\"+DataManager.rdtAlreno, DataManager.rdtAlrenoMode, typeof(int), 1)).ToString()) ;
+			AlrenoReadoutMode mode = (AlrenoReadoutMode)int.Parse((rdtConfig.GetValue(DataManager.rdtOffRoute+"\\"+DataManager.rdtAlreno, DataManager.rdtAlrenoMode, typeof(int), 1)).ToString()) ;
 
-			if (mode == CalleRexoutMode.Single)
+			if (mode == AlrenoReadoutMode.Single)
 			{
 				_CurrentMeterID = (string)rdtConfig.GetValue(DataManager.rdtOffRoute+"\\"+DataManager.rdtAlreno, DataManager.rdtAlrenoMeterID, typeof(string), null);
 			}

@@ -100,8 +100,8 @@ namespace melroza
 			base.loadChannelOffRouteConfig();
 
             route = (string)rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtRouteName, typeof(string), rsDefaultRoute);
-            CalleRexoutMode mode = (CalleRexoutMode)rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMode, typeof(int), (int)CalleRexoutMode.AllMeters);
-			if (mode == CalleRexoutMode.OneMeter)
+            AlrenoReadoutMode mode = (AlrenoReadoutMode)rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMode, typeof(int), (int)AlrenoReadoutMode.AllMeters);
+			if (mode == AlrenoReadoutMode.OneMeter)
 			{
                 _CurrentMeterID = (string)rdtConfig.GetValue(DataManager.rdtOffRoute + "\\" + DataManager.rdtAlreno, DataManager.rdtAlrenoMeterID, typeof(string), (string)null);
 			}
