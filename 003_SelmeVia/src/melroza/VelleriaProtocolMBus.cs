@@ -10,7 +10,7 @@ namespace melroza
     {
         static private ResourceManager rm = new SelmeVia.ResourceManagerEx("melroza.VelleriaProtocolMBus");
 
-        private static string rsAlrenoMeterRead { get { return rm.GetString("MeterInfo"); } }
+        private static string rsMeterInfo { get { return rm.GetString("MeterInfo"); } }
         private static string rsWakeup { get { return rm.GetString("WakeupSequence"); } }
         private static string rsBreak { get { return rm.GetString("BreakBetweenPackets"); } }
         private static string rsSelectMixedProtocol { get { return rm.GetString("SelectingMixedProtocol"); } }
@@ -31,7 +31,7 @@ namespace melroza
 
         protected override void displayHeaderInfo(byte address, DataHeader dataHeader, ArrayList counterList)
         {
-            Com.ShowProgress(string.Format(rsAlrenoMeterRead, MeterType.GetName(GetMeterType(dataHeader, counterList)), address));
+            Com.ShowProgress(string.Format(rsMeterInfo, MeterType.GetName(GetMeterType(dataHeader, counterList)), address));
         }
 
         private static WakeupType getWakeupByMeterType(short meterType)
