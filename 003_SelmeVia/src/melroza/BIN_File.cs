@@ -312,8 +312,7 @@ namespace melroza
 					return -1;
 				}
 
-				int n = (int)(fileSize - charSize)/(lineSize*charSize);
-				return n;
+				return (int)(fileSize - charSize)/(lineSize*charSize);
 			}
 		}
 		

@@ -49,7 +49,7 @@ namespace melroza
 			// default, so logging starts checked when no value is stored.
 			chbLogCommunication.Checked =
 				(int)melroza.DataManager.Instance.RdtConfig.GetValue(
-				melroza.DataManager.rdtOffRoute, melroza.DataManager.rdtCommLogDepth, typeof(int), (int)1 ) > 0;
+				melroza.DataManager.rdtOffRoute, melroza.DataManager.rdtCommLogDepth, typeof(int), 1 ) > 0;
 		}
 
 		private void storeValues()

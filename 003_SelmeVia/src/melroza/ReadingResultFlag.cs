@@ -122,8 +122,7 @@ namespace melroza
 
         public override string GetFullReadoutInfo()
         {
-            string s = ProtocolFlag.DataToString(_RawIdent, false) + ProtocolFlag.DataToString(_RawData, false);
-            return s;
+            return ProtocolFlag.DataToString(_RawIdent, false) + ProtocolFlag.DataToString(_RawData, false);
         }
 
         public override string GetOneLineReadoutInfo()

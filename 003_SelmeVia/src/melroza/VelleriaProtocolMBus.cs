@@ -393,7 +393,7 @@ namespace melroza
 
         private void ResetMinMaxCosmosHybEle(byte aAddress)
         {
-            doSND_UD(aAddress, 0x51, new ByteBuffer(new byte[] { (byte)0x0f, (byte)0x07, 0x45 }));
+            doSND_UD(aAddress, 0x51, new ByteBuffer(new byte[] { 0x0f, 0x07, 0x45 }));
         }
 
         private void ResetMinMaxAccuPuls(byte aAddress)

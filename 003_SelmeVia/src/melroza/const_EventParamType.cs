@@ -61,7 +61,7 @@ namespace melroza
 		/// <summary>Počet hodnot v tomto výčtu</summary>
 		public const short Count = (short)11;
 		/// <summary>Verze výčtu</summary>
-		public const int Version = (int)1;
+		public const int Version = 1;
 		private short _Value;
 		private EventParamType(short aValue) { _Value = aValue; }
 		/// <summary>Konverze z <c>EventParamType</c> na <c>short</c>.</summary> 

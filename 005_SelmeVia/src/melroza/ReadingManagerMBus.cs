@@ -18,7 +18,7 @@ namespace melroza
 			string path = aForRoute ? DataManager.rdtRoute : DataManager.rdtOffRoute;
 			path += "\\" + DataManager.rdtMBus + "\\" + coMaxTelegramCounts;
 
-			for (int i = (int)MeterTypeGroup.EnergySaphirLight; i <= (int)MeterTypeGroup.WaterBasedOnOMS; i++)
+			for (int i = MeterTypeGroup.EnergySaphirLight; i <= MeterTypeGroup.WaterBasedOnOMS; i++)
 				config.SetValue(path, ((MeterTypeGroup)i).ToString(), MaxTelegramCountTable[i]);
 
 			config.Save();
@@ -33,8 +33,8 @@ namespace melroza
 		{
 			string path = aForRoute ? DataManager.rdtRoute : DataManager.rdtOffRoute;
 			path += "\\" + DataManager.rdtMBus + "\\" + coMaxTelegramCounts;
-			MaxTelegramCountTable[(int)MeterTypeGroup.NotAMeter] = int.MaxValue; // not used, just to be safe
-			for (int i = (int)MeterTypeGroup.EnergySaphirLight; i <= (int)MeterTypeGroup.WaterBasedOnOMS; i++)
+			MaxTelegramCountTable[MeterTypeGroup.NotAMeter] = int.MaxValue; // not used, just to be safe
+			for (int i = MeterTypeGroup.EnergySaphirLight; i <= MeterTypeGroup.WaterBasedOnOMS; i++)
 				MaxTelegramCountTable[i] = (int)aConfig.GetValue(path, ((MeterTypeGroup)i).ToString(), typeof(int), int.MaxValue);
 		}
 

@@ -123,8 +123,7 @@ namespace SelmeVia.Protocols.Alreno
                 _ErrorMessage = rsInvalidDataFormat;
                 return null;
             }
-            AlrenoMessage mess = new AlrenoMessage(aData);
-            return mess;
+            return new AlrenoMessage(aData);
         }
 
         static string rsReadoutFailed

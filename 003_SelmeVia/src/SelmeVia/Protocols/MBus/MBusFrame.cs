@@ -769,7 +769,7 @@ namespace SelmeVia.Protocols.MBus
 			} else if (code == 0x38) {
 				result.Medium = CounterResultMedium.Temperature;
 				result.ReturnedValue = decodeFixedValue(data, binary);
-				result.CorrectionFactor = (double) 0.001;
+				result.CorrectionFactor = 0.001;
 				result.Unit = "C";
 			} else if (code == 0x39) {
 				result.Medium = CounterResultMedium.UnitsForHCA;
