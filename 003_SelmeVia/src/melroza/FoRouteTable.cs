@@ -555,17 +555,17 @@ namespace melroza
 		private void updateReadoutValues(object[] readout) {
 			if(readout[0] == null) return;
 			int row = fgSites.Row - fgSites.Rows.Fixed;
-			if(row < 0 || !readout[0].Equals(_DataSource[row,0])) {
+			if(row < 0 || !readout[0].Equals(_DataSource[row,MeterSiteCol.ID])) {
 				row = -1;
 				for(int i = 0; i < _DataSource.RowCount; i++) {
-					if(readout[0].Equals(_DataSource[i,0])) {
+					if(readout[0].Equals(_DataSource[i,MeterSiteCol.ID])) {
 						row = i;
 						break;
 					}
 				}
 			}
 			if(row >= 0) {
-				if(readout[0].Equals(_DataSource[row,0])) {
+				if(readout[0].Equals(_DataSource[row,MeterSiteCol.ID])) {
 					fillReadoutValues(row,readout);
 					this.tcMain_SelectedIndexChanged(fgSites,new EventArgs());
 					_Changed = true;
@@ -577,7 +577,7 @@ namespace melroza
 			SimpleRow row = _DataSource.Append();
 			row.Fill(ste_values);
 			row.Fill(rdt_values,DataManager.SiteColumnCount);
-			row[42] = _PointList.Update((string)ste_values[co_DetRDRID],ste_values[co_DetMANUAL]);
+			row[MeterSiteCol.POINTINDEX] = _PointList.Update((string)ste_values[MeterSiteCol.POINT],ste_values[MeterSiteCol.POINTSEQ]);
 			if(_DataSource.RowCount % 100 == 0) {
 				_ProgMax +=2;
 				UIUtils.PleaseWaitProgress(_ProgMax-1,_ProgMax);
@@ -618,22 +618,22 @@ namespace melroza
 
 		private ReadingResult getReadout(int row) {
 			if(row < 0) return null;
-			if(_DataSource[row,40] == null || !(bool)_DataSource[row,40]) return null;
-			if(_DataSource[row,38] == null) return null;
-			if(_DataSource[row,5] == null) return null;
-			if(_DataSource[row,32] == null) return null;
+			if(_DataSource[row,MeterSiteCol.READOUT] == null || !(bool)_DataSource[row,MeterSiteCol.READOUT]) return null;
+			if(_DataSource[row,MeterSiteCol.TEMPLATE] == null) return null;
+			if(_DataSource[row,MeterSiteCol.CHANNEL] == null) return null;
+			if(_DataSource[row,MeterSiteCol.MANUAL] == null) return null;
 			short channel;
-			if((bool)_DataSource[row,32]) {
+			if((bool)_DataSource[row,MeterSiteCol.MANUAL]) {
 				channel = Channel.unKnown;
 			} else {
-				channel = (short)_DataSource[row,5];
+				channel = (short)_DataSource[row,MeterSiteCol.CHANNEL];
 			}
 			if(!dataManager.ReadingManagers.IsSupporterd(channel)) return null;
 			try {
 				Cursor.Current = Cursors.WaitCursor;
 				try {
 					ReadingResult readout = dataManager.ReadingManagers[channel].CreateReadingResult();
-					if(readout.LoadReadoutDetails((string)_DataSource[row,38],true)) {
+					if(readout.LoadReadoutDetails((string)_DataSource[row,MeterSiteCol.TEMPLATE],true)) {
 						return readout;
 					}
 				} finally {
@@ -664,13 +664,13 @@ namespace melroza
 			}
 			tbLog.Text = "";
 			if(row < 0) return;
-			if(_DataSource[row,41] == null || !(bool)_DataSource[row,41]) return;
-			if(_DataSource[row,38] == null) return;
+			if(_DataSource[row,MeterSiteCol.LOG] == null || !(bool)_DataSource[row,MeterSiteCol.LOG]) return;
+			if(_DataSource[row,MeterSiteCol.TEMPLATE] == null) return;
 			try {
 				Cursor.Current = Cursors.WaitCursor;
 				try {
 					string log;
-					dataManager.LoadLog((string)_DataSource[row,38],true,out log);
+					dataManager.LoadLog((string)_DataSource[row,MeterSiteCol.TEMPLATE],true,out log);
 					tbLog.Text = log;
 				} finally {
 					Cursor.Current = Cursors.Default;
@@ -708,54 +708,54 @@ namespace melroza
 				fgDetails.Redraw = false;
 				for(int i = fgDetails.Rows.Fixed; i < fgDetails.Rows.Count; i++) fgDetails[i,1] = null;
 				if(row >= 0) {
-					fgDetails[1,1] = _DataSource[row,co_DetRE_FABNO];
+					fgDetails[1,1] = _DataSource[row,MeterSiteCol.SEQ];
 					string aStr = null;
-					if(_DataSource[row,co_DetADC] != null) {
-						aStr = _DataSource[row,co_DetADC].ToString()+' ';
-						if(_DataSource[row,co_DetMTRID] != null) {
-							aStr = aStr + _DataSource[row,co_DetMTRID];
-							if(_DataSource[row,co_DetFABNO] != null) aStr = aStr + '/';
+					if(_DataSource[row,MeterSiteCol.STREET] != null) {
+						aStr = _DataSource[row,MeterSiteCol.STREET].ToString()+' ';
+						if(_DataSource[row,MeterSiteCol.STREETNO1] != null) {
+							aStr = aStr + _DataSource[row,MeterSiteCol.STREETNO1];
+							if(_DataSource[row,MeterSiteCol.STREETNO2] != null) aStr = aStr + '/';
 						}
-						if(_DataSource[row,co_DetFABNO] != null) {
-							aStr = aStr + _DataSource[row,co_DetFABNO];
+						if(_DataSource[row,MeterSiteCol.STREETNO2] != null) {
+							aStr = aStr + _DataSource[row,MeterSiteCol.STREETNO2];
 						}
 					}
 					fgDetails[2,1] = aStr;
-					fgDetails[3,1] = _DataSource[row,co_DetDT];
-					fgDetails[4,1] = _DataSource[row,co_DetVALUE];
-					fgDetails[5,1] = _DataSource[row,co_DetMTRTYPE];
-					fgDetails[6,1] = _DataSource[row,co_DetPOINTSEQ];
-					fgDetails[7,1] = _DataSource[row,co_DetRE_VALUE];
-					fgDetails[8,1] = _DataSource[row,16];
+					fgDetails[3,1] = _DataSource[row,MeterSiteCol.CSTNAME];
+					fgDetails[4,1] = _DataSource[row,MeterSiteCol.CSTNO];
+					fgDetails[5,1] = _DataSource[row,MeterSiteCol.SITEID];
+					fgDetails[6,1] = _DataSource[row,MeterSiteCol.SITENO];
+					fgDetails[7,1] = _DataSource[row,MeterSiteCol.SITERMK];
+					fgDetails[8,1] = _DataSource[row,MeterSiteCol.LOCATION];
 					fgDetails[9,1] = GetChannelStr(row);
 					fgDetails[co_DetMTRTYPE,1] = GetMtrtypeStr(_DataSource[row]);
-					fgDetails[co_DetDT,1] = _DataSource[row,7];
+					fgDetails[co_DetDT,1] = _DataSource[row,MeterSiteCol.DT];
 					aStr = null;
-					if(_DataSource[row,8] != null) {
-						aStr = (_DataSource[row,8]).ToString()+' '+(_DataSource[row,9]);
+					if(_DataSource[row,MeterSiteCol.VALUE] != null) {
+						aStr = (_DataSource[row,MeterSiteCol.VALUE]).ToString()+' '+(_DataSource[row,MeterSiteCol.UNIT]);
 					}
 					fgDetails[co_DetVALUE,1] = aStr;
 					aStr = null;
-					if(_DataSource[row,co_DetBackVolume] != null) {
-						aStr = _DataSource[row,co_DetBackVolume].ToString();
-						if(_DataSource[row,co_DetRE_MTRID] != null) {
-							aStr = aStr + " "+'\u00B1' + " " + _DataSource[row,co_DetRE_MTRID].ToString();
+					if(_DataSource[row,MeterSiteCol.ADC] != null) {
+						aStr = _DataSource[row,MeterSiteCol.ADC].ToString();
+						if(_DataSource[row,MeterSiteCol.ADC_DEV] != null) {
+							aStr = aStr + " "+'\u00B1' + " " + _DataSource[row,MeterSiteCol.ADC_DEV].ToString();
 						}
 					}
 					fgDetails[co_DetADC,1] = aStr;
-					fgDetails[co_DetMTRID,1] = _DataSource[row,3];
-					fgDetails[co_DetFABNO,1] = _DataSource[row,4];
-					fgDetails[16,1] = _DataSource[row,34];
+					fgDetails[co_DetMTRID,1] = _DataSource[row,MeterSiteCol.MTRID];
+					fgDetails[co_DetFABNO,1] = _DataSource[row,MeterSiteCol.FABNO];
+					fgDetails[16,1] = _DataSource[row,MeterSiteCol.RE_DT];
 					aStr = null;
-					if(_DataSource[row,35] != null) {
-						aStr = (_DataSource[row,35]).ToString()+' '+(_DataSource[row,36]);
+					if(_DataSource[row,MeterSiteCol.RE_VALUE] != null) {
+						aStr = (_DataSource[row,MeterSiteCol.RE_VALUE]).ToString()+' '+(_DataSource[row,MeterSiteCol.RE_UNIT]);
 					}
 					fgDetails[co_DetRE_VALUE,1] = aStr;
-					fgDetails[co_DetRE_MTRID,1] = _DataSource[row,30];
-					fgDetails[co_DetRE_FABNO,1] = _DataSource[row,31];
-					if(_DataSource[row,39] != null && (bool)_DataSource[row,39]) {
+					fgDetails[co_DetRE_MTRID,1] = _DataSource[row,MeterSiteCol.RE_MTRID];
+					fgDetails[co_DetRE_FABNO,1] = _DataSource[row,MeterSiteCol.RE_FABNO];
+					if(_DataSource[row,MeterSiteCol.EVENT] != null && (bool)_DataSource[row,MeterSiteCol.EVENT]) {
 						try {
-							fgDetails[co_DetCOMMENT,1] = dataManager.LoadComment((string)_DataSource[row,38],true);
+							fgDetails[co_DetCOMMENT,1] = dataManager.LoadComment((string)_DataSource[row,MeterSiteCol.TEMPLATE],true);
 						} catch (System.FormatException ex) {
 							UIUtils.ErrorBox(this,ex.Message);
 						} catch (System.ArgumentException ex) {
@@ -766,19 +766,19 @@ namespace melroza
 					} else {
 						fgDetails[co_DetCOMMENT,1] = null;
 					}
-					fgDetails[co_DetRDRID,1] = _DataSource[row,37];
+					fgDetails[co_DetRDRID,1] = _DataSource[row,MeterSiteCol.RDRID];
 					fgDetails[co_DetMANUAL,1] = GetManualStr(row);
-					fgDetails[co_DetPOINT,1] = _DataSource[row,co_DetRDRID];
-					fgDetails[co_DetPOINTSEQ,1] = _DataSource[row,co_DetMANUAL];
-					fgDetails[co_DetPOINTGPS,1] = _DataSource[row,co_DetPOINT];
-					fgDetails[co_DetGPS,1] = _DataSource[row,co_DetCOMMENT];
-					fgDetails[co_DetMTRCNF,1] = GetMtrcnfStr(row,6);
-					fgDetails[co_DetRE_MTRCNF,1] = GetMtrcnfStr(row,33);
+					fgDetails[co_DetPOINT,1] = _DataSource[row,MeterSiteCol.POINT];
+					fgDetails[co_DetPOINTSEQ,1] = _DataSource[row,MeterSiteCol.POINTSEQ];
+					fgDetails[co_DetPOINTGPS,1] = _DataSource[row,MeterSiteCol.POINTGPS];
+					fgDetails[co_DetGPS,1] = _DataSource[row,MeterSiteCol.GPS];
+					fgDetails[co_DetMTRCNF,1] = GetMtrcnfStr(row,MeterSiteCol.MTRCNF);
+					fgDetails[co_DetRE_MTRCNF,1] = GetMtrcnfStr(row,MeterSiteCol.RE_MTRCNF);
 					fgDetails.Rows[co_DetBackVolume].Visible = false;
 					fgDetails.Rows.Count = co_DetDefRowCount;
-					if(_DataSource[row,5] != null) {
+					if(_DataSource[row,MeterSiteCol.CHANNEL] != null) {
 						ConfigStr cnf = new ConfigStr(GetCurrentConfigStr(_DataSource[row]));
-						short ch = (short)_DataSource[row,5];
+						short ch = (short)_DataSource[row,MeterSiteCol.CHANNEL];
 						if(ch == Channel.MBus) {
 							fgDetails.Rows.Count += 2;
 							fgDetails[co_DetMBusADDRESS,0] = rsMBusADDRESS;
@@ -857,12 +857,12 @@ namespace melroza
 			if(fgEvents == null) createEventsGrid();
 			fgEvents.Rows.Count = fgEvents.Rows.Fixed;
 			if(row < 0) return;
-			if(_DataSource[row,39] == null || !(bool)_DataSource[row,39]) return;
-			if(_DataSource[row,38] == null) return;
+			if(_DataSource[row,MeterSiteCol.EVENT] == null || !(bool)_DataSource[row,MeterSiteCol.EVENT]) return;
+			if(_DataSource[row,MeterSiteCol.TEMPLATE] == null) return;
 			try {
 				Cursor.Current = Cursors.WaitCursor;
 				try {
-					dataManager.DisplayEvents((string)_DataSource[row,38],true,new AddEvent(addEvent));
+					dataManager.DisplayEvents((string)_DataSource[row,MeterSiteCol.TEMPLATE],true,new AddEvent(addEvent));
 					sortEvents();
 				} finally {
 					Cursor.Current = Cursors.Default;
@@ -1025,7 +1025,7 @@ namespace melroza
 
 		private void enableActionsRow() {
 			bool enabled = fgSites.Row >= fgSites.Rows.Fixed && fgSites.Row < fgSites.Rows.Count;
-			short channel = enabled && _DataSource[fgSites.Row-fgSites.Rows.Fixed,5] != null ?  (short)_DataSource[fgSites.Row-fgSites.Rows.Fixed,5] : (short)-1;
+			short channel = enabled && _DataSource[fgSites.Row-fgSites.Rows.Fixed,MeterSiteCol.CHANNEL] != null ?  (short)_DataSource[fgSites.Row-fgSites.Rows.Fixed,MeterSiteCol.CHANNEL] : (short)-1;
 			miRead.Enabled = enabled;
 			buStart.Enabled = enabled;
 			miEdit.Enabled = enabled;
@@ -1080,11 +1080,11 @@ namespace melroza
 		}
 
 		private void DoBeforeReadout(ReadingManager aReadingManager,SimpleRow aMeterSite) {
-			FoProgress.LocationRemark = (string)aMeterSite[16];
+			FoProgress.LocationRemark = (string)aMeterSite[MeterSiteCol.LOCATION];
 			TabPage current = tcMain.TabPages[tcMain.SelectedIndex];
 			if(current != tpMeters) return;
 			for(int i = 0; i < _DataSource.RowCount;i ++) {
-				if((int)_DataSource[i,0] == (int)aMeterSite[0]) {
+				if((int)_DataSource[i,MeterSiteCol.ID] == (int)aMeterSite[MeterSiteCol.ID]) {
 				    int left = fgSites.LeftCol;
 				    int row = i + fgSites.Rows.Fixed;
 					if(row < fgSites.TopRow) {
@@ -1144,7 +1144,7 @@ namespace melroza
 			if(!miRead.Enabled) return;
 			int row = fgSites.Row-fgSites.Rows.Fixed;
 			if(row < 0) return;
-			if(_DataSource[row,0] == null || _DataSource[row,5] == null) return;
+			if(_DataSource[row,MeterSiteCol.ID] == null || _DataSource[row,MeterSiteCol.CHANNEL] == null) return;
 			_DoneCount = 0;
 			_ComError = 0;
 			_ProtocolError = 0;
@@ -1152,7 +1152,7 @@ namespace melroza
 			_ErrorMsg = null;
 			_Log = new StringBuilder();
 			this.Enabled = false;
-			short ch = (short)_DataSource[row,5];
+			short ch = (short)_DataSource[row,MeterSiteCol.CHANNEL];
 			if(ch != Channel.unKnown) initProgress(1,false);
 			ReadingManager.InRouteReadout = true;
 			ReadingManager.routeSingleReadout = true;
@@ -1210,20 +1210,20 @@ namespace melroza
 				FoProgress.RouteName = _RouteName;
 				bool error = false;
 				if(_ReadoutRows.Length > 0) {
-					_CurrentPoint = (string)_ReadoutRows[0][co_DetRDRID];
+					_CurrentPoint = (string)_ReadoutRows[0][MeterSiteCol.POINT];
 					FoProgress.PointProgressMax = GetPointMeterCount(_ReadoutRows,_CurrentPoint);
 					FoProgress.PointName = _CurrentPoint;
 				}
 				foreach(SimpleRow row in _ReadoutRows) {
 					if(dataManager.Com != null && dataManager.Com.TestTerminate()) break;
-					if(RdtStatus.IsUntouched(row[co_DetGPS])) {
-						short channel = (short)row[5];
+					if(RdtStatus.IsUntouched(row[MeterSiteCol.STATUS])) {
+						short channel = (short)row[MeterSiteCol.CHANNEL];
 						if(ch == -1) ch = channel;
-						if(ch != channel || (_BreakBetweenPoints && (string)row[co_DetRDRID] != _CurrentPoint)) {
+						if(ch != channel || (_BreakBetweenPoints && (string)row[MeterSiteCol.POINT] != _CurrentPoint)) {
 							error = !readChannel(ch,(int[])ids.ToArray(typeof(int)));
 							if(error) break;
-							if((string)row[co_DetRDRID] != _CurrentPoint && _BreakBetweenPoints) {
-								string msg = rsReadPointRead + " [" + _CurrentPoint + "] " + rsContinueWithNext + " [" + (string)row[co_DetRDRID] + ']'; 
+							if((string)row[MeterSiteCol.POINT] != _CurrentPoint && _BreakBetweenPoints) {
+								string msg = rsReadPointRead + " [" + _CurrentPoint + "] " + rsContinueWithNext + " [" + (string)row[MeterSiteCol.POINT] + ']'; 
 								if(UIUtils.YesNoBox(this,msg,DialogResult.Yes) == DialogResult.No) {
 									error = true;
 									break;
@@ -1232,7 +1232,7 @@ namespace melroza
 							ch = channel;
 							ids.Clear();
 						}
-						ids.Add((int)row[0]);
+						ids.Add((int)row[MeterSiteCol.ID]);
 					}
 				}
 				if(!error) {
@@ -1275,8 +1275,8 @@ namespace melroza
 			FoProgress.Create(true);
 			try {
 				_Log = new StringBuilder();
-				short ch = (short)_DataSource[row,5];
-				dataManager.ReadingManagers[ch].ReadStoredValues(new ConfigStr((string)_DataSource[row,6]),aDataLoggerLog,true);
+				short ch = (short)_DataSource[row,MeterSiteCol.CHANNEL];
+				dataManager.ReadingManagers[ch].ReadStoredValues(new ConfigStr((string)_DataSource[row,MeterSiteCol.MTRCNF]),aDataLoggerLog,true);
 				_Log.Append(dataManager.ReadingManagers[ch].Log);
 			} finally {
 				FoProgress.Destroy();
@@ -1289,12 +1289,12 @@ namespace melroza
 			string point = null;
 			foreach(SimpleRow row in aReadoutRows) {
 				if(point == null) {
-					if((string)row[co_DetRDRID] == aCurrentPoint) {
+					if((string)row[MeterSiteCol.POINT] == aCurrentPoint) {
 						point = aCurrentPoint;
 						result = 1;
 					}
 				} else {
-					if((string)row[co_DetRDRID] != point) break;
+					if((string)row[MeterSiteCol.POINT] != point) break;
 					result++;
 				}
 			}
@@ -1312,17 +1312,17 @@ namespace melroza
 				break;
 			case RouteReadingOrder.ByMeterSequence:
 				_BreakBetweenPoints = false;
-				arr = _DataSource.Select(new FilterProc(ValidMeterFilter),null,co_DetRE_FABNO,false);
+				arr = _DataSource.Select(new FilterProc(ValidMeterFilter),null,MeterSiteCol.SEQ,false);
 				break;
 			default:
 				_BreakBetweenPoints = (bool)cfg.GetValue(DataManager.rdtRoute,DataManager.rdtBreakBetweenPoints,typeof(bool),true);
 				arr = _DataSource.Select(new FilterProc(ValidMeterFilter),null,new SortProc(ComparePointSequence),false);
 				break;
 			}
-			int id = (int)_DataSource[fgSites.Row-fgSites.Rows.Fixed,0];
-			if(arr.Length > 0 && (int)arr[0][0] != id) {
+			int id = (int)_DataSource[fgSites.Row-fgSites.Rows.Fixed,MeterSiteCol.ID];
+			if(arr.Length > 0 && (int)arr[0][MeterSiteCol.ID] != id) {
 				for(int i = 0; i < arr.Length; i++) {
-					if((int)arr[i][0] == id) {
+					if((int)arr[i][MeterSiteCol.ID] == id) {
 						SimpleRow[] tmp = new SimpleRow[i];
 						Array.Copy(arr,0,tmp,0,i);
 						Array.Copy(arr,i,arr,0,arr.Length-i);
@@ -1335,21 +1335,21 @@ namespace melroza
 		}
 
 		private bool ValidMeterFilter(SimpleRow aRow,object aValue) {
-			return aRow[5] != null && aRow[0] != null && RdtStatus.IsUntouched(aRow[co_DetGPS]);
+			return aRow[MeterSiteCol.CHANNEL] != null && aRow[MeterSiteCol.ID] != null && RdtStatus.IsUntouched(aRow[MeterSiteCol.STATUS]);
 		}
 
 		private SimpleRow[] GetValidVisibleRows() {
 			ArrayList r = new ArrayList();
 			for(int i = 0; i < _DataSource.RowCount; i++) {
 				SimpleRow row = _DataSource[i];
-				if(row[5] != null && row[0] != null && RdtStatus.IsUntouched(row[co_DetGPS])) r.Add(row);
+				if(row[MeterSiteCol.CHANNEL] != null && row[MeterSiteCol.ID] != null && RdtStatus.IsUntouched(row[MeterSiteCol.STATUS])) r.Add(row);
 			}
 			return (SimpleRow[])r.ToArray(typeof(SimpleRow));
 		}
 
 		private int ComparePointSequence(SimpleRow aRow1,SimpleRow aRow2,bool aDesc) {
-			int result = _PointList[(int)aRow1[42]] - _PointList[(int)aRow2[42]];
-			if(result == 0) result = (short)aRow1[co_DetRE_FABNO] - (short)aRow2[co_DetRE_FABNO];
+			int result = _PointList[(int)aRow1[MeterSiteCol.POINTINDEX]] - _PointList[(int)aRow2[MeterSiteCol.POINTINDEX]];
+			if(result == 0) result = (short)aRow1[MeterSiteCol.SEQ] - (short)aRow2[MeterSiteCol.SEQ];
 			if(aDesc) return -result; else return result;
 		}
 
@@ -1391,12 +1391,12 @@ namespace melroza
 			aPCheck = null;
 			for(int i = 0; i < _ReadoutRows.Length; i++) {
 				SimpleRow row = _ReadoutRows[i];
-				if((int)row[0] == id) {
+				if((int)row[MeterSiteCol.ID] == id) {
 					configStr = GetCurrentConfigStr(row);
-					siteID = (string)row[co_DetMTRTYPE];
+					siteID = (string)row[MeterSiteCol.SITEID];
 					aPCheck = GetExpectedValues(row);
 					for(int j=0; j < _DataSource.RowCount;j ++) {
-						if((int)_DataSource[j,0] == id) {
+						if((int)_DataSource[j,MeterSiteCol.ID] == id) {
 							int left = fgSites.LeftCol;
 							fgSites.Row = j + fgSites.Rows.Fixed;
 							fgSites.TopRow = fgSites.Row;
@@ -1404,8 +1404,8 @@ namespace melroza
 							break;
 						}
 					}
-					FoProgress.LocationRemark = (string)row[16];
-					string currPoint = (string)row[co_DetRDRID];
+					FoProgress.LocationRemark = (string)row[MeterSiteCol.LOCATION];
+					string currPoint = (string)row[MeterSiteCol.POINT];
 					if(_RouteReadingOrder == RouteReadingOrder.ByReadPointSequence && currPoint != _CurrentPoint) {
 						_CurrentPoint = currPoint;
 						FoProgress.PointProgressMax = GetPointMeterCount(_ReadoutRows,_CurrentPoint);
@@ -1438,8 +1438,8 @@ namespace melroza
 				SimpleRow row = _DataSource[i];
 				ConfigStr config = new ConfigStr(GetCurrentConfigStr(row));
 				if(aReadingManager.IsThatConfig(config,aMeterAddress,null)) {
-					aWasRead = RdtStatus.IsRead(row[co_DetGPS]);
-					return (int)row[0];
+					aWasRead = RdtStatus.IsRead(row[MeterSiteCol.STATUS]);
+					return (int)row[MeterSiteCol.ID];
 				}
 			}
 			aWasRead = false;
@@ -1462,7 +1462,7 @@ namespace melroza
 		private ConfigStr GetConfigByRowID(int aRowID) {
 			for(int i = 0; i < _DataSource.RowCount; i++) {
 				SimpleRow row = _DataSource[i];
-				if((int)row[0] == aRowID) return new ConfigStr(GetCurrentConfigStr(row));
+				if((int)row[MeterSiteCol.ID] == aRowID) return new ConfigStr(GetCurrentConfigStr(row));
 			}
 			return null;
 		}
@@ -1470,40 +1470,40 @@ namespace melroza
 		private bool IsChannelRead(short aChannel) {
 			for(int i = 0; i < _DataSource.RowCount; i++) {
 				SimpleRow row = _DataSource[i];
-				if((short)row[5] == aChannel && !RdtStatus.IsRead(row[co_DetGPS])) return false;
+				if((short)row[MeterSiteCol.CHANNEL] == aChannel && !RdtStatus.IsRead(row[MeterSiteCol.STATUS])) return false;
 			}
 			return true;
 		}
 
 		private PlausibilityCheck GetExpectedValues(SimpleRow aRow) {
 			PlausibilityCheck result = new PlausibilityCheck();
-			if(aRow[co_DetADC] != null) result.Address = (string)aRow[co_DetADC];
-			if(aRow[co_DetMTRID] != null && (string)aRow[co_DetMTRID] != "" && aRow[co_DetFABNO] != null && aRow[co_DetFABNO].ToString() != "") { 
-				result.Address += ' '+(string)aRow[co_DetMTRID] + '/' + aRow[co_DetFABNO].ToString();
-			} else if(aRow[co_DetMTRID] != null && (string)aRow[co_DetMTRID] != "") {
-				result.Address += ' '+(string)aRow[co_DetMTRID];
-			} else if(aRow[co_DetFABNO] != null && aRow[co_DetFABNO].ToString() != "") {
-				result.Address += ' '+(string)aRow[co_DetFABNO];
+			if(aRow[MeterSiteCol.STREET] != null) result.Address = (string)aRow[MeterSiteCol.STREET];
+			if(aRow[MeterSiteCol.STREETNO1] != null && (string)aRow[MeterSiteCol.STREETNO1] != "" && aRow[MeterSiteCol.STREETNO2] != null && aRow[MeterSiteCol.STREETNO2].ToString() != "") { 
+				result.Address += ' '+(string)aRow[MeterSiteCol.STREETNO1] + '/' + aRow[MeterSiteCol.STREETNO2].ToString();
+			} else if(aRow[MeterSiteCol.STREETNO1] != null && (string)aRow[MeterSiteCol.STREETNO1] != "") {
+				result.Address += ' '+(string)aRow[MeterSiteCol.STREETNO1];
+			} else if(aRow[MeterSiteCol.STREETNO2] != null && aRow[MeterSiteCol.STREETNO2].ToString() != "") {
+				result.Address += ' '+(string)aRow[MeterSiteCol.STREETNO2];
 			}
-			result.LastMeterID = (string)aRow[3];
-			result.LastFabNo = (string)aRow[4];
+			result.LastMeterID = (string)aRow[MeterSiteCol.MTRID];
+			result.LastFabNo = (string)aRow[MeterSiteCol.FABNO];
 			result.LastValue = Double.NaN;
-			if(aRow[8] != null && !Double.IsNaN((double)aRow[8])) {
-				result.LastValue = (double)aRow[8];
-				result.LastUnit = (string)aRow[9];
-				result.LastReadoutDate = aRow[7];
+			if(aRow[MeterSiteCol.VALUE] != null && !Double.IsNaN((double)aRow[MeterSiteCol.VALUE])) {
+				result.LastValue = (double)aRow[MeterSiteCol.VALUE];
+				result.LastUnit = (string)aRow[MeterSiteCol.UNIT];
+				result.LastReadoutDate = aRow[MeterSiteCol.DT];
 			}
-			if(aRow[co_DetBackVolume] != null && !Double.IsNaN((double)aRow[co_DetBackVolume]) && aRow[co_DetRE_MTRID] != null && !Double.IsNaN((double)aRow[co_DetRE_MTRID])) {
-				result.LastADC = (double)aRow[co_DetBackVolume];
-				result.LastADCDev = (double)aRow[co_DetRE_MTRID];
+			if(aRow[MeterSiteCol.ADC] != null && !Double.IsNaN((double)aRow[MeterSiteCol.ADC]) && aRow[MeterSiteCol.ADC_DEV] != null && !Double.IsNaN((double)aRow[MeterSiteCol.ADC_DEV])) {
+				result.LastADC = (double)aRow[MeterSiteCol.ADC];
+				result.LastADCDev = (double)aRow[MeterSiteCol.ADC_DEV];
 			}
 			result.LastType = GetMtrtype(aRow);
 			return result;
 		}
 
 		private string GetCurrentConfigStr(SimpleRow aRow) {
-			string result = (string)aRow[co_DetScoutREPEATER3];
-			if(result == null || result == "" || aRow[co_DetScoutREPEATER2] == null || (bool)aRow[co_DetScoutREPEATER2]) result = (string)aRow[6];
+			string result = (string)aRow[MeterSiteCol.RE_MTRCNF];
+			if(result == null || result == "" || aRow[MeterSiteCol.MANUAL] == null || (bool)aRow[MeterSiteCol.MANUAL]) result = (string)aRow[MeterSiteCol.MTRCNF];
 			return result;
 		}
 
@@ -1545,14 +1545,14 @@ namespace melroza
 				C1.Win.C1FlexGrid.Column col = fgSites.Cols[aCol];
 				string colName = col.Name;
 				if(colName == cnSTATUS) return GetStatusStr(aRow);
-				if(colName == cnCOUNTER) return GetCounterStr(aRow,2);
+				if(colName == cnCOUNTER) return GetCounterStr(aRow,MeterSiteCol.COUNTER);
 				if(colName == cnCHANNEL) return GetChannelStr(aRow);
-				if(colName == cnMTRCNF) return GetMtrcnfStr(aRow,6);
+				if(colName == cnMTRCNF) return GetMtrcnfStr(aRow,MeterSiteCol.MTRCNF);
 				if(colName == cnMTRTYPE) return GetMtrtypeStr(_DataSource[aRow]);
-				if(colName == cnRE_COUNTER) return GetCounterStr(aRow,co_DetRE_MTRCNF);
+				if(colName == cnRE_COUNTER) return GetCounterStr(aRow,MeterSiteCol.RE_COUNTER);
 				if(colName == cnMANUAL) return GetManualStr(aRow);
-				if(colName == cnRE_MTRCNF) return GetMtrcnfStr(aRow,co_DetScoutREPEATER3);
-				if(colName == cnCOMMENT) return dataManager.LoadComment((string)_DataSource[aRow,38],true);
+				if(colName == cnRE_MTRCNF) return GetMtrcnfStr(aRow,MeterSiteCol.RE_MTRCNF);
+				if(colName == cnCOMMENT) return dataManager.LoadComment((string)_DataSource[aRow,MeterSiteCol.TEMPLATE],true);
 				if(colName == cnVALUE || colName == cnRE_VALUE) {
 					if(_DataSource[aRow,colName] != null) return ((double)_DataSource[aRow,colName]).ToString("0.000");
 				} else {
@@ -1564,7 +1564,7 @@ namespace melroza
 		}
 
 		private string GetStatusStr(int aRow) {
-			object o = _DataSource[aRow,co_DetGPS];
+			object o = _DataSource[aRow,MeterSiteCol.STATUS];
 			if(o == null) return null;
 			return RdtStatus.GetName((byte)o);
 		}
@@ -1576,13 +1576,13 @@ namespace melroza
 		}
 
 		private string GetChannelStr(int aRow) {
-			object o = _DataSource[aRow,5];
+			object o = _DataSource[aRow,MeterSiteCol.CHANNEL];
 			if(o == null) return null;
 			return Channel.GetName((short)o);
 		}
 
 		private string GetMtrcnfStr(int aRow,int aColIndex) {
-			object o = _DataSource[aRow,5];
+			object o = _DataSource[aRow,MeterSiteCol.CHANNEL];
 			if(o == null) return null;
 			short ch = (short)o;
 			if(!dataManager.ReadingManagers.IsSupporterd(ch)) return null;
@@ -1590,7 +1590,7 @@ namespace melroza
 		}
 
 		private short GetMtrtype(SimpleRow aRow) {
-			object o = aRow[5];
+			object o = aRow[MeterSiteCol.CHANNEL];
 			if(o == null) return 0;
 			short ch = (short)o;
 			if(!dataManager.ReadingManagers.IsSupporterd(ch)) return 0;
@@ -1602,7 +1602,7 @@ namespace melroza
 		}
 
 		private string GetManualStr(int aRow) {
-			object o = _DataSource[aRow,co_DetScoutREPEATER2];
+			object o = _DataSource[aRow,MeterSiteCol.MANUAL];
 			if(o == null) return null;
 			if(!(bool)o) return rsNo;
 			return rsYes;
@@ -1634,9 +1634,9 @@ namespace melroza
 			if(e.KeyCode == Keys.D && e.Shift && e.Control) {
 				int row = fgSites.Row-fgSites.Rows.Fixed;
 				if(row < 0) return;
-				if(_DataSource[row,0] == null) return;
+				if(_DataSource[row,MeterSiteCol.ID] == null) return;
 				if(UIUtils.YesNoBox(rsDelConfirm,DialogResult.No) == DialogResult.Yes) {
-					ReadingManager.DeleteRouteReading(_RouteID,(int)_DataSource[row,0],new UpdateRouteSite(updateReadoutValues),new AddRoute(updateDoneCount));
+					ReadingManager.DeleteRouteReading(_RouteID,(int)_DataSource[row,MeterSiteCol.ID],new UpdateRouteSite(updateReadoutValues),new AddRoute(updateDoneCount));
 				}
 			} else if(e.KeyCode == Keys.C && e.Shift && e.Control) {
 				if(UIUtils.YesNoBox(rsDelAllConfirm,DialogResult.No) == DialogResult.Yes) {
@@ -1789,12 +1789,12 @@ namespace melroza
 		private bool CompareAddress(string aAddress,int aRow) {
 			try {
 				ConfigStr cfg;
-				switch((short)_DataSource[aRow-1,5]) {
+				switch((short)_DataSource[aRow-1,MeterSiteCol.CHANNEL]) {
 					case Channel.Scout:
-						cfg = new ConfigStr((string)_DataSource[aRow-1,6]);
+						cfg = new ConfigStr((string)_DataSource[aRow-1,MeterSiteCol.MTRCNF]);
 						return ScoutAddress.Parse(cfg["ScAdd"]) == ScoutAddress.Parse(aAddress);
 					case Channel.AlrenoRF:
-						cfg = new ConfigStr((string)_DataSource[aRow-1,6]);
+						cfg = new ConfigStr((string)_DataSource[aRow-1,MeterSiteCol.MTRCNF]);
 						return (uint)AlrenoRFAddress.Parse(cfg["SRFAdd"]) == (uint)AlrenoRFAddress.Parse(aAddress);
 					default:
 						return false;
@@ -1845,7 +1845,7 @@ namespace melroza
 		}
 
 		private bool ReadMeterFilter(SimpleRow aRow,object aValue) {
-			return RdtStatus.IsRead(aRow[co_DetGPS]);
+			return RdtStatus.IsRead(aRow[MeterSiteCol.STATUS]);
 		}
 
 		private void tcMain_ParentChanged(object sender, EventArgs e) {
@@ -1964,15 +1964,15 @@ namespace melroza
 		private void miEdit_Click(object sender,EventArgs e) {
 			int row = fgSites.Row-fgSites.Rows.Fixed;
 			if(row < 0) return;
-			if(_DataSource[row,0] == null) return;
-			if(_DataSource[row,5] == null) return;
-			short ch = (short)_DataSource[row,5];
+			if(_DataSource[row,MeterSiteCol.ID] == null) return;
+			if(_DataSource[row,MeterSiteCol.CHANNEL] == null) return;
+			short ch = (short)_DataSource[row,MeterSiteCol.CHANNEL];
 			if(!dataManager.ReadingManagers.IsSupporterd(ch)) {
 				UIUtils.ErrorBox("Channel is not supported ("+ch.ToString()+").");
 				return;
 			}
 			PlausibilityCheck aPCheck = GetExpectedValues(_DataSource[row]);
-			dataManager.ReadingManagers[ch].EditRoute(_RouteID,(int)_DataSource[row,0],aPCheck,new UpdateRouteSite(updateReadoutValues),new AddRoute(updateDoneCount));
+			dataManager.ReadingManagers[ch].EditRoute(_RouteID,(int)_DataSource[row,MeterSiteCol.ID],aPCheck,new UpdateRouteSite(updateReadoutValues),new AddRoute(updateDoneCount));
 		}
 
 		private void miCommunicationLog_Click(object sender,EventArgs e) {
@@ -2129,7 +2129,7 @@ namespace melroza
 		}
 
 		internal class PointFilter : SiteFilter {
-			public PointFilter(SelmeVia.SimpleTable aTable) : base(aTable,co_DetRDRID){
+			public PointFilter(SelmeVia.SimpleTable aTable) : base(aTable,MeterSiteCol.POINT){
 			}
 			public override string FilterName { get { return rsPointFilter; } }
 			public override void FillFilterValues(ComboBox.ObjectCollection items) {
@@ -2141,7 +2141,7 @@ namespace melroza
 		}
 
 		internal class ChannelFilter : SiteFilter {
-			public ChannelFilter(SelmeVia.SimpleTable aTable) : base(aTable,5){
+			public ChannelFilter(SelmeVia.SimpleTable aTable) : base(aTable,MeterSiteCol.CHANNEL){
 			}
 			public override string FilterName { get { return rsChannelFilter; } }
 			public override void FillFilterValues(ComboBox.ObjectCollection items) {
@@ -2157,7 +2157,7 @@ namespace melroza
 
 		internal class StatusFilter : SiteFilter {
 			private ComboBox.ObjectCollection _Items;
-			public StatusFilter(SelmeVia.SimpleTable aTable) : base(aTable,co_DetGPS){
+			public StatusFilter(SelmeVia.SimpleTable aTable) : base(aTable,MeterSiteCol.STATUS){
 			}
 			public override string FilterName { get { return rsStatusFilter; } }
 			public override void FillFilterValues(ComboBox.ObjectCollection items) {
@@ -2174,7 +2174,7 @@ namespace melroza
 			}
 
 			private bool isFiltered(SimpleRow aRow,object aValue) {
-				object o = aRow[co_DetGPS];
+				object o = aRow[MeterSiteCol.STATUS];
 				if(o == null) return false;
 				byte value = (byte)o;
 				switch((int)aValue) {
