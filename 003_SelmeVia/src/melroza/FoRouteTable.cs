@@ -17,7 +17,7 @@ namespace melroza
 	public class FoRouteTable : Form {
 
 		public FoRouteTable() {
-			_ProgMax = co_DetMTRTYPE;
+			_ProgMax = 10;
 			UIUtils.PleaseWaitProgress(1,_ProgMax);
 			InitializeComponent();
 			UIUtils.PleaseWaitProgress(3,_ProgMax);
@@ -165,7 +165,7 @@ namespace melroza
 			fgSites.Cols.Fixed = 1;
 			fgSites.Rows.Count = 1;
 			fgSites.Rows.Fixed = 1;
-			int w = (int)co_DetRE_FABNO; // default column width
+			int w = 20; // default column width
 
 			fgSites.Cols[0].Name = cnSTATUS;
 			fgSites.Cols[0].Caption = rsSTATUS;
@@ -210,30 +210,30 @@ namespace melroza
 			fgSites.Cols[9].Caption = rsLOCATION;
 			fgSites.Cols[9].Width = 6*w;
 
-			fgSites.Cols[co_DetMTRTYPE].Name = cnSITEID;
-			fgSites.Cols[co_DetMTRTYPE].Caption = rsSITEID;
-			fgSites.Cols[co_DetMTRTYPE].TextAlign = TextAlignEnum.CenterCenter;
-			fgSites.Cols[co_DetMTRTYPE].Width = 3*w;
+			fgSites.Cols[10].Name = cnSITEID;
+			fgSites.Cols[10].Caption = rsSITEID;
+			fgSites.Cols[10].TextAlign = TextAlignEnum.CenterCenter;
+			fgSites.Cols[10].Width = 3*w;
 
-			fgSites.Cols[co_DetDT].Name = cnGPS;
-			fgSites.Cols[co_DetDT].Caption = rsGPS;
-			fgSites.Cols[co_DetDT].Width = 3*w;
+			fgSites.Cols[11].Name = cnGPS;
+			fgSites.Cols[11].Caption = rsGPS;
+			fgSites.Cols[11].Width = 3*w;
 
-			fgSites.Cols[co_DetVALUE].Name = cnSITERMK;
-			fgSites.Cols[co_DetVALUE].Caption = rsSITERMK;
-			fgSites.Cols[co_DetVALUE].Width = 6*w;
+			fgSites.Cols[12].Name = cnSITERMK;
+			fgSites.Cols[12].Caption = rsSITERMK;
+			fgSites.Cols[12].Width = 6*w;
 
-			fgSites.Cols[co_DetADC].Name = cnCHANNEL;
-			fgSites.Cols[co_DetADC].Caption = rsCHANNEL;
-			fgSites.Cols[co_DetADC].Width = 3*w;
+			fgSites.Cols[13].Name = cnCHANNEL;
+			fgSites.Cols[13].Caption = rsCHANNEL;
+			fgSites.Cols[13].Width = 3*w;
 
-			fgSites.Cols[co_DetMTRID].Name = cnCOMMENT;
-			fgSites.Cols[co_DetMTRID].Caption = rsCOMMENT;
-			fgSites.Cols[co_DetMTRID].Width = 6*w;
+			fgSites.Cols[14].Name = cnCOMMENT;
+			fgSites.Cols[14].Caption = rsCOMMENT;
+			fgSites.Cols[14].Width = 6*w;
 
-			fgSites.Cols[co_DetFABNO].Name = cnPOINTSEQ;
-			fgSites.Cols[co_DetFABNO].Caption = rsPOINTSEQ;
-			fgSites.Cols[co_DetFABNO].Width = w;
+			fgSites.Cols[15].Name = cnPOINTSEQ;
+			fgSites.Cols[15].Caption = rsPOINTSEQ;
+			fgSites.Cols[15].Width = w;
 
 			fgSites.Cols[16].Name = cnPOINT;
 			fgSites.Cols[16].Caption = rsPOINT;
@@ -361,7 +361,7 @@ namespace melroza
 			fgDetails.Cols[0].Width = 60;
 			fgDetails.Cols[1].Name = cnDetailsValue;
 			fgDetails.Cols[1].Caption = rsDetailsValue;
-			fgDetails.Cols[1].Width = fgDetails.Width-fgDetails.Cols[1].Left-(int)co_DetRE_FABNO;
+			fgDetails.Cols[1].Width = fgDetails.Width-fgDetails.Cols[1].Left-20;
 			fgDetails.Cols[1].Style = style;
 			fgDetails.Cols[1].TextAlign = TextAlignEnum.LeftCenter;
 			fgDetails[1,0] = rsSEQ;
@@ -1904,7 +1904,7 @@ namespace melroza
 
 		private void fgDetails_Resize(object sender, System.EventArgs e) {
 			int i = fgDetails.ClientSize.Width - fgDetails.Cols[0].Right;
-			i = i - (int)co_DetMTRID;
+			i = i - 14;
 			if(i >= 100) fgDetails.Cols[1].Width = i;
 			fgDetails.AutoSizeRow(8);
 			fgDetails.AutoSizeRow(7);
