@@ -368,7 +368,7 @@ namespace melroza {
 				tbSiteID.BorderStyle = BorderStyle.FixedSingle;
 			}
 			saveAll = false;
-			pointOptional = (channel != 2);
+			pointOptional = (channel != Channel.Scout);
 
 			meterTypes = new ArrayList();
 			MeterType.GetList(channel, meterTypes);

@@ -470,7 +470,7 @@ namespace melroza
 		private void miConnectionConfig_Click(object sender,EventArgs e) {
 			short ch = ChannelFromMenuItem(sender as MenuItem);
 			if(!dataManager.ReadingManagers.IsSupporterd(ch)) return;
-			if(ch == 0) return;
+			if(ch == Channel.Manual) return;
 			dataManager.ReadingManagers[ch].UpdateConnectionConfig(false);
 		}
 
@@ -830,12 +830,12 @@ namespace melroza
 								}
 							}
 						}
-						if(ch == 3) {
+						if(ch == Channel.Flag) {
 							fgDetails.Rows.Count += 1;
 							fgDetails[co_DetScoutADDRESS,0] = rsADDRESS;
 							fgDetails[co_DetScoutADDRESS,1] = cnf["FGAddr"];
 						}
-						if(ch == 5) {
+						if(ch == Channel.Ramar) {
 							fgDetails.Rows.Count += 1;
 							fgDetails[co_DetScoutADDRESS,0] = rsRamarADDRESS;
 							fgDetails[co_DetScoutADDRESS,1] = cnf["RMAdd"];
@@ -1031,8 +1031,8 @@ namespace melroza
 			miEdit.Enabled = enabled;
 			miReadAll.Enabled = _VisibleCount > 0;
 			buReadAll.Enabled = miReadAll.Enabled;
-			miReadDataLogger.Enabled = enabled && channel == 7;
-			miReadMonthlyValues.Enabled = enabled && channel == 7;
+			miReadDataLogger.Enabled = enabled && channel == Channel.AlrenoRF;
+			miReadMonthlyValues.Enabled = enabled && channel == Channel.AlrenoRF;
 		}
 
 		private void selectSiteRow() {
