@@ -9,9 +9,9 @@ ROOT=$(pwd)
 PROG=$1; shift
 export ArtifactsPath=${ArtifactsPath:-$ROOT/artifacts}
 case "$PROG" in
-	d4iutil) PROJ=002_BRIVELIN/d4iutil.csproj ;;
-	melrozaStarter) PROJ=004_SelmeVia/melrozaStarter.csproj ;;
-	melroza) PROJ=005_SelmeVia/melroza.csproj ;;
+	d4iutil) PROJ=d4iutil/d4iutil.csproj ;;
+	melrozaStarter) PROJ=melrozaStarter/melrozaStarter.csproj ;;
+	melroza) PROJ=melroza/melroza.csproj ;;
 	*) echo "usage: bash start.sh d4iutil|melrozaStarter|melroza [folder]"; exit 2 ;;
 esac
 BIN=$ArtifactsPath/bin/$PROG/debug

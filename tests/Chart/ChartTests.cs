@@ -1,4 +1,4 @@
-// Tests of the chart library (001_C1): drawing an XY chart, saving and loading it, the licence notice.
+// Tests of the chart library (C1): drawing an XY chart, saving and loading it, the licence notice.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
