@@ -44,15 +44,7 @@ namespace Tests.Forms
 			string lFile = Path.Combine(RouteData.NewDir("nf-out"), "both" + NetworkFile.ExtNetworkFile);
 			Directory.CreateDirectory(Path.GetDirectoryName(lFile));
 
-			using (FormDriver lDriver = new FormDriver().Then<DiNetworkFileCreate>(f =>
-				{
-					foreach (CheckBox lRoute in FormDriver.Find<Panel>(f, "paRoutes").Controls)
-						lRoute.Checked = true;
-					FormDriver.Find<ComboBox>(f, "cbNetworkFile").Text = lFile;
-					FormDriver.Find<CheckBox>(f, "chbEMail").Checked = false;
-					FormDriver.Find<CheckBox>(f, "chbDeleteAfter").Checked = false;
-					FormDriver.Find<Button>(f, "buOK").PerformClick();
-				}))
+			using (FormDriver lDriver = new FormDriver().Then<DiNetworkFileCreate>(f => SaveAllRoutes(f, lFile)))
 			{
 				DiNetworkFileCreate.Execute(null, null);
 				Assert.True(lDriver.Finished, lDriver.Failure);
@@ -76,6 +68,17 @@ namespace Tests.Forms
 			Assert.Contains(NetworkFile.knProcessed + "=1", ZipComment(lFile));
 		}
 
+		// the create dialog saves every route to aFile, without mail and keeping the routes
+		static void SaveAllRoutes(DiNetworkFileCreate f, string aFile)
+		{
+			foreach (CheckBox lRoute in FormDriver.Find<Panel>(f, "paRoutes").Controls)
+				lRoute.Checked = true;
+			FormDriver.Find<ComboBox>(f, "cbNetworkFile").Text = aFile;
+			FormDriver.Find<CheckBox>(f, "chbEMail").Checked = false;
+			FormDriver.Find<CheckBox>(f, "chbDeleteAfter").Checked = false;
+			FormDriver.Find<Button>(f, "buOK").PerformClick();
+		}
+
 		// a name that is taken by a folder cannot be written: the dialog reports it and returns
 		[Fact]
 		public void ExchangeFileNamedLikeAFolderIsReportedAsAnError()
@@ -84,15 +87,7 @@ namespace Tests.Forms
 			string lFile = Path.Combine(RouteData.NewDir("nf-taken"), "taken" + NetworkFile.ExtNetworkFile);
 			Directory.CreateDirectory(lFile);
 			string lError = null;
-			using (FormDriver lDriver = new FormDriver().Then<DiNetworkFileCreate>(f =>
-				{
-					foreach (CheckBox lRoute in FormDriver.Find<Panel>(f, "paRoutes").Controls)
-						lRoute.Checked = true;
-					FormDriver.Find<ComboBox>(f, "cbNetworkFile").Text = lFile;
-					FormDriver.Find<CheckBox>(f, "chbEMail").Checked = false;
-					FormDriver.Find<CheckBox>(f, "chbDeleteAfter").Checked = false;
-					FormDriver.Find<Button>(f, "buOK").PerformClick();
-				})
+			using (FormDriver lDriver = new FormDriver().Then<DiNetworkFileCreate>(f => SaveAllRoutes(f, lFile))
 				.ThenMessageBox((c, t) => lError = t))
 			{
 				DiNetworkFileCreate.Execute(null, null);
