@@ -857,10 +857,7 @@ namespace melroza
 
             int filled = ((panel.ClientSize.Width - 4) * value + max/2)/max;
             Rectangle rect = new Rectangle(2, 2, filled, panel.ClientSize.Height - 4);
-            using (Region fillRegion = new Region(rect))
-            {
-                e.Graphics.Clip = fillRegion;
-            }
+            e.Graphics.SetClip(rect);
 
             using (SolidBrush fillBrush = new SolidBrush(SystemColors.Highlight))
             {
@@ -873,10 +870,7 @@ namespace melroza
                     e.Graphics.DrawString(panel.Text, Font, highlightTextBrush, 3, textTop);
                 }
 
-            using (Region restRegion = new Region(new Rectangle(filled, 2, panel.ClientSize.Width - 2, panel.ClientSize.Height - 4)))
-            {
-                e.Graphics.Clip = restRegion;
-            }
+            e.Graphics.SetClip(new Rectangle(filled, 2, panel.ClientSize.Width - 2, panel.ClientSize.Height - 4));
             if (panel.Text != "")
                 using (SolidBrush controlTextBrush = new SolidBrush(SystemColors.ControlText))
                 {

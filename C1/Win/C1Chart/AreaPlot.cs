@@ -477,9 +477,7 @@ namespace C1.Win.C1Chart
 										}
 
 										Rectangle rf = new Rectangle((int)(Math.Round(pxmin+xms)),(int)(Math.Round(pymin+yms)),(int)(Math.Round(pxmax-pxmin))+1,(int)(Math.Round(pymax-pymin))+1);
-										Region clipRgn = new Region(rf);
-										g.Clip = clipRgn;
-										clipRgn.Dispose();
+										g.SetClip(rf);
 
 
 										brush.Color = se.LineStyle.Color;

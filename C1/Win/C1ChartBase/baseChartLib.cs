@@ -730,8 +730,7 @@ public class baseChartTitle:baseChartRect
 			return;
 			}
 
-		System.Drawing.Region clipRegion = new System.Drawing.Region(this._rect);
-		g.Clip = clipRegion;
+		g.SetClip(this._rect);
 		if (m_visible && m_ChartStyle != null)
 			{
 			Rectangle drawRect = new Rectangle(m_location.X, m_location.Y, m_size.Width, m_size.Height);
@@ -742,7 +741,6 @@ public class baseChartTitle:baseChartRect
 				}
 			}
 		g.ResetClip();
-		clipRegion.Dispose();
 	}
 }
 
