@@ -474,19 +474,6 @@ namespace SelmeVia.Communication {
 			return "Default";
 		}
 
-		///<summary>Converts key (byte[] or string) to string</summary>
-		private string KeyToString(object aKey) {
-			if ( aKey == null ) return "null";
-			if ( aKey is byte[] ) {
-				string result= "";
-				byte[] b= (byte[])aKey;
-				for(int i=0;i<b.Length;i++){
-					result+=b[i].ToString("X2");
-				}
-				return result;
-			} else return aKey.ToString();
-		}
-
 		///<summary>Handles and logs method return</summary>
 		private void SIRT_MethodReturn(object aSender, SIRTMethodReturnEventArgs aEventArgs) {
 			//Detailed logging not required at all
