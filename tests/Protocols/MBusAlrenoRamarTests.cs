@@ -173,6 +173,13 @@ namespace Tests.Protocols
 			Assert.Equal("acre-ft", message.Items[0].Unit.ToString());
 		}
 
+		[Fact]
+		public void AlrenoRateUnitFollowedByAnotherFieldKeepsItsDivisor()
+		{
+			AlrenoMessage message = new AlrenoMessage(System.Text.Encoding.ASCII.GetBytes(";RB12,0,4:3;IB87654321\r"));
+			Assert.Equal("(US) gal/h", message.Items[0].Unit.ToString());
+		}
+
 		private static ProtocolRamar Ramar()
 		{
 			ProtocolRamar p = new ProtocolRamar();

@@ -762,7 +762,7 @@ namespace SelmeVia.Protocols.Alreno
           aOffset++;
           offset = aOffset;
           // Find the end of a divisor
-          while (aOffset < aData.Length && aData[aOffset] != AlrenoMessage.CR)
+          while (aOffset < aData.Length && aData[aOffset] != ';' && aData[aOffset] != AlrenoMessage.CR)
             aOffset++;
           _Per = byte.Parse(Encoding.ASCII.GetString(aData, offset, aOffset - offset));
         }

@@ -58,7 +58,7 @@ namespace SelmeVia.Protocols.Alreno
         {
           aOffset++;
           wStart = aOffset;
-          while (aData[aOffset] != '\r')
+          while (aData[aOffset] != ';' && aData[aOffset] != '\r')
           {
             aOffset++;
           }
