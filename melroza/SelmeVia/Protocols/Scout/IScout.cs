@@ -181,10 +181,10 @@ namespace SelmeVia.Protocols.Scout
     /// </summary>
     public const byte CONTINUOUS_RECEPTION = 0x00;
     /// <summary>
-    /// 0 - 433,82 MHz radio channel.
+    /// 1 - 433,82 MHz radio channel.
     /// </summary>
-    public const byte CONTINUOUS_TRANSM = 0x00;
-    public const byte CONTINUOUS_TRANSM_WITH_MODUL = 0x00;
+    public const byte CONTINUOUS_TRANSM = 0x01;
+    public const byte CONTINUOUS_TRANSM_WITH_MODUL = 0x02;
     /// <summary>
     /// 3
     /// </summary>
