@@ -253,8 +253,6 @@ namespace melroza
 		private void DiLoggerReadOptionsAlrenoRF_Load(object sender, System.EventArgs e)
 		{
 			UIUtils.CenterParent(this, Owner);
-
-			LoadLastAlrenoRFAddresses();
 		}
 
 		private void DiLoggerReadOptionsAlrenoRF_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -306,6 +304,7 @@ namespace melroza
 			_Route=aRoute;
 
 			// load AlrenoRF address into ComboBox
+			LoadLastAlrenoRFAddresses();
 			int addressIndex=cbModuleAddress.Items.IndexOf(aAddress);
 			if(addressIndex<0 && !string.IsNullOrEmpty(aAddress))
 			{

@@ -132,6 +132,7 @@ namespace Tests.Forms
 			// meter not heard waits 1 + 3 s
 			lDM.RdtConfig.SetValue(DataManager.rdtAlrenoRF, DataManager.rdtAlrenoRFexpLATInterval, 1);
 			string lStatistics = null, lError = null;
+			object lPreselected = null;
 			Action<FoRouteTable, string> lRead = (f, aSite) =>
 			{
 				SelectSite(f, aSite);
@@ -142,7 +143,11 @@ namespace Tests.Forms
 				using (new Tests.Common.DeviceLine("sirt", "meter 12345678 " + Key + " 1234567 13 00 150\ninterval 200\nreg 200000B2 64\n", "COM1"))
 				using (FormDriver lDriver = new FormDriver()
 					.Then<FoRouteTable>(f => lRead(f, "R0"))
-					.Then<DiLoggerReadOptionsAlrenoRF>(d => FormDriver.Find<Button>(d, "buOK").PerformClick())
+					.Then<DiLoggerReadOptionsAlrenoRF>(d =>
+					{
+						lPreselected = FormDriver.Find<ComboBox>(d, "cbModuleAddress").SelectedItem;
+						FormDriver.Find<Button>(d, "buOK").PerformClick();
+					})
 					.Then<DiStoredValuesReadoutStatistics>(d =>
 					{
 						lStatistics = FormDriver.Find<TextBox>(d, "tbStatistics").Text;
@@ -166,6 +171,7 @@ namespace Tests.Forms
 					FoRouteTable.Instance = null;
 				}
 			}
+			Assert.Equal(((SelmeVia.Protocols.AlrenoRF.AlrenoRFAddress)12345678u).ToString(), lPreselected);
 			Assert.StartsWith("Counter", lStatistics);
 			Assert.Contains(((SelmeVia.Protocols.AlrenoRF.AlrenoRFAddress)12345678u).ToString(), System.IO.File.ReadAllText(lDM.MonthlyValuesDirPath + DataManager.StoredValuesFileName, System.Text.Encoding.Unicode));
 			Assert.Equal("Timeout expired", lError);
