@@ -171,9 +171,10 @@ namespace melroza
                         SetError(ScoutActionsError.InvalidCOMName, rsInvalidCOMName);
                         return;
                     }
+                    int aPortNo;
                     try
                     {
-                        int aPortNo = Int32.Parse(value.Substring(3));
+                        aPortNo = Int32.Parse(value.Substring(3));
                     }
                     catch (FormatException)
                     {
@@ -189,6 +190,9 @@ namespace melroza
                         else
                             return;
                     }
+                    ScoutProtocol.SetTypicalRS232communicator(DataManager.Instance.SerialCommunicator, aPortNo);
+                    DataManager.Instance.SerialCommunicator.Connect();
+                    Com = DataManager.Instance.SerialCommunicator;
                 }
                 catch (ScoutException aEx)
                 {

@@ -265,5 +265,70 @@ namespace Tests.Protocols
 				}
 			}
 		}
+
+		[Fact]
+		public void ScoutProtocolMovedToTheModemsPortTalksThere()
+		{
+			using (new DeviceLine("scout", Modules, "COM6"))
+			{
+				VelleriaProtocolScout p = _DataManager.ProtocolScout;
+				p.Com = _DataManager.SerialCommunicator;
+				p.COMPort = "COM6";
+				try
+				{
+					Assert.Equal("COM6", p.COMPort);
+					Assert.Equal("00026-24-00000001", p.InitWavecard(1));
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+			}
+		}
+
+		[Fact]
+		public void ScoutTamperingDetectionSwitchedOffKeepsTheDetectedWireCut()
+		{
+			// wire-cut detection on (operation mode bit 4), wire cut on input A detected (status bit 1)
+			using (new DeviceLine("scout", "wavecard 001A18000001 firmware 1.32\nmodule 001A2B000001 waveflow opmode 10 status 02\n"))
+			{
+				VelleriaProtocolScout p = Connect();
+				bool before = false, after = true;
+				try
+				{
+					using (FormDriver driver = new FormDriver().Then<DiConfigScout>(f =>
+					{
+						FormDriver.Find<TabControl>(f, "tcConfigure").SelectedTab = FormDriver.Find<TabPage>(f, "tpAlarms");
+						FormDriver.Find<TabControl>(f, "tcAlarms").SelectedTab = FormDriver.Find<TabPage>(f, "tpTampering");
+						FormDriver.Find<Button>(f, "buRead").PerformClick();
+						before = FormDriver.Find<CheckBox>(f, "chbTampering").Checked;
+						FormDriver.Find<CheckBox>(f, "chbTamperingEnabled").Checked = false;
+						FormDriver.Find<Button>(f, "buWrite").PerformClick();
+						FormDriver.Find<Button>(f, "buRead").PerformClick();
+						after = FormDriver.Find<CheckBox>(f, "chbTampering").Checked;
+						f.Close();
+					}))
+					{
+						string config = "Type=915,ScAdd=001A2B000001";
+						FoProgress.Create(true);
+						try
+						{
+							DiConfigScout.Execute(ref config);
+						}
+						finally
+						{
+							FoProgress.Destroy();
+						}
+						Assert.True(driver.Failure == null, driver.Failure);
+					}
+				}
+				finally
+				{
+					p.Com.Disconnect();
+				}
+				Assert.True(before);
+				Assert.True(after);
+			}
+		}
 	}
 }
