@@ -2229,7 +2229,7 @@ namespace melroza
             }
             else
             {
-                if (chbTamperingEnabled.Checked || chbTamperingReset.Checked)
+                if (chbTamperingReset.Checked)
                 {
                     tbTamperingDate.Text = "";
                     chbTampering.Checked = false;
@@ -2787,7 +2787,8 @@ namespace melroza
             switch (aAlarmID)
             {
                 case AlarmID.Tampering:
-                    applStatus &= ~wirecutBit[(int)_Input];
+                    if (aReset)
+                        applStatus &= ~wirecutBit[(int)_Input];
                     opMode.WireCutDetection = aDetectionEnabled;
                     break;
                 case AlarmID.Leakage:
