@@ -197,10 +197,10 @@ namespace melroza{
 		#endregion
 		#region Second interface
 		/// <summary>
-		/// Opens the file read-only.
+		/// Opens the file for reading and appending.
 		/// </summary>
 		public void Open() {
-			stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+			stream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite);
 		}
 		public void Open(string aFileName) {
 			this.fileName = aFileName;

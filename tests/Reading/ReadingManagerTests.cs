@@ -196,6 +196,23 @@ namespace Tests.Reading
 		}
 
 		[Fact]
+		public void ASiteTableOpenForReadingTakesAnAppendedRow()
+		{
+			TextFile1 sites = DataManager.Create_site(DataManager.i_steSITEID);
+			sites.FileName = Path.Combine(_Dir, "site.tx1");
+			object[] site = DataManager.Create_ste_values();
+			site[DataManager.i_steID] = 0;
+			site[DataManager.i_steSITEID] = "S1";
+			sites.WriteLine(site);
+			sites.Open();
+			site[DataManager.i_steID] = 1;
+			site[DataManager.i_steSITEID] = "S2";
+			sites.WriteLine(site);
+			sites.Close();
+			Assert.Equal(1, sites.FindLine("S2"));
+		}
+
+		[Fact]
 		public void DeletingARouteReadingRemovesItAndLowersTheDoneCount()
 		{
 			CreateRoute(2);
