@@ -165,9 +165,9 @@ namespace SelmeVia.Protocols.AlrenoRF
       , SIRTP81_1 aRequstHandling
       , bool aClearBUPStack)
       {
+      Active = true;
       lock (_Communicator.SIRT)
         {
-        Active = true;
         for (int i = 0; i < 3; i++)
           {
           try
@@ -225,9 +225,9 @@ namespace SelmeVia.Protocols.AlrenoRF
       , Authorization aAuthLevel
       , byte[] aEncryptionKey)
       {
+      Active = true;
       lock (_Communicator.SIRT)
         {
-        Active = true;
         _Communicator.SIRT.WritePAM(
             aAddress
           , aParam1
@@ -245,9 +245,9 @@ namespace SelmeVia.Protocols.AlrenoRF
       , Authorization aAuthLevel
       , byte[] aEncryptionKey)
       {
+      Active = true;
       lock (_Communicator.SIRT)
         {
-        Active = true;
         _Communicator.SIRT.WritePAM(
             aAddress
           , aParam1
